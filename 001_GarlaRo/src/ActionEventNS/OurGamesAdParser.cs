@@ -1,0 +1,14 @@
+using SimpleJSON;
+
+namespace ActionEventNS {
+	/// <summary>
+	/// Creates an OurGamesAdInfo and fills it from its JSON entry.
+	/// </summary>
+	class OurGamesAdParser : IActionEventParser {
+		public ActionEvent Parse (JSONNode json) {
+			OurGamesAdInfo pack = new OurGamesAdInfo();
+			pack.Parse (json);
+			return pack;
+		}
+	}
+}

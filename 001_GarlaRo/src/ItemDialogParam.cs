@@ -1,0 +1,26 @@
+using UnityEngine;
+
+
+public class ItemDialogParam : MonoBehaviour
+{
+    public UISprite icon;
+    public UILabel valueLabel;
+
+    public void Show(string iconName, string value, bool saveIconSize = false)
+    {
+        int _iconHeight = icon.height;
+        icon.spriteName = iconName;
+
+        icon.MakePixelPerfect();
+
+        // Keeps the old height and scales width to the new sprite's aspect. Old height 40 with
+        // pixel-perfect 80x60 gives 53x40.
+        if (saveIconSize)
+        {
+            icon.width = (int)((float)_iconHeight / (float)icon.height * icon.width);
+            icon.height = _iconHeight;
+        }
+
+        valueLabel.text = value;
+    }
+}

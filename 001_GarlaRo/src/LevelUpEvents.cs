@@ -1,0 +1,36 @@
+using winSystem;
+
+public static class LevelUpEvents
+{
+    /// <summary>
+    /// Missing, empty or zero amounts are left out. The level window is shown even when no reward
+    /// remains. "energy" raises max energy.
+    /// </summary>
+    public static void Parse(SimpleJSON.JSONNode a_json)
+    {
+        System.Collections.Generic.List<UserResource> a_rewards = new System.Collections.Generic.List<UserResource>();
+        SimpleJSON.JSONNode json = a_json["bonus"];
+        LevelUpEvents.AddReward(a_rewards, json, "moneyGame", UserResource.EType.Silver);
+        LevelUpEvents.AddReward(a_rewards, json, "moneyReal", UserResource.EType.Gold);
+        LevelUpEvents.AddReward(a_rewards, json, "tickets", UserResource.EType.Tickets);
+        LevelUpEvents.AddReward(a_rewards, json, "energy", UserResource.EType.MaxEnergy);
+        int userLevel = a_json["level"].AsInt;
+        NewLevelInfo window = new NewLevelInfo(userLevel, a_rewards);
+        Singleton<WinManager>.instance.ShowWindow(window);
+    }
+    
+    /// <summary>
+    /// The value passes to UserResource as the raw string, unparsed.
+    /// </summary>
+    private static void AddReward(System.Collections.Generic.List<UserResource> a_rewards, SimpleJSON.JSONNode a_json, string a_key, UserResource.EType a_type)
+    {
+        if (JsonUtils.HasKey(a_json, a_key))
+        {
+            string totalvalue = a_json[a_key].Value;
+            if(!StringUtils.IsEmptyOrZero(totalvalue))
+            {
+                a_rewards.Add(new UserResource(a_type, (string)a_json[a_key]));
+            }
+        }
+    }
+}

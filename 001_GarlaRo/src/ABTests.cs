@@ -1,6 +1,6 @@
 using SimpleJSON;
 
-public class ABTests
+public class ABTests : IDataContainer
 {
 	public enum E_TestTypes
 	{

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Hands the engine's frame and application messages on as events, and runs single calls once on
+/// the next frame.
+/// </summary>
+public class EventDispatcher : SingletonBehaviour<EventDispatcher>
+{
+	public static bool appQuitting { get; private set; }
+
+	public event Action OnUpdate;
+	public event Action OnLevelLoaded;
+	public event Action OnAppQuit;
+	public event Action<bool> OnAppPaused;
+
+	private List<Action> mSingleCalls = new List<Action>();
+
+	/// <summary>
+	/// Calls the action once on the next frame; a unique call already waiting is not added again.
+	/// </summary>
+	public void AddSingleCall(Action a_call, bool a_unique = true)
+	{
+		if (a_unique && mSingleCalls.Contains(a_call))
+		{
+			return;
+		}
+		mSingleCalls.Add(a_call);
+	}
+
+	private void Update()
+	{
+		if (mSingleCalls.Count > 0)
+		{
+			Action[] calls = mSingleCalls.ToArray();
+			mSingleCalls.Clear();
+			for (int i = 0; i < calls.Length; i++)
+			{
+				calls[i]();
+			}
+		}
+		SaveCalls.Call(OnUpdate);
+	}
+
+	private void OnLevelWasLoaded(int a_level)
+	{
+		SaveCalls.Call(OnLevelLoaded);
+	}
+
+	private void OnApplicationPause(bool a_paused)
+	{
+		SaveCalls.Call(OnAppPaused, a_paused);
+	}
+
+	private void OnApplicationQuit()
+	{
+		appQuitting = true;
+		SaveCalls.Call(OnAppQuit);
+	}
+}

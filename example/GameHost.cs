@@ -1,0 +1,126 @@
+// The host's part of Unity: registers the scenes, starts the engine and the game, runs frames,
+// delivers taps and prints the screen as text.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class GameHost
+{
+	/// <summary>Seconds of frames run after each typed line.</summary>
+	public const float SECONDS_PER_LINE = 1f;
+
+	/// <summary>Reads scenes.txt: one line per scene, "Name: Component, Component".</summary>
+	public static void RegisterScenes()
+	{
+		string file = Path.Combine(AppContext.BaseDirectory, "scenes.txt");
+		foreach (string raw in File.ReadAllLines(file))
+		{
+			string line = raw.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			int colon = line.IndexOf(':');
+			string[] components = line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
+			EngineHost.RegisterScene(line.Substring(0, colon).Trim(), components);
+		}
+	}
+
+	/// <summary>Starts the engine and the game in its start scene, and runs the first frames.</summary>
+	public static void Start()
+	{
+		EngineHost.Reset();
+		RegisterScenes();
+		EngineHost.LoadLevelNow(GameModel.START_SCENE);
+		GameModel.instance.Start();
+		EngineHost.RunFor(SECONDS_PER_LINE);
+	}
+
+	/// <summary>Finds an active component of the named type in the open scene.</summary>
+	public static Component Find(string componentType)
+	{
+		return EngineHost.AllObjects
+			.Where(go => go.activeInHierarchy)
+			.SelectMany(go => go.GetComponents<Component>())
+			.FirstOrDefault(c => c.GetType().Name == componentType);
+	}
+
+	/// <summary>Calls the handler that the component's button would call.</summary>
+	public static void Tap(string componentType, string handler, params string[] args)
+	{
+		Component target = Find(componentType);
+		if (target == null)
+		{
+			throw new ArgumentException("No active " + componentType + " on the screen.");
+		}
+		MethodInfo method = null;
+		for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
+		{
+			method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(m => m.Name == handler && m.GetParameters().Length == args.Length);
+		}
+		if (method == null)
+		{
+			throw new ArgumentException(componentType + " has no handler " + handler + ".");
+		}
+		object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+		method.Invoke(target, values);
+	}
+
+	private static object Convert(string value, Type type)
+	{
+		if (type.IsEnum)
+		{
+			return Enum.Parse(type, value);
+		}
+		return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>Runs one typed line; returns false when the game should end.</summary>
+	public static bool Execute(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		switch (words[0])
+		{
+			case "tap":
+				Tap(words[1], words[2], words.Skip(3).ToArray());
+				EngineHost.RunFor(SECONDS_PER_LINE);
+				break;
+			case "wait":
+				EngineHost.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "quit":
+				return false;
+			default:
+				throw new ArgumentException("Unknown command '" + words[0] + "': use tap <Component> <Handler> [args], wait <seconds> or quit.");
+		}
+		return !EngineHost.QuitRequested;
+	}
+
+	/// <summary>The screen as text: the scene, then each active label's text with its path.</summary>
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("== scene: " + EngineHost.CurrentScene + " ==");
+		foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy))
+		{
+			foreach (Component c in go.GetComponents<Component>().Where(c => c.GetType().Name == "UILabel"))
+			{
+				string text = c.GetType().GetProperty("text").GetValue(c) as string;
+				if (!string.IsNullOrEmpty(text))
+				{
+					sb.AppendLine(go.transform.GetPath() + ": " + text);
+				}
+			}
+		}
+		return sb.ToString();
+	}
+}

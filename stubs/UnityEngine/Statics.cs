@@ -1,0 +1,663 @@
+// Stand-in for the Unity engine's static services (namespace UnityEngine): Time, Application,
+// Debug, Screen, SystemInfo, PlayerPrefs (kept in a file), Random, Resources, and the engine's
+// enums and attributes that the game's scripts use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		internal static float s_LevelLoadTime;
+
+		public static float time { get; private set; }
+
+		public static float deltaTime { get; private set; }
+
+		public static float unscaledTime
+		{
+			get { return time; }
+		}
+
+		public static float unscaledDeltaTime
+		{
+			get { return deltaTime; }
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get { return time; }
+		}
+
+		public static float timeSinceLevelLoad
+		{
+			get { return time - s_LevelLoadTime; }
+		}
+
+		public static int frameCount { get; private set; }
+
+		public static float timeScale { get; set; } = 1f;
+
+		internal static void Advance(float step)
+		{
+			deltaTime = step;
+			time += step;
+			frameCount++;
+		}
+
+		internal static void Reset()
+		{
+			time = 0f;
+			deltaTime = 0f;
+			frameCount = 0;
+			s_LevelLoadTime = 0f;
+		}
+	}
+
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13
+	}
+
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+		Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian,
+		Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish,
+		Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+	}
+
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
+		HideAndDontSave = 61
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1
+	}
+
+	public enum ThreadPriority
+	{
+		Low = 0,
+		BelowNormal = 1,
+		Normal = 2,
+		High = 4
+	}
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		internal static LogCallback s_LogMessageReceived;
+		internal static readonly List<string> s_OpenedUrls = new List<string>();
+		private static string s_DataPath;
+
+		public static event LogCallback logMessageReceived
+		{
+			add { s_LogMessageReceived += value; }
+			remove { s_LogMessageReceived -= value; }
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		public static bool isEditor
+		{
+			get { return false; }
+		}
+
+		public static bool isMobilePlatform
+		{
+			get { return true; }
+		}
+
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		public static string version
+		{
+			get { return "2.6.25"; }
+		}
+
+		public static string bundleIdentifier
+		{
+			get { return "com.ixvevik.garlaro"; }
+		}
+
+		public static int targetFrameRate { get; set; } = 30;
+
+		public static bool runInBackground { get; set; }
+
+		/// <summary>Where PlayerPrefs and the game's files live: the GARLARO_DATA_PATH setting,
+		/// else a folder named userdata in the working directory.</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (s_DataPath == null)
+				{
+					s_DataPath = Environment.GetEnvironmentVariable("GARLARO_DATA_PATH");
+					if (string.IsNullOrEmpty(s_DataPath))
+					{
+						s_DataPath = Path.Combine(Environment.CurrentDirectory, "userdata");
+					}
+				}
+				Directory.CreateDirectory(s_DataPath);
+				return s_DataPath;
+			}
+			set
+			{
+				s_DataPath = value;
+				PlayerPrefs.s_Values = null;
+			}
+		}
+
+		public static string temporaryCachePath
+		{
+			get { return persistentDataPath; }
+		}
+
+		public static string dataPath
+		{
+			get { return AppContext.BaseDirectory; }
+		}
+
+		public static string streamingAssetsPath
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+		}
+
+		public static int loadedLevel
+		{
+			get { return 0; }
+		}
+
+		public static string loadedLevelName
+		{
+			get { return EngineHost.CurrentScene; }
+		}
+
+		/// <summary>Loads the level at the end of the frame.</summary>
+		public static void LoadLevel(string name)
+		{
+			EngineHost.RequestLevel(name);
+		}
+
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			EngineHost.RequestLevel(name);
+			AsyncOperation op = new AsyncOperation();
+			return op;
+		}
+
+		/// <summary>The addresses the game asked the device to open, latest last.</summary>
+		public static IList<string> OpenedUrls
+		{
+			get { return s_OpenedUrls; }
+		}
+
+		public static void OpenURL(string url)
+		{
+			s_OpenedUrls.Add(url);
+			EngineHost.LogSink(LogType.Log, "Application.OpenURL: " + url);
+		}
+
+		public static void Quit()
+		{
+			EngineHost.Quit();
+		}
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback handler = s_LogMessageReceived;
+			if (handler != null)
+			{
+				handler(condition, stackTrace, type);
+			}
+		}
+	}
+
+	public static class Debug
+	{
+		private static bool s_InLog;
+
+		public static bool isDebugBuild
+		{
+			get { return false; }
+		}
+
+		private static void Write(LogType type, object message, string stackTrace)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			EngineHost.LogSink(type, text);
+			if (s_InLog)
+			{
+				return;
+			}
+			s_InLog = true;
+			try
+			{
+				Application.RaiseLog(text, stackTrace ?? Environment.StackTrace, type);
+			}
+			catch (Exception e)
+			{
+				EngineHost.LogSink(LogType.Exception, e.ToString());
+			}
+			finally
+			{
+				s_InLog = false;
+			}
+		}
+
+		public static void Log(object message)
+		{
+			Write(LogType.Log, message, string.Empty);
+		}
+
+		public static void Log(object message, Object context)
+		{
+			Log(message);
+		}
+
+		public static void LogFormat(string format, params object[] args)
+		{
+			Log(string.Format(format, args));
+		}
+
+		public static void LogWarning(object message)
+		{
+			Write(LogType.Warning, message, string.Empty);
+		}
+
+		public static void LogWarning(object message, Object context)
+		{
+			LogWarning(message);
+		}
+
+		public static void LogWarningFormat(string format, params object[] args)
+		{
+			LogWarning(string.Format(format, args));
+		}
+
+		public static void LogError(object message)
+		{
+			Write(LogType.Error, message, null);
+		}
+
+		public static void LogError(object message, Object context)
+		{
+			LogError(message);
+		}
+
+		public static void LogErrorFormat(string format, params object[] args)
+		{
+			LogError(string.Format(format, args));
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty);
+		}
+
+		public static void LogException(Exception exception, Object context)
+		{
+			LogException(exception);
+		}
+
+		public static void Assert(bool condition)
+		{
+			if (!condition)
+			{
+				Write(LogType.Assert, "Assertion failed", null);
+			}
+		}
+
+		public static void Assert(bool condition, object message)
+		{
+			if (!condition)
+			{
+				Write(LogType.Assert, message, null);
+			}
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1280;
+
+		public static int height { get; set; } = 720;
+
+		public static float dpi { get; set; } = 160f;
+	}
+
+	public static class SystemInfo
+	{
+		private static string s_DeviceId;
+
+		/// <summary>The device's memory in megabytes; the host may set it.</summary>
+		public static int systemMemorySize { get; set; } = 2048;
+
+		public static string deviceModel { get; set; } = "Stand-in device";
+
+		public static string operatingSystem { get; set; } = "Android OS 7.0 / API-24";
+
+		/// <summary>A lasting id for this device, kept beside the PlayerPrefs.</summary>
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				if (s_DeviceId == null)
+				{
+					string file = Path.Combine(Application.persistentDataPath, "device-id");
+					if (!File.Exists(file))
+					{
+						File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+					}
+					s_DeviceId = File.ReadAllText(file).Trim();
+				}
+				return s_DeviceId;
+			}
+			set { s_DeviceId = value; }
+		}
+	}
+
+	/// <summary>Keeps the values in PlayerPrefs.json under Application.persistentDataPath.</summary>
+	public static class PlayerPrefs
+	{
+		internal static Dictionary<string, string> s_Values;
+
+		private static string FilePath
+		{
+			get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
+		}
+
+		private static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (s_Values == null)
+				{
+					s_Values = File.Exists(FilePath)
+						? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+						: new Dictionary<string, string>();
+				}
+				return s_Values;
+			}
+		}
+
+		public static bool HasKey(string key)
+		{
+			return Values.ContainsKey(key);
+		}
+
+		public static void DeleteKey(string key)
+		{
+			Values.Remove(key);
+		}
+
+		public static void DeleteAll()
+		{
+			Values.Clear();
+		}
+
+		public static string GetString(string key)
+		{
+			return GetString(key, string.Empty);
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			return Values.TryGetValue(key, out string v) ? v : defaultValue;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Values[key] = value;
+		}
+
+		public static int GetInt(string key)
+		{
+			return GetInt(key, 0);
+		}
+
+		public static int GetInt(string key, int defaultValue)
+		{
+			return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		public static float GetFloat(string key)
+		{
+			return GetFloat(key, 0f);
+		}
+
+		public static float GetFloat(string key, float defaultValue)
+		{
+			return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
+		}
+
+		public static void SetFloat(string key, float value)
+		{
+			Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		public static void Save()
+		{
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+		}
+	}
+
+	public static class Random
+	{
+		private static System.Random s_Random = new System.Random();
+
+		public static int seed
+		{
+			set { s_Random = new System.Random(value); }
+		}
+
+		public static float value
+		{
+			get { return (float)s_Random.NextDouble(); }
+		}
+
+		/// <summary>An int from min (inclusive) to max (exclusive).</summary>
+		public static int Range(int min, int max)
+		{
+			return max <= min ? min : s_Random.Next(min, max);
+		}
+
+		/// <summary>A float from min to max, both inclusive.</summary>
+		public static float Range(float min, float max)
+		{
+			return min + (float)s_Random.NextDouble() * (max - min);
+		}
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				double a = s_Random.NextDouble() * Math.PI * 2;
+				double r = Math.Sqrt(s_Random.NextDouble());
+				return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
+			}
+		}
+	}
+
+	/// <summary>Reads the game's Resources folder (copied beside the program): text assets from
+	/// files; art, which no file here holds, as blank placeholders.</summary>
+	public static class Resources
+	{
+		private static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+
+		public static string Root
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+		}
+
+		/// <summary>Host side: describes a prefab by the script components it carries.</summary>
+		public static void RegisterPrefab(string path, params string[] componentTypes)
+		{
+			GameObject prefab = new GameObject(Path.GetFileName(path), true);
+			foreach (string t in componentTypes)
+			{
+				Scene.CreateComponent(prefab, EngineHost.ResolveType(t));
+			}
+			foreach (Component c in prefab.m_Components.ToArray())
+			{
+				Scene.FillReferences(c, null, Scene.s_PlaceholderDepth, new List<Type> { c.GetType() });
+			}
+			s_Prefabs[path] = prefab;
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static Object Load(string path, Type type)
+		{
+			if (type == typeof(TextAsset) || type == typeof(Object))
+			{
+				foreach (string ext in new[] { ".txt", ".json", ".xml", ".bytes", ".csv", string.Empty })
+				{
+					string file = Path.Combine(Root, path + ext);
+					if (File.Exists(file))
+					{
+						return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+					}
+				}
+				if (type == typeof(TextAsset))
+				{
+					return null;
+				}
+			}
+			if (type == typeof(GameObject) || type == typeof(Object))
+			{
+				if (!s_Prefabs.TryGetValue(path, out GameObject prefab))
+				{
+					prefab = new GameObject(Path.GetFileName(path), true);
+					s_Prefabs[path] = prefab;
+				}
+				return prefab;
+			}
+			if (type == typeof(Texture2D) || type == typeof(Texture))
+			{
+				return new Texture2D(2, 2) { name = Path.GetFileName(path) };
+			}
+			if (type == typeof(Sprite))
+			{
+				return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+			}
+			return null;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			GC.Collect();
+			return new AsyncOperation();
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class ContextMenu : Attribute
+	{
+		public ContextMenu(string itemName)
+		{
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		internal readonly Type m_Type0;
+		internal readonly Type m_Type1;
+		internal readonly Type m_Type2;
+
+		public RequireComponent(Type requiredComponent)
+		{
+			m_Type0 = requiredComponent;
+		}
+
+		public RequireComponent(Type requiredComponent, Type requiredComponent2)
+		{
+			m_Type0 = requiredComponent;
+			m_Type1 = requiredComponent2;
+		}
+
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+		{
+			m_Type0 = requiredComponent;
+			m_Type1 = requiredComponent2;
+			m_Type2 = requiredComponent3;
+		}
+	}
+}

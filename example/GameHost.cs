@@ -30,9 +30,24 @@ public static class GameHost
 		}
 	}
 
+	/// <summary>The server stand-in this host started, when the GARLARO_SERVER setting named none.</summary>
+	public static GameServer.Server server { get; private set; }
+
+	/// <summary>Points the game's network at the server stand-in: the one GARLARO_SERVER names, else
+	/// one started here on a free port.</summary>
+	public static void StartServer()
+	{
+		if (server == null && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GARLARO_SERVER")))
+		{
+			server = new GameServer.Server(0);
+			Environment.SetEnvironmentVariable("GARLARO_SERVER", server.url);
+		}
+	}
+
 	/// <summary>Starts the engine and the game in its start scene, and runs the first frames.</summary>
 	public static void Start()
 	{
+		StartServer();
 		EngineHost.Reset();
 		RegisterScenes();
 		EngineHost.LoadLevelNow(GameModel.START_SCENE);

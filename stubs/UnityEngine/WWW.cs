@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine's WWW (namespace UnityEngine): real HTTP requests. The frame loop
 // waits for the requests in flight before each frame, so an answer arrives by the next frame.
+// No request leaves this machine when the setting GARLARO_SERVER names a local server: every
+// address of another host is sent there instead, as <GARLARO_SERVER>/<host>/<path>.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -29,7 +31,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Redirect(url));
 			if (postData != null)
 			{
 				request.Content = new ByteArrayContent(postData);
@@ -51,6 +53,17 @@ namespace UnityEngine
 				s_Pending.Add(this);
 			}
 			m_Task = Run(request);
+		}
+
+		private static string Redirect(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("GARLARO_SERVER");
+			Uri uri;
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out uri) || uri.IsLoopback)
+			{
+				return url;
+			}
+			return server.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery;
 		}
 
 		private async Task Run(HttpRequestMessage request)

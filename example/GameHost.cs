@@ -13,7 +13,8 @@ public static class GameHost
 	/// <summary>Seconds of frames run after each typed line.</summary>
 	public const float SECONDS_PER_LINE = 1f;
 
-	/// <summary>Reads scenes.txt: one line per scene, "Name: Component, Component".</summary>
+	/// <summary>Reads scenes.txt: one line per scene, "Name: Component, Component", and one per prefab,
+	/// "prefab Resources/path: Component, Component".</summary>
 	public static void RegisterScenes()
 	{
 		string file = Path.Combine(AppContext.BaseDirectory, "scenes.txt");
@@ -26,7 +27,15 @@ public static class GameHost
 			}
 			int colon = line.IndexOf(':');
 			string[] components = line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
-			EngineHost.RegisterScene(line.Substring(0, colon).Trim(), components);
+			string name = line.Substring(0, colon).Trim();
+			if (name.StartsWith("prefab "))
+			{
+				Resources.RegisterPrefab(name.Substring(7).Trim(), components);
+			}
+			else
+			{
+				EngineHost.RegisterScene(name, components);
+			}
 		}
 	}
 

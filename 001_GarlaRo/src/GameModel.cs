@@ -17,12 +17,30 @@ public class GameModel : Singleton<GameModel>
 
 	public ABTests abTests = new ABTests();
 
+	private ADS.FCAdsManager mAdsManager;
+	private AppsFlyerWrapper mAppsFlyer;
+
 	/// <summary>
 	/// Sets the game going; the start scene is loaded.
 	/// </summary>
 	public void Start()
 	{
 		Debug.Log("GameModel: started");
+		if (mAdsManager == null)
+		{
+			// Once a run: the conversion tracking subscribes static handlers.
+			mAdsManager = new ADS.FCAdsManager(new ADS.FCAdsFactory());
+			FCGoogleConversionTracking.Init();
+		}
+		if (mAppsFlyer == null)
+		{
+			mAppsFlyer = new AppsFlyerWrapper();
+		}
+	}
+
+	public ADS.FCAdsManager GetAdsManager()
+	{
+		return mAdsManager;
 	}
 
 	public static void RestartGame()
@@ -34,6 +52,8 @@ public class GameModel : Singleton<GameModel>
 	{
 		Debug.Log("GameModel: restart");
 		SaveCalls.Call(OnGameRestart);
+		mAppsFlyer.Dispose();
+		mAppsFlyer = null;
 		foreach (IDataContainer container in GetDataContainers())
 		{
 			container.Reset();

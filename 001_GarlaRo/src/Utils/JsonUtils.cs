@@ -1,3 +1,4 @@
+using System.Collections;
 using SimpleJSON;
 
 public class JsonUtils
@@ -6,5 +7,56 @@ public class JsonUtils
 	{
 		JSONClass obj = a_json as JSONClass;
 		return obj != null && obj[a_key] != null;
+	}
+
+	/// <summary>
+	/// A value as JSON: strings, numbers and bools as themselves, lists as arrays.
+	/// </summary>
+	public static JSONNode ToJson(object a_value)
+	{
+		if (a_value is JSONNode)
+		{
+			return (JSONNode)a_value;
+		}
+		if (a_value is string)
+		{
+			return new JSONData((string)a_value);
+		}
+		if (a_value is bool)
+		{
+			return new JSONData((bool)a_value);
+		}
+		if (a_value is int || a_value is long || a_value is short || a_value is byte)
+		{
+			return new JSONData(System.Convert.ToInt64(a_value));
+		}
+		if (a_value is float || a_value is double)
+		{
+			return new JSONData(System.Convert.ToDouble(a_value));
+		}
+		if (a_value is IEnumerable)
+		{
+			JSONArray array = new JSONArray();
+			foreach (object item in (IEnumerable)a_value)
+			{
+				array.Add(ToJson(item));
+			}
+			return array;
+		}
+		return new JSONData(a_value == null ? null : a_value.ToString());
+	}
+
+	/// <summary>
+	/// The key's value when the object has it; otherwise false.
+	/// </summary>
+	public static bool TryGetValue(JSONNode a_json, string a_key, out JSONNode a_value)
+	{
+		a_value = HasKey(a_json, a_key) ? a_json[a_key] : null;
+		return a_value != null;
+	}
+
+	public static bool IsArray(JSONNode a_json)
+	{
+		return a_json is JSONArray;
 	}
 }

@@ -29,4 +29,19 @@ public static class SaveCalls
 			a_action(a_param1, a_param2);
 		}
 	}
+
+	/// <summary>
+	/// An exception of the call is logged, not passed on.
+	/// </summary>
+	public static void CallAndCatch<T>(Action<T> a_action, T a_param)
+	{
+		try
+		{
+			Call(a_action, a_param);
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
+	}
 }

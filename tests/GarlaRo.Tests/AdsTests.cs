@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using ADS;
+using UnityEngine;
+using Xunit;
+
+public class AdsTests
+{
+	private static List<string> Log(Action a_run)
+	{
+		List<string> lines = new List<string>();
+		Action<LogType, string> sink = EngineHost.LogSink;
+		EngineHost.LogSink = (type, text) => lines.Add(text);
+		try
+		{
+			a_run();
+		}
+		finally
+		{
+			EngineHost.LogSink = sink;
+		}
+		return lines;
+	}
+
+	/// <summary>Shows the place's ad as the office does; null when none starts.</summary>
+	private static bool? WatchAd(FCAdsManager a_ads, string a_place)
+	{
+		bool? result = null;
+		if (!FCAdsHelper.TryShowAd(a_ads, a_place, null, r => result = r, string.Empty))
+		{
+			return null;
+		}
+		EngineHost.RunUntil(() => result != null, 2f);
+		FCAdsHelper.FinishAdShow(result.Value, null, false, null);
+		return result;
+	}
+
+	[Fact]
+	public void WorkSpeedUpAdIsShownAndFinishedWithSuccess()
+	{
+		GameHost.Start();
+		FCAdsManager ads = GameModel.instance.GetAdsManager();
+		int limit = ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP);
+		bool? watched = null;
+		bool ended = false;
+		List<string> log = Log(() =>
+		{
+			Assert.True(FCAdsHelper.TryShowAd(ads, FCAdsFactory.WORK_SPEEDUP, null, r => watched = r, string.Empty));
+			EngineHost.RunFor(1f);
+			FCAdsHelper.FinishAdShow(watched.Value, () => ended = true, false, null);
+		});
+
+		Assert.Contains("AdColony: ShowV4VC YOUR_ADCOLONY_ZONE_ID popup True", log);
+		Assert.True(watched);
+		Assert.True(ended);
+		Assert.Equal(limit - 1, ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP));
+	}
+
+	[Fact]
+	public void AdsStopAtTheLimitAndUnwatchedAdsDoNotCount()
+	{
+		GameHost.Start();
+		FCAdsManager ads = GameModel.instance.GetAdsManager();
+		string place = FCAdsFactory.QUEST;
+		AdColony.failNextVideo = true;
+		int limit = ads.GetAdLimit(place);
+		Assert.False(WatchAd(ads, place));
+		Assert.Equal(limit, ads.GetAdLimit(place));
+		while (ads.GetAdLimit(place) > 0)
+		{
+			Assert.True(ads.AskToShowAD(place, false));
+			Assert.True(WatchAd(ads, place));
+		}
+		Assert.False(ads.AskToShowAD(place, false));
+		Assert.Null(WatchAd(ads, place));
+	}
+
+	[Fact]
+	public void AppsFlyerTracksLaunchLoginsAndPurchases()
+	{
+		GameHost.Start();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		List<string> log = Log(() =>
+		{
+			GameModel.RestartGame();
+			GameEventsDispatcher.DispatchUserLoginInEvent(true);
+			GameEventsDispatcher.DispatchUserLoginInEvent(false);
+			GameEventsDispatcher.DispatchPurchaseEvent("USD", 4.99f);
+		});
+		CultureInfo.CurrentCulture = culture;
+
+		List<string> appsFlyer = log.Where(l => l.StartsWith("AppsFlyer:")).ToList();
+		Assert.Equal(new[]
+		{
+			"AppsFlyer: setCustomerUserID " + SystemInfo.deviceUniqueIdentifier,
+			"AppsFlyer: trackAppLaunch",
+			"AppsFlyer: trackEvent af_login ",
+			"AppsFlyer: trackRichEvent af_purchase af_currency=USD af_revenue=4.99 af_quantity=1"
+		}, appsFlyer);
+	}
+
+	[Fact]
+	public void AppsFlyerKeepsTheFirstCurrencyCodeUntilDispose()
+	{
+		AppsFlyerWrapper wrapper = new AppsFlyerWrapper();
+		List<string> log = Log(() =>
+		{
+			wrapper.SetCurrencyCode("USD");
+			wrapper.SetCurrencyCode("EUR");
+			wrapper.Dispose();
+			wrapper.SetCurrencyCode("RUB");
+		});
+		wrapper.Dispose();
+
+		Assert.Equal(new[] { "AppsFlyer: setCurrencyCode USD", "AppsFlyer: setCurrencyCode RUB" }, log);
+	}
+
+	[Fact]
+	public void AppsFlyerUserIdIsAskedOnceUntilDispose()
+	{
+		AppsFlyerWrapper wrapper = new AppsFlyerWrapper();
+		string first = null;
+		List<string> log = Log(() =>
+		{
+			first = wrapper.GetUserID();
+			Assert.Equal(first, wrapper.GetUserID());
+			wrapper.Dispose();
+			wrapper.GetUserID();
+		});
+		wrapper.Dispose();
+
+		Assert.False(string.IsNullOrEmpty(first));
+		Assert.Equal(2, log.Count(l => l.StartsWith("AppsFlyer: GetUserId")));
+	}
+
+	[Fact]
+	public void GoogleConversionIsReportedAtLevelFiveAndOnPurchase()
+	{
+		GameHost.Start();
+		List<string> log = Log(() =>
+		{
+			for (int level = 2; level <= 7; level++)
+			{
+				GameEventsDispatcher.DispatchLevelUpEvent(level);
+			}
+			GameEventsDispatcher.DispatchPurchaseEvent("USD", 2f);
+		});
+
+		List<string> reports = log.Where(l => l.StartsWith("GoogleConversionTracking: report")).ToList();
+		Assert.Equal(new[]
+		{
+			"GoogleConversionTracking: report YOUR_CONVERSION_ID YOUR_LEVELUP_LABEL 0 repeatable True",
+			"GoogleConversionTracking: report YOUR_CONVERSION_ID YOUR_PURCHASE_LABEL 2 repeatable True"
+		}, reports);
+	}
+}

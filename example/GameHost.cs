@@ -51,31 +51,67 @@ public static class GameHost
 			server = new GameServer.Server(0);
 			Environment.SetEnvironmentVariable("GARLARO_SERVER", server.url);
 		}
+		else if (server != null && sServerStopped)
+		{
+			sServerStopped = false;
+			server = new GameServer.Server(server.port);
+		}
 	}
 
-	/// <summary>Starts the engine and the game in its start scene, and runs the first frames.</summary>
+	private static bool sServerStopped;
+
+	/// <summary>Stops the server stand-in this host started; StartServer starts it again, fresh, on
+	/// the same port.</summary>
+	public static void StopServer()
+	{
+		server.Dispose();
+		sServerStopped = true;
+	}
+
+	private static bool sStarted;
+
+	/// <summary>Starts the engine and the game in its start scene, and runs the first frames; a game
+	/// started before in this process is restarted, as its restart button does.</summary>
 	public static void Start()
 	{
-		StartServer();
-		EngineHost.Reset();
-		RegisterScenes();
-		EngineHost.LoadLevelNow(GameModel.START_SCENE);
-		GameModel.instance.Start();
+		if (server == null)
+		{
+			StartServer();
+		}
+		EngineHost.QuitRequested = false;
+		if (sStarted)
+		{
+			GameModel.RestartGame();
+		}
+		else
+		{
+			sStarted = true;
+			EngineHost.Reset();
+			RegisterScenes();
+			EngineHost.LoadLevelNow(GameModel.START_SCENE);
+			GameModel.instance.Start();
+		}
 		EngineHost.RunFor(SECONDS_PER_LINE);
 	}
 
-	/// <summary>Finds an active component of the named type in the open scene.</summary>
+	/// <summary>Finds an active component of the named type in the open scene; one the game made
+	/// comes before a blank placeholder (a prefab no scene held, which the game copies).</summary>
 	public static Component Find(string componentType)
 	{
-		return EngineHost.AllObjects
+		Component[] found = EngineHost.AllObjects
 			.Where(go => go.activeInHierarchy)
 			.SelectMany(go => go.GetComponents<Component>())
-			.FirstOrDefault(c => c.GetType().Name == componentType);
+			.Where(c => c.GetType().Name == componentType).ToArray();
+		return found.FirstOrDefault(c => !EngineHost.IsPlaceholder(c.gameObject)) ?? found.FirstOrDefault();
 	}
 
 	/// <summary>Calls the handler that the component's button would call.</summary>
 	public static void Tap(string componentType, string handler, params string[] args)
 	{
+		if (Find("InputBlocker") != null)
+		{
+			throw new InvalidOperationException("The screen takes no taps now.");
+		}
 		Component target = Find(componentType);
 		if (target == null)
 		{
@@ -85,13 +121,15 @@ public static class GameHost
 		for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
 		{
 			method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(m => m.Name == handler && m.GetParameters().Length == args.Length);
+				.FirstOrDefault(m => m.Name == handler && (m.GetParameters().Length == args.Length
+					|| m.GetParameters().Length == args.Length + 1 && m.GetParameters()[args.Length].ParameterType == typeof(GameObject)));
 		}
 		if (method == null)
 		{
 			throw new ArgumentException(componentType + " has no handler " + handler + ".");
 		}
-		object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+		// A last GameObject parameter gets the button's object, as NGUI's button message sends it.
+		object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : target.gameObject).ToArray();
 		method.Invoke(target, values);
 	}
 
@@ -129,11 +167,17 @@ public static class GameHost
 		return !EngineHost.QuitRequested;
 	}
 
-	/// <summary>The screen as text: the scene, then each active label's text with its path.</summary>
+	/// <summary>The screen as text: the scene, the open windows (the active one last), then each active
+	/// label's text with its path.</summary>
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
 		sb.AppendLine("== scene: " + EngineHost.CurrentScene + " ==");
+		IList<winSystem.BaseWindow> windows = Singleton<winSystem.WinManager>.instance.openedWindows;
+		if (windows.Count > 0)
+		{
+			sb.AppendLine("== windows: " + string.Join(", ", windows.Select(w => w.windowType)) + " ==");
+		}
 		foreach (GameObject go in EngineHost.AllObjects.Where(g => g.activeInHierarchy))
 		{
 			foreach (Component c in go.GetComponents<Component>().Where(c => c.GetType().Name == "UILabel"))

@@ -5,6 +5,11 @@ public static class Program
 {
 	public static int Main()
 	{
+		GameHost.StartServer();
+		if (GameHost.server != null)
+		{
+			GameHost.server.OnRequest += line => Console.WriteLine("[server] " + (line.Length > 300 ? line.Substring(0, 300) + "…" : line));
+		}
 		GameHost.Start();
 		Console.Write(GameHost.Screen());
 		string line;

@@ -76,6 +76,7 @@ public class CharacterCreationPresenter : IFirstSessionDialogPresenter {
 			mState = E_State.Finished;
 			break;
 		}
+		SaveCalls.Call (OnStateUpdated);
 	}
 
 	public event System.Action OnStateUpdated;

@@ -106,14 +106,14 @@ public class ChooseShopSceneLogic : MonoBehaviour, IPushableViewController
 		string c = string.Empty;
 		for(int i =0; i < DoorLocks.Length; i++)
 		{
-			DoorLocks[i].Init(Settings.shopsOpenLevels[i+1], DragCamera);
+			DoorLocks[i].Init(Settings.shopsOpenLevels[i+2], DragCamera);
 			
 			if(DoorLocks[i].needUnclok)
 			{
 				c = Doors[i+1].name;
 			}
 			
-			if(Singleton<User>.instance.IsShopBought(i+1))
+			if(Singleton<User>.instance.IsShopBought(i+2))
 			{
 				// Only the shop just bought plays its unlock; other bought locks are simply
 				// hidden.

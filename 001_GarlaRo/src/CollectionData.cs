@@ -83,6 +83,8 @@ public class CollectionData: ILoadingBundleClient
 		/// </summary>
 		public bool CanBeDeleted(bool sceneUnloading)
 		{
+				// A sprite destroyed before it was ever active gets no OnDestroy, so it never reset.
+				mUsedSprites.RemoveWhere(s => s == null);
 				if (mUsedSprites.Count > 0)
 						return false;
 				if (sceneUnloading)

@@ -41,7 +41,7 @@ public class FillSlicedSprite : UISprite
 			if (m_CenterPos != value)
 			{
 				m_CenterPos = value;
-				MarkAsChanged();
+				updateCenter();
 			}
 		}
 	}
@@ -64,8 +64,7 @@ public class FillSlicedSprite : UISprite
 	{
 		base.OnUpdate();
 
-		// The centre is rebuilt only when the scale changes, so a change to the centre rect alone
-		// does not show until the next rebuild.
+		// The centre rect's setter rebuilds the centre itself; a change of scale rebuilds it here.
 		if( !Mathf.Approximately(mLastCenterScale, mCenterScale))
 		{
 			updateCenter();
@@ -154,9 +153,8 @@ public class FillSlicedSprite : UISprite
 			
 			for (int y = 0; y < 5; ++y)
 			{
-				// With an invisible centre, only the quad at band (1,1) is skipped, so this is not
-				// the middle band (2,2).
-				if (centerType == AdvancedType.Invisible && x == 1 && y == 1) continue;
+				// With an invisible centre, the middle band (2,2) is skipped.
+				if (centerType == AdvancedType.Invisible && x == 2 && y == 2) continue;
 				
 				int y2 = y + 1;
 				

@@ -25,6 +25,7 @@ public class GameConfigLoader : dlc.ConfigLoader {
 
 	protected override void Load() {
 		s_loaderInstance = this;
+		SingletonBehaviour<RequestBehaviour>.instance.SetHandler(RequestBehaviour.Requests.sysMetaInfoMobile, HandleMetaInfo);
 		SingletonBehaviour<RequestBehaviour>.instance.Send(RequestBehaviour.Requests.sysMetaInfoMobile, null, "os", "android");
 	}
 

@@ -96,7 +96,7 @@ public class JobSlot : MonoBehaviour
     CheckIsEventJob();
 
     //picture
-    CollectionManager.DrawImage( icon, "IconsLib_iconWork_" + job.id + "_" + (Singleton<User>.instance.playerData.sex ? "m" : "f"), sendEmptyTexture:false);
+    CollectionManager.DrawImage( icon, "IconsLib_iconWork_" + job.id + "_" + (Singleton<User>.instance.playerData.sex ? "m" : "f"));
 
     //texts
     nameLabel.text    = job.name;

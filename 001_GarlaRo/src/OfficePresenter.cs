@@ -151,6 +151,8 @@ public class OfficePresenter
         {
             var job = mLastSlot.job;
             SendViral(job.id.ToString());
+            Singleton<Office>.instance.FinishActiveWork();
+            SingletonBehaviour<RequestBehaviour>.instance.Send(RequestBehaviour.Requests.workSpeedUp, null, job.id, true);
             // Only a watched ad refreshes the slot; mLastSlot is dropped after use.
             mLastSlot.OnFinishWorkAdEnd();
             mLastSlot = null;

@@ -29,7 +29,7 @@ public class OurGamesAdButton : MonoBehaviour
         if(mActionEvent != null && mActionEvent.canShow)
         {
             gameObject.SetActive(true);
-            CollectionManager.DrawImage(icon, mActionEvent.buttonIcon, sendEmptyTexture:false);
+            CollectionManager.DrawImage(icon, mActionEvent.buttonIcon);
         }
         else
         {

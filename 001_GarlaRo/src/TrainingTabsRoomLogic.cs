@@ -92,7 +92,7 @@ public class TrainingTabsRoomLogic : MonoBehaviour, ISHObject {
 				_slots.Add(GameObjectUtils.AddChild<TrainingActiveSlot>(
 						slotsContainer, futureTrainingPrefab, true, false));
 			}
-			_slots[i].SetData(futureSilverData[i], a_skill);
+			_slots[i].SetData(futureSilverData[i], _predictedSkills[a_skill]);
 			_slots[i].iconBackground.spriteName = TrainingLearnSlot.GetBackgroundSprite(a_skill);
 			_slots[i].gameObject.SetActive(true);
 		}

@@ -30,6 +30,9 @@ namespace GameServer
 		public readonly List<string> log = new List<string>();
 		public readonly List<JsonObject> crashReports = new List<JsonObject>();
 
+		/// <summary>Raised with each request answered: its name, data and reply.</summary>
+		public event Action<string> OnRequest;
+
 		public int port { get; private set; }
 
 		public string url
@@ -154,7 +157,9 @@ namespace GameServer
 			{
 				string name = (string)request["name"];
 				log.Add(name);
-				replies.Add(c.Run(name, request["data"]));
+				JsonObject reply = c.Run(name, request["data"]);
+				replies.Add(reply);
+				OnRequest?.Invoke(name + " " + request["data"]?.ToJsonString() + " -> " + reply.ToJsonString());
 			}
 			return replies;
 		}

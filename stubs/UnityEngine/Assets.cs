@@ -16,6 +16,10 @@ namespace UnityEngine
 		{
 		}
 
+		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
+		{
+		}
+
 		internal TextAsset(byte[] bytes)
 		{
 			m_Bytes = bytes;
@@ -48,6 +52,11 @@ namespace UnityEngine
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+		{
+		}
+
+		/// <summary>Nothing is rendered, so the texture stays blank.</summary>
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 		}
 	}
@@ -148,6 +157,8 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 1f;
 
 		public bool orthographic { get; set; } = true;
+
+		public RenderTexture targetTexture { get; set; }
 
 		public void Render()
 		{

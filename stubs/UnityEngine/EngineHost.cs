@@ -27,8 +27,11 @@ namespace UnityEngine
 		/// <summary>Simulated seconds per frame.</summary>
 		public static float FrameTime = 1f / 30f;
 
+		/// <summary>The names of the sound clips played, in order.</summary>
+		public static readonly List<string> PlayedSounds = new List<string>();
+
 		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested { get; internal set; }
+		public static bool QuitRequested { get; set; }
 
 		/// <summary>The scene loaded last.</summary>
 		public static string CurrentScene { get; internal set; }
@@ -36,10 +39,25 @@ namespace UnityEngine
 		/// <summary>Every line the engine's Debug prints goes here; the host may replace it.</summary>
 		public static Action<LogType, string> LogSink = (type, text) => Console.WriteLine((type == LogType.Log ? "[log] " : "[" + type.ToString().ToLowerInvariant() + "] ") + text);
 
-		/// <summary>Describes a scene: the script components (type names) its objects carry.</summary>
+		/// <summary>Describes a scene: the script components (type names) its objects carry, and
+		/// entries "Root/child/path=Type" for components on the placeholders.</summary>
 		public static void RegisterScene(string name, params string[] componentTypes)
 		{
 			s_Scenes[name] = componentTypes;
+		}
+
+		/// <summary>Whether the object is, or lies under, a blank placeholder that stands for
+		/// art or a prefab no scene held.</summary>
+		public static bool IsPlaceholder(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				if (t.gameObject.m_Placeholder)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public static bool HasScene(string name)
@@ -63,7 +81,8 @@ namespace UnityEngine
 			Scene.UnloadScene();
 			CurrentScene = name;
 			Time.s_LevelLoadTime = Time.time;
-			Scene.Build(typeNames.Select(ResolveType));
+			string[][] entries = typeNames.Select(n => n.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
+			Scene.Build(entries.Where(e => !e[0].Contains('=')), entries.Where(e => e[0].Contains('=')));
 			foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
 			{
 				Messages.Send(mb, "OnLevelWasLoaded", Application.loadedLevel, true);

@@ -53,7 +53,7 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
-			if (other != null && o == null)
+			if (other != null && ReferenceEquals(o, null))
 			{
 				return false;
 			}
@@ -215,6 +215,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
+		internal bool m_Placeholder;
 		private Transform m_Transform;
 
 		public GameObject() : this("New Game Object")

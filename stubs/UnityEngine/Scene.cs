@@ -29,7 +29,7 @@ namespace UnityEngine
 				{
 					if (t != null && go.GetComponent(t) == null && !t.IsAbstract)
 					{
-						AddChecked(go, t);
+						CreateComponent(go, t);
 					}
 				}
 			}
@@ -126,11 +126,25 @@ namespace UnityEngine
 						continue;
 					}
 				}
+				if (!isGo && t.IsAbstract)
+				{
+					// A prefab's field of an abstract type holds one of its concrete components.
+					Type abstractType = t;
+					t = t.Assembly.GetTypes().Where(x => abstractType.IsAssignableFrom(x) && !x.IsAbstract).OrderBy(x => x.FullName).FirstOrDefault() ?? t;
+				}
 				if (!isGo && (t.IsAbstract || ancestors.Contains(t)))
 				{
 					continue;
 				}
-				GameObject child = new GameObject(f.Name);
+				Transform named = isGo ? c.transform.Find(f.Name) : null;
+				if (named != null)
+				{
+					// An object field takes the child of its name that the host placed.
+					f.SetValue(c, named.gameObject);
+					continue;
+				}
+				GameObject child = new GameObject(f.Name, IsAsset(c.gameObject));
+				child.m_Placeholder = true;
 				child.transform.SetParent(c.transform, false);
 				if (isGo)
 				{
@@ -145,6 +159,34 @@ namespace UnityEngine
 					FillReferences(pc, null, depth - 1, chain);
 				}
 			}
+		}
+
+		/// <summary>Fills each empty serialized array of a component type, its serializable values'
+		/// too, with the given components of that type, in their order.</summary>
+		internal static void FillArrays(object target, IList<Component> components)
+		{
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
+			{
+				object value = f.GetValue(target);
+				Type t = f.FieldType;
+				if (value is Array a && a.Length == 0 && typeof(Component).IsAssignableFrom(t.GetElementType()))
+				{
+					Component[] of = components.Where(t.GetElementType().IsInstanceOfType).ToArray();
+					Array filled = Array.CreateInstance(t.GetElementType(), of.Length);
+					Array.Copy(of, filled, of.Length);
+					f.SetValue(target, filled);
+				}
+				else if (IsSerializableValue(value))
+				{
+					FillArrays(value, components);
+				}
+			}
+		}
+
+		/// <summary>Whether the object belongs to an asset (a prefab), not to the scene.</summary>
+		internal static bool IsAsset(GameObject go)
+		{
+			return go.transform.root.gameObject.m_IsAsset;
 		}
 
 		internal static void Activate(Component c)
@@ -288,8 +330,8 @@ namespace UnityEngine
 				{
 					go.transform.m_Parent.m_Children.Remove(go.transform);
 				}
-				go.m_Destroyed = true;
 				s_Objects.Remove(go);
+				go.m_Destroyed = true;
 				EngineHost.CancelInvokesOf(go);
 				return;
 			}
@@ -383,6 +425,12 @@ namespace UnityEngine
 						{
 							continue;
 						}
+						// Only serialized fields are copied; the others keep the values a new
+						// object has. The stand-ins' own fields stand for serialized ones.
+						if (t.Assembly != typeof(Object).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true) || f.IsNotSerialized)
+						{
+							continue;
+						}
 						f.SetValue(copy, CopyValue(f.GetValue(c)));
 					}
 				}
@@ -417,10 +465,27 @@ namespace UnityEngine
 			{
 				return Activator.CreateInstance(value.GetType(), value);
 			}
+			if (IsSerializableValue(value))
+			{
+				// A serializable class is a value of its component: the copy gets its own.
+				object copy = Activator.CreateInstance(value.GetType(), true);
+				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					f.SetValue(copy, CopyValue(f.GetValue(value)));
+				}
+				return copy;
+			}
 			return value;
 		}
 
-		private static void Remap(Component c, Dictionary<Object, Object> map)
+		private static bool IsSerializableValue(object value)
+		{
+			Type t = value?.GetType();
+			return t != null && t.IsClass && !(value is Object) && !(value is Delegate) && !(t.Namespace ?? string.Empty).StartsWith("System")
+				&& t.IsDefined(typeof(SerializableAttribute), false);
+		}
+
+		private static void Remap(object c, Dictionary<Object, Object> map)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 			{
@@ -431,6 +496,10 @@ namespace UnityEngine
 					if (!ReferenceEquals(o, null) && map.TryGetValue(o, out Object mapped))
 					{
 						f.SetValue(c, mapped);
+					}
+					else if (IsSerializableValue(value))
+					{
+						Remap(value, map);
 					}
 					else if (value is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
 					{
@@ -459,20 +528,43 @@ namespace UnityEngine
 		}
 
 		/// <summary>Builds a scene: one root object per script component the host lists for it,
-		/// fields wired, then every component woken in order.</summary>
-		internal static void Build(IEnumerable<Type> componentTypes)
+		/// fields wired, then every component woken in order. The root is named after its type; an
+		/// entry "Root/child/path=Type" puts a component on that placeholder (its own component of
+		/// that type when it has one). An empty array of a component type takes the
+		/// listed components of that type. A root entry "Type#tag" tags the root; words
+		/// "field=value" after an entry set values as a prefab entry's do.</summary>
+		internal static void Build(IEnumerable<string[]> roots, IEnumerable<string[]> placed)
 		{
 			List<Component> created = new List<Component>();
-			foreach (Type t in componentTypes)
+			foreach (string[] e in roots)
 			{
+				string[] typeAndTag = e[0].Split('#');
+				Type t = EngineHost.ResolveType(typeAndTag[0]);
 				GameObject go = new GameObject(t.Name);
 				go.m_ActiveSelf = false;
-				created.Add(CreateComponent(go, t));
+				if (typeAndTag.Length > 1)
+				{
+					go.tag = typeAndTag[1];
+				}
+				created.Add(Resources.SetValues(CreateComponent(go, t), e));
 			}
 			List<Component> all = created.SelectMany(c => c.gameObject.m_Components).Where(c => !(c is Transform)).Distinct().ToList();
 			foreach (Component c in all)
 			{
 				FillReferences(c, all, s_PlaceholderDepth, new List<Type> { c.GetType() });
+			}
+			foreach (string[] e in placed)
+			{
+				string[] p = e[0].Split('=');
+				int slash = p[0].IndexOf('/');
+				GameObject at = created.First(c => c.gameObject.name == p[0].Substring(0, slash)).transform.Find(p[0].Substring(slash + 1)).gameObject;
+				Type type = EngineHost.ResolveType(p[1]);
+				Component c = Resources.SetValues(at.GetComponent(type) ?? CreateComponent(at, type), e);
+				FillReferences(c, at.m_Components.Where(x => !(x is Transform)).Concat(all).ToList(), s_PlaceholderDepth, new List<Type> { c.GetType() });
+			}
+			foreach (Component c in all)
+			{
+				FillArrays(c, all);
 			}
 			foreach (Component c in created)
 			{

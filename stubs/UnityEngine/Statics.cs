@@ -166,6 +166,8 @@ namespace UnityEngine
 
 		public static int targetFrameRate { get; set; } = 30;
 
+		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+
 		public static bool runInBackground { get; set; }
 
 		/// <summary>Where PlayerPrefs and the game's files live: the GARLARO_DATA_PATH setting,
@@ -528,8 +530,9 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Reads the game's Resources folder (copied beside the program): text assets from
-	/// files; art, which no file here holds, as blank placeholders.</summary>
+	/// <summary>Reads the game's Resources folder (copied beside the program): text assets and
+	/// prefabs (".prefab" files, read as AssetBundle reads them) from files; art, which no file here
+	/// holds, as blank placeholders.</summary>
 	public static class Resources
 	{
 		private static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
@@ -539,19 +542,84 @@ namespace UnityEngine
 			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
-		/// <summary>Host side: describes a prefab by the script components it carries.</summary>
+		/// <summary>Host side: describes a prefab by the script components it carries; as in a scene,
+		/// their reference fields take each other. An entry "child/path=Type" puts the component on
+		/// the child at that path (a placeholder, or a new child), once the placeholders are made;
+		/// a placeholder's own component of that type when it has one. Words "field=value" (or
+		/// "field.field=value") after an entry's type set its serialized values. An empty array of a
+		/// component type takes the listed components of that type.</summary>
 		public static void RegisterPrefab(string path, params string[] componentTypes)
 		{
 			GameObject prefab = new GameObject(Path.GetFileName(path), true);
-			foreach (string t in componentTypes)
+			string[][] entries = componentTypes.Select(t => t.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
+			List<(Component, string[])> made = new List<(Component, string[])>();
+			foreach (string[] e in entries.Where(e => !e[0].Contains('=')))
 			{
-				Scene.CreateComponent(prefab, EngineHost.ResolveType(t));
+				made.Add((SetValues(Scene.CreateComponent(prefab, EngineHost.ResolveType(e[0])), e), e));
 			}
 			foreach (Component c in prefab.m_Components.ToArray())
 			{
-				Scene.FillReferences(c, null, Scene.s_PlaceholderDepth, new List<Type> { c.GetType() });
+				Scene.FillReferences(c, prefab.m_Components.Where(x => !(x is Transform)).ToList(), Scene.s_PlaceholderDepth, new List<Type> { c.GetType() });
+			}
+			List<Component> placed = new List<Component>();
+			foreach (string[] e in entries.Where(e => e[0].Contains('=')))
+			{
+				string[] entry = e[0].Split('=');
+				Transform parent = prefab.transform;
+				foreach (string name in entry[0].Split('/'))
+				{
+					Transform child = parent.Find(name);
+					if (child == null)
+					{
+						child = new GameObject(name, true).transform;
+						child.SetParent(parent, false);
+					}
+					parent = child;
+				}
+				Type type = EngineHost.ResolveType(entry[1]);
+				Component c = parent.GetComponent(type) ?? Scene.CreateComponent(parent.gameObject, type);
+				placed.Add(c);
+				made.Add((SetValues(c, e), e));
+			}
+			List<Component> listed = prefab.m_Components.Where(x => !(x is Transform)).Concat(placed).ToList();
+			foreach (Component c in placed)
+			{
+				// A placed component's fields take its own object's components first.
+				Scene.FillReferences(c, c.gameObject.m_Components.Where(x => !(x is Transform)).Concat(listed).ToList(), Scene.s_PlaceholderDepth, new List<Type> { c.GetType() });
+			}
+			foreach ((Component c, string[] e) in made)
+			{
+				Scene.FillArrays(c, listed);
 			}
 			s_Prefabs[path] = prefab;
+		}
+
+		/// <summary>Sets the values an entry gives after its type ("Field=value", "Field.Sub=value"),
+		/// before the references are wired: an enum by name, a component or object as the prefab of
+		/// that Resources path, another type by conversion.</summary>
+		internal static Component SetValues(Component c, string[] entry)
+		{
+			foreach (string[] value in entry.Skip(1).Select(w => w.Split('=')))
+			{
+				object target = c;
+				string[] names = value[0].Split('.');
+				for (int i = 0; i < names.Length - 1; i++)
+				{
+					target = Field(target.GetType(), names[i]).GetValue(target);
+				}
+				System.Reflection.FieldInfo field = Field(target.GetType(), names[names.Length - 1]);
+				Type t = field.FieldType;
+				field.SetValue(target, t.IsEnum ? Enum.Parse(t, value[1]) : t == typeof(GameObject) ? Load<GameObject>(value[1])
+					: typeof(Component).IsAssignableFrom(t) ? Load<GameObject>(value[1]).GetComponent(t)
+					: Convert.ChangeType(value[1], t, System.Globalization.CultureInfo.InvariantCulture));
+			}
+			return c;
+		}
+
+		/// <summary>A serialized field of the name; on a stand-in's type, its public field.</summary>
+		private static System.Reflection.FieldInfo Field(Type type, string name)
+		{
+			return Scene.SerializedFields(type).FirstOrDefault(f => f.Name == name) ?? type.GetField(name) ?? throw new ArgumentException(type.Name + " has no field " + name + ".");
 		}
 
 		public static T Load<T>(string path) where T : Object
@@ -585,7 +653,8 @@ namespace UnityEngine
 			{
 				if (!s_Prefabs.TryGetValue(path, out GameObject prefab))
 				{
-					prefab = new GameObject(Path.GetFileName(path), true);
+					string file = Path.Combine(Root, path + ".prefab");
+					prefab = File.Exists(file) ? AssetBundle.ReadPrefab(Path.GetFileName(path), JsonDocument.Parse(File.ReadAllBytes(file)).RootElement) : new GameObject(Path.GetFileName(path), true);
 					s_Prefabs[path] = prefab;
 				}
 				return prefab;
@@ -597,6 +666,10 @@ namespace UnityEngine
 			if (type == typeof(Sprite))
 			{
 				return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+			}
+			if (type == typeof(AudioClip))
+			{
+				return new AudioClip { name = Path.GetFileName(path) };
 			}
 			return null;
 		}

@@ -62,19 +62,31 @@ public class AdsTests
 	public void AdsStopAtTheLimitAndUnwatchedAdsDoNotCount()
 	{
 		GameHost.Start();
-		FCAdsManager ads = GameModel.instance.GetAdsManager();
-		string place = FCAdsFactory.QUEST;
-		AdColony.failNextVideo = true;
-		int limit = ads.GetAdLimit(place);
-		Assert.False(WatchAd(ads, place));
-		Assert.Equal(limit, ads.GetAdLimit(place));
-		while (ads.GetAdLimit(place) > 0)
+		// A manager of its own, alone on AdColony's events, so the game's limits stay as they are.
+		AdColony.VideoStartedDelegate started = AdColony.OnVideoStarted;
+		AdColony.VideoFinishedDelegate finished = AdColony.OnVideoFinished;
+		AdColony.OnVideoStarted = null;
+		AdColony.OnVideoFinished = null;
+		try
 		{
-			Assert.True(ads.AskToShowAD(place, false));
-			Assert.True(WatchAd(ads, place));
+			FCAdsManager ads = new FCAdsManager(new FCAdsFactory());
+			string place = FCAdsFactory.QUEST;
+			AdColony.failNextVideo = true;
+			Assert.False(WatchAd(ads, place));
+			Assert.Equal(FCAdsManager.AD_LIMIT, ads.GetAdLimit(place));
+			while (ads.GetAdLimit(place) > 0)
+			{
+				Assert.True(ads.AskToShowAD(place, false));
+				Assert.True(WatchAd(ads, place));
+			}
+			Assert.False(ads.AskToShowAD(place, false));
+			Assert.Null(WatchAd(ads, place));
 		}
-		Assert.False(ads.AskToShowAD(place, false));
-		Assert.Null(WatchAd(ads, place));
+		finally
+		{
+			AdColony.OnVideoStarted = started;
+			AdColony.OnVideoFinished = finished;
+		}
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
@@ -20,20 +21,22 @@ public class StartTests
 	[Fact]
 	public void RestartButtonRestartsTheGame()
 	{
-		GameHost.Start();
+		TestGame.StartAsSeedPlayer();
+		EngineHost.LoadLevelNow(GameModel.START_SCENE);
 		Component button = GameHost.Find("RestartGameButton");
 		int restarts = 0;
 		System.Action onRestart = () => restarts++;
 		GameModel.instance.OnGameRestart += onRestart;
 		GameModel.instance.abTests.ParseABTests(JSON.Parse("{\"BANK\":2}"));
+		int from = GameHost.server.log.Count;
 
-		GameHost.Execute("tap RestartGameButton OnClick");
+		GameHost.Tap("RestartGameButton", "OnClick");
+		EngineHost.Frame();
 		GameModel.instance.OnGameRestart -= onRestart;
 
 		Assert.Equal(1, restarts);
 		Assert.Equal(0, GameModel.instance.abTests.GetTest(ABTests.E_TestTypes.BANK, 0));
-		Assert.Equal(GameModel.START_SCENE, EngineHost.CurrentScene);
 		Assert.True(button == null);
-		Assert.NotNull(GameHost.Find("RestartGameButton"));
+		Assert.True(EngineHost.RunUntil(() => GameHost.server.log.Skip(from).Contains("login"), 5));
 	}
 }

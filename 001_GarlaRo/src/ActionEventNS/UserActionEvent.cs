@@ -35,6 +35,7 @@ namespace ActionEventNS {
 				}
 			}
 			for (int i = 0; i < deleted.Count; i++) Remove(deleted[i]);
+			if (deleted.Count > 0) SaveCalls.Call(OnActionEventsChange);
 		}
 
 		public bool HasSales(UserResource.EType type) {

@@ -109,7 +109,7 @@ namespace CalendarEvent
 
 		void dlc.ILoadingBundleClient.OnLoadingComplete(string bundleName, UnityEngine.Object assetObj)
 		{
-			GameObject instance = GameObject.Instantiate(assetObj) as GameObject;
+			GameObject instance = assetObj == null ? null : GameObject.Instantiate(assetObj) as GameObject;
 			if ( instance == null )
 			{
 				LoadingComplete();

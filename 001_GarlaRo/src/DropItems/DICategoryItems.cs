@@ -106,7 +106,7 @@ namespace DropItems
 					return false;
 				}
 			}
-			return true;
+			return itemsCount == mItems.Count;
 		}
 	}
 }

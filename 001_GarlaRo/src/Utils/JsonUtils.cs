@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Text;
 using SimpleJSON;
 
 public class JsonUtils
@@ -55,8 +57,46 @@ public class JsonUtils
 		return a_value != null;
 	}
 
+	/// <summary>
+	/// The key's value when the object has it; otherwise the default.
+	/// </summary>
+	public static string GetValue(JSONNode a_json, string a_key, string a_default)
+	{
+		return HasKey(a_json, a_key) ? a_json[a_key].Value : a_default;
+	}
+
 	public static bool IsArray(JSONNode a_json)
 	{
 		return a_json is JSONArray;
+	}
+
+	public static JSONNode CreateObject()
+	{
+		return new JSONClass();
+	}
+
+	/// <summary>
+	/// The items as a JSON array's text: quoted as strings (escaped too if asked), else as JSON
+	/// text of their own.
+	/// </summary>
+	public static string MakeJsonArray(IList<string> a_items, bool a_quote, bool a_escape)
+	{
+		StringBuilder sb = new StringBuilder("[");
+		for (int i = 0; i < a_items.Count; i++)
+		{
+			string item = a_escape ? a_items[i].Replace("\\", "\\\\").Replace("\"", "\\\"") : a_items[i];
+			sb.Append(i > 0 ? "," : string.Empty).Append(a_quote ? "\"" + item + "\"" : item);
+		}
+		return sb.Append(']').ToString();
+	}
+
+	public static string MakeJsonArray<T>(IEnumerable<T> a_items, bool a_quote)
+	{
+		List<string> items = new List<string>();
+		foreach (T item in a_items)
+		{
+			items.Add(System.Convert.ToString(item, System.Globalization.CultureInfo.InvariantCulture));
+		}
+		return MakeJsonArray(items, a_quote, false);
 	}
 }

@@ -1,5 +1,18 @@
 public static class StringUtils
 {
+	public static T ParseEnum<T>(string a_value)
+	{
+		return (T)System.Enum.Parse(typeof(T), a_value);
+	}
+
+	/// <summary>
+	/// A price in cents as dollars: 499 is "$4.99".
+	/// </summary>
+	public static string ToDollarPrice(int a_cents)
+	{
+		return "$" + (a_cents / 100m).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	public static void SetNullToEmpty(ref string a_value)
 	{
 		if (a_value == null)

@@ -15,14 +15,16 @@ public class Timer : Singleton<Timer>
 	}
 
 	private List<Entry> mEntries = new List<Entry>();
+	private EventDispatcher mDispatcher;
 
 	public Timer()
 	{
-		SingletonBehaviour<EventDispatcher>.instance.OnUpdate += OnUpdate;
+		Listen();
 	}
 
 	public void AddDelayCall(Action a_call, float a_delay)
 	{
+		Listen();
 		mEntries.Add(new Entry { call = a_call, time = Time.time + a_delay, period = 0f });
 	}
 
@@ -31,7 +33,20 @@ public class Timer : Singleton<Timer>
 	/// </summary>
 	public void AddTickTimer(Action a_call, float a_period)
 	{
+		Listen();
 		mEntries.Add(new Entry { call = a_call, time = Time.time + a_period, period = a_period });
+	}
+
+	/// <summary>
+	/// Follows the dispatcher of the running engine: the host's engine reset makes a new one.
+	/// </summary>
+	private void Listen()
+	{
+		if (mDispatcher == null)
+		{
+			mDispatcher = SingletonBehaviour<EventDispatcher>.instance;
+			mDispatcher.OnUpdate += OnUpdate;
+		}
 	}
 
 	public void Remove(Action a_call)

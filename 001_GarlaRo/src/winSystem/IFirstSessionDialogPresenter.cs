@@ -18,6 +18,8 @@ namespace winSystem
 
 		bool showNotNowButton { get; }
 
+		bool showSupportButton { get; }
+
 		bool showExtendedDialog { get; }
 
 		string message { get; }
@@ -33,5 +35,7 @@ namespace winSystem
 		void ChooseAvatarOnChooseSex(bool isMale);
 
 		void OnClickBackground();
+
+		void FSDialogClosed();
 	}
 }

@@ -123,7 +123,7 @@ namespace GarlaRo.ShowRoom
         Dictionary<int, ItemsToShowStruct> GetContentToShow()
         {
             Dictionary<int, ItemsToShowStruct> dictionary = new Dictionary<int, ItemsToShowStruct>();
-            List<Item> tempItems = Shop.Instance.GetAllCloth();
+            List<Item> tempItems = global::Shop.Instance.GetAllCloth();
             bool currentGenderSex = User.instance.playerData.sex;
 
             for (var i = 0; i < tempItems.Count; ++i)

@@ -57,7 +57,7 @@ namespace Social.FacebookNS
 
         public override void Run()
         {
-            string sTitle = Localization.instance.GetStr("ET_INBOX_HINT");
+            string sTitle = FCLocalization.instance.GetStr("ET_INBOX_HINT");
 
             // Sends the gift object with the localized hint as the message. The callback binds to
             // the overload taking the network result, not the parameterless override.

@@ -42,7 +42,7 @@ namespace GarlaRo.BuffShop.Packs.Test
 		{
 			// Shuffles the shop's buff list itself, so the order changes on each call; only
 			// visible pack items are kept.
-			IList<Consumable> fakeList = Shop.Instance.GetConsumableByType(Item.E_ItemType.EIT_BUFFS);
+			IList<Consumable> fakeList = global::Shop.Instance.GetConsumableByType(Item.E_ItemType.EIT_BUFFS);
 			ArrayHelper.Shuffle(fakeList);
 			IList<PackItem> finalItemList = new List<PackItem>();
 			for(int i =0; i < fakeList.Count; i++)

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The spot of a view where a notification hint about it is shown.
+/// </summary>
+public class NotificationHintController : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+namespace tutorial
+{
+	/// <summary>
+	/// The message a tutorial command shows with its view.
+	/// </summary>
+	public class MessageData
+	{
+	}
+}

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using ActionEventNS;
+using SimpleJSON;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+public class PlayerDataTests : IDisposable
+{
+	public void Dispose()
+	{
+		ForgetPlayer();
+	}
+
+	[Fact]
+	public void AchievementRewardClaimLeavesThePendingList()
+	{
+		JsonObject player = StartAsSeedPlayer();
+		AchievementsProgress progress = Singleton<User>.instance.playerData.achievements;
+		Assert.Equal("stylist", Singleton<Achievements>.instance.FindAchievementById(1).name);
+		Assert.Equal(1, progress.GetAchivementsToGetCount());
+		Assert.Equal(2, progress.GetActiveReward(1));
+
+		Expect("receiveAchievementBonus", () => Assert.True(progress.RewardReceived(1)));
+
+		Assert.Equal(3, progress.GetActiveReward(1));
+		Assert.Equal(2, (int)player["achievements"]["1"]["claimed"]);
+		Assert.Equal(50, (int)player["user"]["moneyReal"]);
+	}
+
+	[Fact]
+	public void DailyBonusIsParsedAndClaimed()
+	{
+		JsonObject player = StartAsSeedPlayer();
+		DailyBonus bonus = Singleton<DailyBonus>.instance;
+		Assert.Equal(3, bonus.days);
+		Assert.Equal(1, bonus.GetActiveDayReward().gold);
+		Assert.Equal(2, bonus.GetActiveDayReward().tickets);
+
+		Expect("receiveDailyBonus", bonus.OnRecieveDailyBonus);
+
+		Assert.True((bool)player["dailyBonus"]["received"]);
+		Assert.Equal(10, (int)player["user"]["tickets"]);
+	}
+
+	[Fact]
+	public void InboxEventsAreCountedAndAdminBonusClaimed()
+	{
+		JsonObject player = StartAsSeedPlayer();
+		Inbox inbox = Singleton<Inbox>.instance;
+		Assert.Equal(2, inbox.GetItemsCount());
+		Assert.Equal(2, inbox.friendsHelp.GetHelpSkill(9001));
+		Assert.Equal("bot-2", inbox.friendsHelp.AllHelpedFriends().Single().friendSocialID);
+		Assert.Equal(UserResource.EType.Gold, inbox.adminBonus.AllBonuses()["gift-1"].type);
+
+		Expect("receiveAdminBonus", () => inbox.adminBonus.OnGetBonus("gift-1"));
+
+		Assert.Equal(1, inbox.GetItemsCount());
+		Assert.DoesNotContain(player["inbox"].AsArray(), e => (string)e["class"] == "AdminBonus");
+		Assert.Equal(55, (int)player["user"]["moneyReal"]);
+	}
+
+	[Fact]
+	public void LevelUpEventAsksForTheLevelWindow()
+	{
+		JsonObject player = StartAsSeedPlayer();
+		player["pendingEvents"].AsArray().Add(JsonNode.Parse("{\"name\":\"levelUp\",\"level\":7,\"bonus\":{\"moneyGame\":\"200\",\"tickets\":\"3\",\"energy\":\"5\"}}"));
+		List<winSystem.BaseWindow.EType> closed = new List<winSystem.BaseWindow.EType>();
+		Action<winSystem.BaseWindow.EType> onClosed = closed.Add;
+		Singleton<winSystem.WinManager>.instance.OnWindowClosed += onClosed;
+
+		Expect("receiveDailyBonus", Singleton<DailyBonus>.instance.OnRecieveDailyBonus);
+		for (int i = 0; i < 4; i++)
+		{
+			Singleton<winSystem.WinManager>.instance.CloseActiveWindow();
+			EngineHost.RunFrames(2);
+		}
+
+		Singleton<winSystem.WinManager>.instance.OnWindowClosed -= onClosed;
+		Assert.Contains(winSystem.BaseWindow.EType.NewLevel, closed);
+	}
+
+	[Fact]
+	public void OtherPartsAreReadBackThroughTheirGetters()
+	{
+		StartAsSeedPlayer();
+		User user = Singleton<User>.instance;
+		Office office = Singleton<Office>.instance;
+		Assert.Equal(3, office.GetJobs().Count);
+		Assert.Equal("Photo model", office.GetActiveWork().name);
+		Assert.InRange(office.timeToFinish, 1700, 1800);
+
+		TrainingRoom.Data silver, gold;
+		List<TrainingRoom.Data> future;
+		Singleton<TrainingRoom>.instance.FillData(0, 5, out silver, out future, out gold);
+		Assert.Equal(new[] { 11, 12, 13 }, new[] { gold.id, silver.id, future.Single().id });
+
+		Assert.True(Singleton<ItemCrossTypes>.instance.HasConflicts(Item.E_ItemType.EIT_DRESS, Item.E_ItemType.EIT_TOP));
+		Assert.False(Singleton<ItemCrossTypes>.instance.HasConflicts(Item.E_ItemType.EIT_TOP, Item.E_ItemType.EIT_SHOES));
+
+		PlayerHouse.RoomInfo_t kitchen = user.playerData.playerHouse.GetRoomInfo(PlayerRoom.E_RoomTypes.Kitchen);
+		Assert.Equal(PlayerHouse.E_RoomState.Opened, kitchen.state);
+		Assert.Equal(new[] { 5, 120 }, new[] { kitchen.unlockLevel, kitchen.unlockPrice });
+
+		Assert.Equal(new[] { 101 }, user.itemsTry.GetTryedClothes().Select(i => i.id));
+		Assert.Equal(new[] { 201 }, user.itemsTry.GetTryedOrgans().Select(i => i.id));
+		Assert.Equal(2, user.itemsTry.getTryedColorBuffCount(4));
+		Assert.Equal(1, user.itemsTry.GetTryedItemBuff(103).Single().setId);
+		Assert.Equal(new[] { 103, 104 }, user.itemsTry.GetTryedSetData(1).tryedItemsIds);
+
+		Assert.Equal(1, GameModel.instance.abTests.GetTest(ABTests.E_TestTypes.BANK, 0));
+
+		Assert.True(user.actionEvents.HasSales(UserResource.EType.Gold));
+		ItemPacks packs = (ItemPacks)user.actionEvents.GetActionEvent(ActionEvent.E_Type.ItemPacks);
+		Assert.Equal(new[] { 301, 302 }, packs.GetItems().Select(i => i.id));
+		Assert.InRange(user.actionEvents.GetActionEvent(ActionEvent.E_Type.SpecialOffer).GetTime(), 1700, 1800);
+		Assert.NotNull(user.actionEvents.GetActionEvent(ActionEvent.E_Type.OurGamesAds));
+	}
+
+	[Fact]
+	public void AchievementCatalogueStopsAtAnUnknownPeriod()
+	{
+		Achievements achievements = new Achievements();
+		JSONNode list = JSON.Parse("[{\"id\":1,\"iname\":\"a\",\"period\":\"daily\",\"visible\":\"1\",\"endIn\":60},"
+			+ "{\"id\":2,\"iname\":\"b\",\"period\":\"always\",\"visible\":\"true\"},"
+			+ "{\"id\":3,\"iname\":\"c\",\"period\":\"weekly\",\"visible\":\"1\"},{\"id\":4,\"iname\":\"d\",\"period\":\"always\"}]");
+
+		Assert.Throws<ArgumentException>(() => achievements.ParseAchievements(list));
+
+		Assert.Equal(new[] { 1, 2 }, achievements.IterateAllAchievements().Select(a => a.id));
+		Assert.Equal(Achievements.E_AchievementPeriod.daily, achievements.FindAchievement("a").period);
+		Assert.True(achievements.FindAchievement("a").visible);
+		Assert.False(achievements.FindAchievement("b").visible);
+	}
+
+	[Fact]
+	public void DailyRewardIndexIsTheDayMinusOne()
+	{
+		DailyBonus bonus = new DailyBonus();
+		bonus.ParseDays(JSON.Parse("[{\"gold\":1},{\"gold\":2}]"));
+		bonus.Parse(JSON.Parse("{\"days\":2}"), false);
+		Assert.Equal(2, bonus.GetActiveDayReward().gold);
+	}
+
+	[Fact]
+	public void AdminBonusCountsNewIdsAndNotClaimedOnes()
+	{
+		GameHost.Start();
+		AdminBonus bonus = new AdminBonus();
+		JSONArray events = JSON.Parse("[{\"class\":\"AdminBonus\",\"data\":{\"id\":\"a\",\"bonuses\":[{\"type\":\"silver\",\"value\":\"5\"}]}},"
+			+ "{\"class\":\"AdminBonus\",\"data\":{\"id\":\"a\",\"bonuses\":[{\"type\":\"silver\",\"value\":\"6\"}]}},"
+			+ "{\"class\":\"AdminBonus\",\"data\":{\"id\":\"b\",\"bonuses\":[{\"type\":\"stars\",\"value\":\"1\"}]}}]").AsArray;
+		bonus.ParseEvents(events);
+		Assert.Equal("6", bonus.AllBonuses().Single().Value.value);
+
+		bonus.OnGetBonus("a");
+		bonus.ParseEvents(events);
+		Assert.Equal(0, bonus.GetItemsCount());
+	}
+
+	[Fact]
+	public void PromotionEndsOnTheTickAfterItsTime()
+	{
+		GameHost.Start();
+		UserActionEvent events = new UserActionEvent();
+		events.Parse(JSON.Parse("[{\"name\":\"Bank1Plus1\",\"date_finish\":2,\"params\":{}},"
+			+ "{\"type\":\"SpecialOffer\",\"date_finish\":2,\"params\":{\"displayAlways\":true}}]"));
+		EngineHost.RunFor(1.5f);
+		Assert.NotNull(events.GetActionEvent(ActionEvent.E_Type.OnePlusOne));
+		EngineHost.RunFor(1.5f);
+		Assert.Null(events.GetActionEvent(ActionEvent.E_Type.OnePlusOne));
+		Assert.NotNull(events.GetActionEvent(ActionEvent.E_Type.SpecialOffer));
+	}
+}

@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using DropItems;
+using DropItems.House;
+using DropItems.Show;
+using DropItems.Test;
+using ShowLogic;
+using Show.Network;
+using Show.View.TargetSelect;
+using SimpleJSON;
+using UnityEngine;
+using winSystem;
+using Xunit;
+using static TestGame;
+
+public class ShowTests : IDisposable
+{
+	/// <summary>Forgets the seed player's token, and takes a player who connected Facebook back to
+	/// the guest network.</summary>
+	public void Dispose()
+	{
+		if (Singleton<Social.SNManager>.instance.socialNetworkMode)
+		{
+			Singleton<Social.SNManager>.instance.InitNetwork(false, null);
+			Facebook.Unity.FB.LogOut();
+		}
+		ForgetPlayer();
+	}
+
+	/// <summary>Goes where the city's show button goes, and picks the show type.</summary>
+	private static JsonObject StartShow(int a_type)
+	{
+		JsonObject player = StartAsSeedPlayer();
+		Singleton<SceneTeleporter>.instance.GoByShortcut("ShowTypeSelect");
+		EngineHost.RunFrames(2);
+		Expect("getShowTargets", () => GameHost.Execute("tap TVShowButtonBehavier SelectShowType " + a_type));
+		return player;
+	}
+
+	private static TargetChooseInfo[] Slots()
+	{
+		TargetSelectContainerView view = (TargetSelectContainerView)GameHost.Find("TargetSelectContainerView");
+		return view.targetInfoContainer.GetComponentsInChildren<TargetChooseInfo>().Where(s => s.gameObject.activeInHierarchy).ToArray();
+	}
+
+	private static string[] Names()
+	{
+		return Slots().Select(s => s.nameLabel.text).ToArray();
+	}
+
+	private static BaseWindow ActiveWindow()
+	{
+		return Singleton<WinManager>.instance.activeWindow;
+	}
+
+	[Fact]
+	public void OpponentsArePagedThreeAtATimeAndOneOfTheFriendsIsChosen()
+	{
+		StartShow(1);
+		Assert.Equal(new[] { "Max", "Tom", "Ian" }, Names());
+		Expect("getShowTargets", () => GameHost.Execute("tap TargetSelectContainerView MoveRight"));
+		Assert.Equal(new[] { "Sam", "Max", "Tom" }, Names());
+		GameHost.Execute("tap TargetSelectContainerView MoveLeft");
+		Assert.Equal(new[] { "Max", "Tom", "Ian" }, Names());
+
+		Expect("getFriendsShowInfo", () => GameHost.Execute("tap TargetSelectButtonsView SwitchToFriends"));
+		TargetChooseInfo leo = Slots().Single();
+		Assert.Equal("Leo", leo.nameLabel.text);
+		Assert.True(leo.starsDrawer.oneStar.activeSelf && !leo.starsDrawer.twoStars.activeSelf);
+		Expect("startShow", leo.OnClick);
+		Assert.Equal("b2", Singleton<TVShow>.instance.target.id);
+	}
+
+	[Fact]
+	public void FriendsModeWithoutFriendsOfTheOtherSexOpensTheInviteWindow()
+	{
+		StartShow(1);
+		Singleton<User>.instance.friends.RemoveAll(f => f.sex);
+		GameHost.Execute("tap TargetSelectButtonsView SwitchToFriends");
+		Assert.Empty(Slots());
+		Assert.Equal(BaseWindow.EType.SocialConnect, ActiveWindow().windowType);
+	}
+
+	[Fact]
+	public void WonShowRewardDoublesAfterAnAdIsClaimedSharedAndItsDropsFlyToStorage()
+	{
+		JsonObject player = StartShow(3);
+		new Social.SNLoginManager().LoginToRealNetwork(a_token => { });
+		EngineHost.RunFrames(3);
+		Expect("startShow", Slots()[1].OnClick);
+		GameHost.Execute("tap TargetSelectContainerView FinishAnimEnd");
+		GameHost.Execute("tap SpeedUpShowWindow Close");
+		EngineHost.RunFor(MainShowPresenter.SHOW_TIME);
+		WinShowWindow win = (WinShowWindow)ActiveWindow();
+		win.OpenWindowEnd();
+		EngineHost.RunFor(1f);
+		ShowRewardSlot[] slots = win.rewardGrid.GetComponentsInChildren<ShowRewardSlot>();
+		Assert.Equal(new[] { "+20", "+40" }, slots.Select(s => s.expLabel.text));
+
+		DIShowItemView[] drops = win.GetComponentsInChildren<DIShowItemView>().Where(d => d.transform.parent.GetComponent<UIGrid>() != null).ToArray();
+		Assert.Equal(2, drops.Length);
+		Assert.True(EngineHost.RunUntil(() => drops[0].showAnimation.isPlaying, 5));
+		Assert.False(drops[1].showAnimation.isPlaying);
+		EngineHost.RunFor(0.4f);
+		Assert.True(drops[1].showAnimation.isPlaying);
+
+		slots[1].OnClick();
+		EngineHost.RunFor(1f);
+		slots = win.rewardGrid.GetComponentsInChildren<ShowRewardSlot>();
+		Assert.Equal("+100", slots.Single().silverLabel.text);
+		Expect("receiveShowBonus", slots[0].OnClick);
+		Assert.Equal(1600, (int)player["user"]["moneyGame"]);
+		Assert.Equal(320 + 40, (int)player["user"]["exp"]);
+
+		Expect("publishWinPhoto", () => { });
+		string picture = (string)Facebook.Unity.FB.Sent.Last()["picture"];
+		Assert.Contains(GameHost.server.files.Keys, k => k.StartsWith("images/") && picture.EndsWith(k));
+		DIAnimationManager flights = DIAnimationManager.instance;
+		DIAnimationObject[] flying = flights.animationHolder.GetComponentsInChildren<DIAnimationObject>();
+		Assert.Equal(2, flying.Length);
+		Assert.True(flights.storageItemCatcher.gameObject.activeSelf);
+		foreach (DIAnimationObject flight in flying)
+		{
+			flight.SendMessage("OnAnimationComplete");
+		}
+		EngineHost.RunFor(1.5f);
+		Assert.Empty(flights.animationHolder.GetComponentsInChildren<DIAnimationObject>());
+		Assert.False(flights.storageItemCatcher.gameObject.activeSelf);
+		win.CloseAnimEnd();
+		EngineHost.RunFrames(2);
+		Assert.Equal("City", EngineHost.CurrentScene);
+	}
+
+	[Fact]
+	public void SpeedUpPausesTheShowAndTheLoseWindowLeadsToANewShow()
+	{
+		JsonObject player = StartShow(1);
+		Expect("startShow", Slots()[1].OnClick);
+		GameHost.Execute("tap TargetSelectContainerView FinishAnimEnd");
+		SpeedUpShowWindow speedUp = (SpeedUpShowWindow)ActiveWindow();
+		Assert.True(Singleton<TVShow>.instance.isPaused);
+		GameHost.Execute("tap SpeedUpShowWindow SpeedUpShow");
+		speedUp.animator.SetTrigger("End");
+		EngineHost.RunFrames(3);
+
+		Assert.False(Singleton<TVShow>.instance.isPaused);
+		LoseShowWindow lose = (LoseShowWindow)ActiveWindow();
+		Assert.Equal("+6", lose.ExpRewardLabel.text);
+		Assert.Equal(320 + 6, (int)player["user"]["exp"]);
+		GameHost.Execute("tap LoseShowWindow StartNewShow");
+		Assert.Equal("ShowTypeSelect", EngineHost.CurrentScene);
+	}
+
+	[Fact]
+	public void AFriendsHouseDropIsPickedUpAndShownAsFound()
+	{
+		JsonObject player = StartAsSeedPlayer();
+		EngineHost.RegisterScene("ShowTestsFriendHome", "DropItems.House.DIHouseSceneController");
+		EngineHost.LoadLevelNow("ShowTestsFriendHome");
+		DIHouseSceneController house = (DIHouseSceneController)GameHost.Find("DIHouseSceneController");
+		house.itemAddPlaces = new[] { new GameObject("place") };
+		house.Init(Singleton<User>.instance.dropItemsData);
+		house.OnFriendVisiting(9002);
+		DIHouseItemView drop = house.itemAddPlaces[0].GetComponentInChildren<DIHouseItemView>();
+
+		Expect("receiveHomeDropItem", () => drop.SendMessage("OnClick"));
+		Assert.True(drop == null);
+		Assert.DoesNotContain(player["inbox"].AsArray(), e => (string)e["class"] == "HomeDropItem");
+		Assert.Equal(102, (int)player["user"]["inventory"][0]);
+		Assert.Equal(BaseWindow.EType.CraftRawFoundWindow, ActiveWindow().windowType);
+	}
+
+	[Fact]
+	public void CategoryItemsAreRebuiltOnlyWhenTheirDropsChange()
+	{
+		DITestServerData data = new DITestServerData();
+		data.SetTestItems(new Dictionary<string, int[]> { { "show", new[] { 1, 2 } } });
+		DICategoryItems<DIItem> items = new DICategoryItems<DIItem>(data, "show");
+		int changes = 0;
+		items.OnChange += () => changes++;
+		DIItem first = items.items.First();
+
+		data.SetTestItems(new Dictionary<string, int[]> { { "show", new[] { 1, 2 } } });
+		Assert.Equal(0, changes);
+		Assert.Same(first, items.items.First());
+		data.SetTestItems(new Dictionary<string, int[]> { { "show", new[] { 1, 2, 3 } } });
+		Assert.Equal(1, changes);
+		items.PickupItem(items.items.First());
+		Assert.Equal(2, changes);
+		Assert.Equal(2, data.GetCategory("show").Count());
+		data.SetTestItems(new Dictionary<string, int[]> { { "house", new[] { 5 } } });
+		Assert.Equal(3, changes);
+		Assert.False(items.hasItems);
+		items.Dispose();
+		data.SetTestItems(new Dictionary<string, int[]> { { "show", new[] { 7 } } });
+		Assert.Equal(3, changes);
+	}
+
+	[Fact]
+	public void TargetPagesMoveThreeAtATimeAndThePublicEndAsksForMore()
+	{
+		GameHost.Start();
+		TVShowTargets targets = Singleton<TVShow>.instance.targets;
+		targets.Clear();
+		targets.AddPublic(JSON.Parse("[" + string.Join(",", Enumerable.Range(1, 7).Select(i => "{\"id\":\"t" + i + "\"}")) + "]"));
+		TargetSelectPresenter pages = new TargetSelectPresenter(new TVShowServerOperations(), () => { });
+		Assert.False(pages.showLeftArrow);
+		pages.MoveRight();
+		pages.MoveRight();
+		Assert.Equal(6, pages.GetCursor());
+		Assert.Equal("t7", pages.GetTarget(0).playerInfo.id);
+		Assert.Null(pages.GetTarget(1));
+		Assert.True(pages.showRightArrow);
+
+		pages.MoveRight();
+		Assert.Equal(6, pages.GetCursor());
+		Assert.True(pages.showBlockCollider);
+		pages.MoveLeft();
+		Assert.Equal(3, pages.GetCursor());
+		pages.SetCursorPos(10);
+		Assert.Equal(6, pages.GetCursor());
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Starts the game as the tests need it and waits for the server's answers.</summary>
+public static class TestGame
+{
+	/// <summary>Starts the game as the seed's player p1 (Anna: skills 4, 3, 5, four items worn;
+	/// friends Mia and Leo), its server state fresh from the seed and changed by a_change first, and
+	/// runs until its data is in.</summary>
+	public static JsonObject StartAsSeedPlayer(Action<JsonObject> a_change = null)
+	{
+		GameHost.StartServer();
+		JsonObject player = (JsonObject)GameHost.server.seed["players"].AsArray().First(p => (string)p["user_id"] == "p1").DeepClone();
+		a_change?.Invoke(player);
+		GameHost.server.players["p1"] = player;
+		PlayerPrefs.DeleteAll();
+		FirstSessionData.SetAnonymToken((string)player["token"]);
+		Expect("getABTests", GameHost.Start);
+		return player;
+	}
+
+	/// <summary>Starts the game as a new guest and runs until its data is in.</summary>
+	public static void StartAsNewGuest()
+	{
+		GameHost.StartServer();
+		PlayerPrefs.DeleteAll();
+		Expect("getABTests", GameHost.Start);
+	}
+
+	/// <summary>Forgets the player's token, so a later start is a new guest's.</summary>
+	public static void ForgetPlayer()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>Runs the action, then frames until the server answered the request.</summary>
+	public static void Expect(string a_request, Action a_action)
+	{
+		int from = GameHost.server.log.Count;
+		a_action();
+		Assert.True(EngineHost.RunUntil(() => GameHost.server.log.Skip(from).Contains(a_request), 10));
+		EngineHost.RunFrames(3);
+	}
+}

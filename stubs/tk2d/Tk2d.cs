@@ -106,8 +106,22 @@ public class tk2dBaseSprite : MonoBehaviour
 		return collection == null ? null : collection.spriteDefinitions[_spriteId];
 	}
 
+	/// <summary>The sprite name set on a sprite whose collection no scene held (blank art).</summary>
+	public string placeholderSpriteName { get; private set; }
+
+	/// <summary>A sprite with no collection stands for art no scene held: it takes any name as blank
+	/// art.</summary>
 	public bool SetSprite(string spriteName)
 	{
+		if (collection == null)
+		{
+			placeholderSpriteName = spriteName;
+			if (SpriteChanged != null)
+			{
+				SpriteChanged(this);
+			}
+			return true;
+		}
 		return SetSprite(collection, spriteName);
 	}
 

@@ -15,6 +15,7 @@ public static class LevelUpEvents
         LevelUpEvents.AddReward(a_rewards, json, "tickets", UserResource.EType.Tickets);
         LevelUpEvents.AddReward(a_rewards, json, "energy", UserResource.EType.MaxEnergy);
         int userLevel = a_json["level"].AsInt;
+        GameEventsDispatcher.DispatchLevelUpEvent(userLevel);
         NewLevelInfo window = new NewLevelInfo(userLevel, a_rewards);
         Singleton<WinManager>.instance.ShowWindow(window);
     }

@@ -156,7 +156,7 @@ public class AdsTests
 		{
 			for (int level = 2; level <= 7; level++)
 			{
-				GameEventsDispatcher.DispatchLevelUpEvent(level);
+				LevelUpEvents.Parse(SimpleJSON.JSON.Parse("{\"level\":" + level + ",\"bonus\":{}}"));
 			}
 			GameEventsDispatcher.DispatchPurchaseEvent("USD", 2f);
 		});

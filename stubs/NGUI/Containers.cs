@@ -91,7 +91,6 @@ public class UIScrollView : MonoBehaviour
 	public Movement movement = Movement.Horizontal;
 	public Action onDragStarted;
 	public Action onDragFinished;
-	public Action onStoppedMoving;
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
@@ -107,7 +106,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		transform.localPosition += relative;
 		panel.clipOffset -= new Vector2(relative.x, relative.y);
-		UpdateScrollbars(false);
 	}
 
 	/// <summary>Shows the content at the given fractions: x 0 left, 1 right; y 0 top, 1 bottom.
@@ -171,15 +169,6 @@ public class UIScrollView : MonoBehaviour
 			return alignMax ? contentMax - viewMax : contentMin - viewMin;
 		}
 		return viewMin < contentMin ? contentMin - viewMin : (viewMax > contentMax ? contentMax - viewMax : 0f);
-	}
-
-	/// <summary>There are no scroll bars in the stand-in; positions are always current.</summary>
-	public void UpdatePosition()
-	{
-	}
-
-	public virtual void UpdateScrollbars(bool recalculateBounds)
-	{
 	}
 }
 
@@ -593,8 +582,8 @@ public class UIScrollBar : UISlider
 {
 }
 
-/// <summary>NGUI's event source. Nothing is raycast: the host raises input itself (Notify sends a
-/// message; the static callbacks may be invoked directly).</summary>
+/// <summary>NGUI's event source. Nothing is raycast: the host raises input itself (the static
+/// callbacks may be invoked directly).</summary>
 public class UICamera : MonoBehaviour
 {
 	public enum ClickNotification
@@ -629,14 +618,5 @@ public class UICamera : MonoBehaviour
 	public static bool IsHighlighted(GameObject go)
 	{
 		return go != null && hoveredObject == go;
-	}
-
-	/// <summary>Sends the message to the object if it is active.</summary>
-	public static void Notify(GameObject go, string funcName, object obj)
-	{
-		if (go != null && go.activeInHierarchy)
-		{
-			go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-		}
 	}
 }

@@ -144,11 +144,6 @@ public class EventDelegate
 		}
 		return del;
 	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		return list.RemoveAll(d => d != null && d.mCallback == callback) > 0;
-	}
 }
 
 public static class NGUITools

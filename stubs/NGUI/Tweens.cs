@@ -137,11 +137,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		EventDelegate.Add(onFinished, del);
 	}
-
-	public void RemoveOnFinished(EventDelegate.Callback del)
-	{
-		EventDelegate.Remove(onFinished, del);
-	}
 }
 
 public class TweenScale : UITweener

@@ -187,7 +187,12 @@ public class WindowTests : IDisposable
 			(WinHelper.ShowSupportWindow, BaseWindow.EType.HelpWindow),
 			(() => WinHelper.ShowBuyEnergyWindow(2), BaseWindow.EType.BuyEnergy),
 			(() => WinHelper.ShowSellItemWindow(40, null), BaseWindow.EType.SellItemWindow),
-			(() => WinHelper.NotEnoughMoney(40, true, null), BaseWindow.EType.NotEnoughMoney)
+			(() => WinHelper.NotEnoughMoney(40, true, null), BaseWindow.EType.NotEnoughMoney),
+			(() => WinHelper.ShowAchievements(Singleton<User>.instance.playerData, true), BaseWindow.EType.Achievements),
+			(() => WinHelper.ShowCraft(null, null, null, null), BaseWindow.EType.CraftWindow),
+			(() => WinHelper.ShowRoomUnlockWindow(PlayerRoom.E_RoomTypes.Kitchen, default), BaseWindow.EType.RoomUnlockWindow),
+			(() => WinHelper.ShowPurchaseResultWindow(true, new UserResource[0]), BaseWindow.EType.PurchaseResultWindow),
+			(() => WinHelper.ShowHSSellWindow(30, "", null), BaseWindow.EType.HSSellWindow)
 		};
 		List<BaseWindow.EType> closed = new List<BaseWindow.EType>();
 		Action<BaseWindow.EType> onClosed = closed.Add;

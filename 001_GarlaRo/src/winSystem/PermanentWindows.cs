@@ -70,11 +70,6 @@ namespace winSystem
 
 		private MultipleLock mLock = new MultipleLock();
 
-		public bool isShown
-		{
-			get { return mLock.locked; }
-		}
-
 		public void Lock(string a_mark, bool a_strict)
 		{
 			mLock.Lock(a_mark, a_strict);

@@ -92,23 +92,25 @@ public class AdsTests
 	[Fact]
 	public void AppsFlyerTracksLaunchLoginsAndPurchases()
 	{
-		GameHost.Start();
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		List<string> log = Log(() =>
 		{
-			GameModel.RestartGame();
-			GameEventsDispatcher.DispatchUserLoginInEvent(true);
-			GameEventsDispatcher.DispatchUserLoginInEvent(false);
+			TestGame.StartAsNewGuest();
+			FirstSessionData.Init();
+			GameEventsDispatcher.DispatchJoinedToSocialNetwork();
+			FirstSessionData.Clear();
+			TestGame.Expect("getABTests", GameHost.Start);
 			GameEventsDispatcher.DispatchPurchaseEvent("USD", 4.99f);
 		});
 		CultureInfo.CurrentCulture = culture;
+		TestGame.ForgetPlayer();
 
 		List<string> appsFlyer = log.Where(l => l.StartsWith("AppsFlyer:")).ToList();
+		string[] launch = { "AppsFlyer: setCustomerUserID " + SystemInfo.deviceUniqueIdentifier, "AppsFlyer: trackAppLaunch" };
 		Assert.Equal(new[]
 		{
-			"AppsFlyer: setCustomerUserID " + SystemInfo.deviceUniqueIdentifier,
-			"AppsFlyer: trackAppLaunch",
+			launch[0], launch[1], launch[0], launch[1],
 			"AppsFlyer: trackEvent af_login ",
 			"AppsFlyer: trackRichEvent af_purchase af_currency=USD af_revenue=4.99 af_quantity=1"
 		}, appsFlyer);

@@ -150,6 +150,7 @@ public class ContentTests : IDisposable
 		Assert.StartsWith("The social network", loc.GetStr("ET_SOCIAL_NETWORK_ERROR_NOT_REACHABLE"));
 		Assert.Equal("01:02:05", loc.LocalizeTime(3725));
 		Assert.Equal("1d 01:01:01", loc.LocalizeTime(90061));
+		Assert.Equal("Hi, Anna!", FCLocalization.ReplaceUserName("Hi, #username#!"));
 	}
 
 	[Fact]

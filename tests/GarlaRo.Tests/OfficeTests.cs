@@ -68,7 +68,7 @@ public class OfficeTests : IDisposable
 		Assert.True(Slot(2).lockObject.activeSelf && !Slot(2).startWorkButton.gameObject.activeSelf);
 		Assert.True(!first.lockObject.activeSelf && first.startWorkButton.gameObject.activeSelf && Slot(3).startWorkButton.gameObject.activeSelf);
 
-		Expect("workStart", first.StartWork);
+		Expect("workStart", () => GameHost.Execute("tap JobSlot StartWork"));
 		EngineHost.RunFor(1.1f);
 		Assert.Equal(1, (int)sPlayer["work"]["id"]);
 		Assert.True(first.progressBar.gameObject.activeSelf && !first.startWorkButton.gameObject.activeSelf);
@@ -191,7 +191,7 @@ public class OfficeTests : IDisposable
 	public void TrainingSendsImproveSkillAndRaisesTheSkill()
 	{
 		TrainingTabsRoomLogic room = Training();
-		Expect("improveSkill", room.activeTrainingSlot.OnClick);
+		Expect("improveSkill", () => GameHost.Execute("tap TrainingActiveSlot OnClick"));
 		Expect("improveSkill", room.goldSlot.OnClick);
 		Assert.Equal("[10,3,5]", State()["skills"].ToJsonString());
 		Assert.Equal(new[] { 30, 1400, 7 }, new[] { (int)State()["moneyReal"], (int)State()["moneyGame"], (int)State()["tickets"] });

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using ActionEventNS;
 using SimpleJSON;
@@ -13,6 +14,24 @@ public class PlayerDataTests : IDisposable
 	public void Dispose()
 	{
 		ForgetPlayer();
+	}
+
+	/// <summary>Closes the open windows and those waiting behind them, handing each to a_onActive
+	/// first; returns the types closed.</summary>
+	private static List<winSystem.BaseWindow.EType> CloseWindows(Action<winSystem.BaseWindow> a_onActive = null)
+	{
+		winSystem.WinManager windows = Singleton<winSystem.WinManager>.instance;
+		List<winSystem.BaseWindow.EType> closed = new List<winSystem.BaseWindow.EType>();
+		Action<winSystem.BaseWindow.EType> onClosed = closed.Add;
+		windows.OnWindowClosed += onClosed;
+		for (int i = 0; i < 8 && windows.activeWindow != null; i++)
+		{
+			a_onActive?.Invoke(windows.activeWindow);
+			windows.CloseActiveWindow();
+			EngineHost.RunFrames(2);
+		}
+		windows.OnWindowClosed -= onClosed;
+		return closed;
 	}
 
 	[Fact]
@@ -64,23 +83,18 @@ public class PlayerDataTests : IDisposable
 	}
 
 	[Fact]
-	public void LevelUpEventAsksForTheLevelWindow()
+	public void LevelUpEventBuildsTheRewardsAndAsksForTheLevelWindow()
 	{
 		JsonObject player = StartAsSeedPlayer();
-		player["pendingEvents"].AsArray().Add(JsonNode.Parse("{\"name\":\"levelUp\",\"level\":7,\"bonus\":{\"moneyGame\":\"200\",\"tickets\":\"3\",\"energy\":\"5\"}}"));
-		List<winSystem.BaseWindow.EType> closed = new List<winSystem.BaseWindow.EType>();
-		Action<winSystem.BaseWindow.EType> onClosed = closed.Add;
-		Singleton<winSystem.WinManager>.instance.OnWindowClosed += onClosed;
+		player["pendingEvents"].AsArray().Add(JsonNode.Parse("{\"name\":\"levelUp\",\"level\":7,\"bonus\":{\"moneyGame\":\"200\",\"moneyReal\":\"2\",\"tickets\":\"3\",\"energy\":\"5\"}}"));
+		PropertyInfo info = typeof(winSystem.BaseWindow).GetProperty("shownInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+		winSystem.NewLevelInfo shown = null;
 
 		Expect("receiveDailyBonus", Singleton<DailyBonus>.instance.OnRecieveDailyBonus);
-		for (int i = 0; i < 4; i++)
-		{
-			Singleton<winSystem.WinManager>.instance.CloseActiveWindow();
-			EngineHost.RunFrames(2);
-		}
+		CloseWindows(w => shown = shown ?? info.GetValue(w) as winSystem.NewLevelInfo);
 
-		Singleton<winSystem.WinManager>.instance.OnWindowClosed -= onClosed;
-		Assert.Contains(winSystem.BaseWindow.EType.NewLevel, closed);
+		Assert.Equal(7, shown.level);
+		Assert.Equal(new[] { "Silver 200", "Gold 2", "Tickets 3", "MaxEnergy 5" }, shown.rewards.Select(r => r.type + " " + r.value));
 	}
 
 	[Fact]
@@ -143,6 +157,18 @@ public class PlayerDataTests : IDisposable
 		bonus.ParseDays(JSON.Parse("[{\"gold\":1},{\"gold\":2}]"));
 		bonus.Parse(JSON.Parse("{\"days\":2}"), false);
 		Assert.Equal(2, bonus.GetActiveDayReward().gold);
+	}
+
+	[Fact]
+	public void DailyBonusWindowIsAskedForOnce()
+	{
+		GameHost.Start();
+		CloseWindows();
+		DailyBonus bonus = new DailyBonus();
+		bonus.Parse(JSON.Parse("{\"days\":1}"), true);
+		Assert.Contains(winSystem.BaseWindow.EType.DailyBonus, CloseWindows());
+		bonus.Parse(JSON.Parse("{\"days\":2}"), true);
+		Assert.DoesNotContain(winSystem.BaseWindow.EType.DailyBonus, CloseWindows());
 	}
 
 	[Fact]

@@ -157,13 +157,10 @@ public class ShowTests : IDisposable
 	public void AFriendsHouseDropIsPickedUpAndShownAsFound()
 	{
 		JsonObject player = StartAsSeedPlayer();
-		EngineHost.RegisterScene("ShowTestsFriendHome", "DropItems.House.DIHouseSceneController");
-		EngineHost.LoadLevelNow("ShowTestsFriendHome");
-		DIHouseSceneController house = (DIHouseSceneController)GameHost.Find("DIHouseSceneController");
-		house.itemAddPlaces = new[] { new GameObject("place") };
-		house.Init(Singleton<User>.instance.dropItemsData);
-		house.OnFriendVisiting(9002);
-		DIHouseItemView drop = house.itemAddPlaces[0].GetComponentInChildren<DIHouseItemView>();
+		Singleton<SceneTeleporter>.instance.GoByShortcut("friendHome/b2");
+		Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "friendHome", 3));
+		EngineHost.RunFrames(2);
+		DIHouseItemView drop = ((DIHouseSceneController)GameHost.Find("DIHouseSceneController")).itemAddPlaces.Select(p => p.GetComponentInChildren<DIHouseItemView>()).Single(v => v != null);
 
 		Expect("receiveHomeDropItem", () => drop.SendMessage("OnClick"));
 		Assert.True(drop == null);

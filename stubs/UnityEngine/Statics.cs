@@ -596,7 +596,8 @@ namespace UnityEngine
 
 		/// <summary>Sets the values an entry gives after its type ("Field=value", "Field.Sub=value"),
 		/// before the references are wired: an enum by name, a component or object as the prefab of
-		/// that Resources path, an object array as blank children of the names ("a;b"), another type by conversion.</summary>
+		/// that Resources path, an object array as blank children of the names ("a;b"), another type by conversion;
+		/// "enabled=false" disables a behaviour, as a scene holds a tween that the code plays.</summary>
 		internal static Component SetValues(Component c, string[] entry)
 		{
 			foreach (string[] value in entry.Skip(1).Select(w => w.Split('=')))
@@ -606,6 +607,11 @@ namespace UnityEngine
 				for (int i = 0; i < names.Length - 1; i++)
 				{
 					target = Field(target.GetType(), names[i]).GetValue(target);
+				}
+				if (target is Behaviour behaviour && value[0] == "enabled")
+				{
+					behaviour.enabled = bool.Parse(value[1]);
+					continue;
 				}
 				System.Reflection.FieldInfo field = Field(target.GetType(), names[names.Length - 1]);
 				Type t = field.FieldType;

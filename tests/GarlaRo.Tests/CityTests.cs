@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GarlaRo.Tops.Game;
 using GarlaRo.Tops.Interface;
 using House.Shop;
@@ -65,12 +66,10 @@ public class CityTests : IDisposable
 		}
 	}
 
-	/// <summary>Taps the friends button in the city, its panel's tween still and hidden as the scene holds it.</summary>
+	/// <summary>Taps the friends button in the city.</summary>
 	private static FriendSlot[] OpenFriendsPanel()
 	{
 		CityControllPanel panel = Find<CityControllPanel>();
-		panel.showPanelAnimation.tweenFactor = 0f;
-		panel.showPanelAnimation.enabled = false;
 		GameHost.Execute("tap CityControllPanel OnFriendsButtonClick");
 		Assert.False(panel.isPanelHidden);
 		return panel.friendsPanelContainer.GetComponentInChildren<FriendsPanel>().grid.GetComponentsInChildren<FriendSlot>();
@@ -184,7 +183,11 @@ public class CityTests : IDisposable
 		Assert.False(panel.objectsToHide[0].activeSelf);
 		GameHost.Execute("tap HSEditButton OnClick");
 		Assert.True(panel.objectsToHide[0].activeSelf);
-		Go<HouseButtonBehavier>("ClothShop", () => GameHost.Execute("tap HouseButtonBehavier OpenWardrobeWindow"));
+		ShopItemsView wardrobe = Go<ShopItemsView>("ClothShop", () => GameHost.Execute("tap HouseButtonBehavier OpenWardrobeWindow"));
+		Assert.Empty(wardrobe.slots.activeSlots);
+		GameHost.Execute("tap ShopItemsView OnTabClick 2");
+		Assert.Equal(new[] { 103 }, wardrobe.slots.activeSlots.Select(s => ((Slots.ShopSlotContent)s).GetItem().id));
+		Go<HouseTopPanel>("House", () => GameHost.Execute("tap BackButton OnClick"));
 
 		HouseSceneLogic friends = Go<HouseSceneLogic>("friendHome", () => Singleton<SceneTeleporter>.instance.GoByShortcut("friendHome/b2"));
 		Assert.Equal("Leo", friends.friendOwner.name);

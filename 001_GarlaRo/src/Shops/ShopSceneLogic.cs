@@ -3,7 +3,8 @@ using UnityEngine;
 using winSystem;
 
 /// <summary>
-/// The scene of the clothes shops ("ClothShop/&lt;tab&gt;/&lt;shop id&gt;") and of the beauty salon
+/// The scene of the clothes shops ("ClothShop/&lt;tab&gt;/&lt;shop id&gt;"), the house's wardrobe
+/// ("ClothShop/wardrobe") and of the beauty salon
 /// ("BeautyShop/salon"), and their tutorials of the character's creation ("BeautyShop/salonTut",
 /// "ClothShop/shopTut"). The back button goes to the shop's return scene; the salon first asks,
 /// with its close window, about the tried items to pay for.
@@ -13,6 +14,7 @@ public class ShopSceneLogic : ObjectsLoadingManager, IPushableViewController, IS
 	private const string BACK_SPRITE = "shop_back";
 	private const string SALON_TUT_STATE = "salonTut";
 	private const string SHOP_TUT_STATE = "shopTut";
+	private const string WARDROBE_STATE = "wardrobe";
 
 	public ShopItemsView itemsView;
 	public ItemIcon iconPrefab;
@@ -71,6 +73,10 @@ public class ShopSceneLogic : ObjectsLoadingManager, IPushableViewController, IS
 		if (mState == SHOP_TUT_STATE)
 		{
 			return new ClothShopTutPresenter(new InitData(player, iconPrefab, new TabsContent(TabsContent.CLOTH_GROUPS), 1, 0));
+		}
+		if (mState == WARDROBE_STATE)
+		{
+			return new WardrobePresenter(new InitData(player, iconPrefab, new TabsContent(TabsContent.CLOTH_GROUPS), 0, 0));
 		}
 		string[] tabAndShop = mState.Split('/');
 		return new ClothShopPresenter(new InitData(player, iconPrefab, new TabsContent(TabsContent.CLOTH_GROUPS), int.Parse(tabAndShop[1]), int.Parse(tabAndShop[0])));

@@ -144,7 +144,8 @@ public class WindowTests : IDisposable
 	public void ExitWindowsNoClosesItAndYesQuits()
 	{
 		StartWithoutWindows();
-		WinHelper.ShowExitWindow();
+		GameHost.Execute("tap BackButton OnClick");
+		Assert.Equal("Do you want to quit the game?", ((ModalDialog)windows.activeWindow).textLabel.text);
 		GameHost.Execute("tap ModalDialog OnFirstButtonClick");
 		Assert.Empty(windows.openedWindows);
 		Assert.False(EngineHost.QuitRequested);

@@ -124,7 +124,8 @@ public class SceneTeleporter : Singleton<SceneTeleporter>
 
 	/// <summary>
 	/// The back button's way out of a scene: the scene's controller may keep it (to close a part of
-	/// its own first); otherwise the previous scene of the history opens as it was left.
+	/// its own first); otherwise the previous scene of the history opens as it was left, and with
+	/// no previous scene the game asks whether to quit.
 	/// </summary>
 	public void TryDismissActiveScene()
 	{
@@ -139,6 +140,10 @@ public class SceneTeleporter : Singleton<SceneTeleporter>
 			SceneData previous = mHistory[mHistory.Count - 1];
 			mHistory.RemoveAt(mHistory.Count - 1);
 			Load(previous);
+		}
+		else if (controller == null && mHistory.Count == 0)
+		{
+			WinHelper.ShowExitWindow();
 		}
 		if (controller != null)
 		{

@@ -100,10 +100,10 @@ public class tk2dBaseSprite : MonoBehaviour
 		set { _scale = value; }
 	}
 
-	/// <summary>Null while the sprite has no collection.</summary>
+	/// <summary>A sprite with no collection has a blank definition: no size, no material.</summary>
 	public tk2dSpriteDefinition GetCurrentSpriteDef()
 	{
-		return collection == null ? null : collection.spriteDefinitions[_spriteId];
+		return collection == null ? new tk2dSpriteDefinition { name = placeholderSpriteName } : collection.spriteDefinitions[_spriteId];
 	}
 
 	/// <summary>The sprite name set on a sprite whose collection no scene held (blank art).</summary>

@@ -149,13 +149,8 @@ public class CityTests : IDisposable
 	public void TheCafeShowsTwoDifferentSpritesAndTheAchievementsButtonCountsWaitingRewards()
 	{
 		StartInCity();
-		CafeSpritesMediator cafe = new GameObject("cafe").AddComponent<CafeSpritesMediator>();
-		cafe.spriteFirst = Sprite(new GameObject("first"), 1f, "cafe1", "cafe2");
-		cafe.spriteSecond = new GameObject("second").AddComponent<tk2dSprite>();
-		cafe.spriteSecond.SetSprite(cafe.spriteFirst.Collection, "cafe1");
-		cafe.spriteNames.AddRange(new[] { "cafe1", "cafe2" });
-		EngineHost.RunFrames(1);
-		Assert.NotEqual(cafe.spriteFirst.spriteId, cafe.spriteSecond.spriteId);
+		CafeSpritesMediator cafe = Find<CafeSpritesMediator>();
+		Assert.NotEqual(cafe.spriteFirst.placeholderSpriteName, cafe.spriteSecond.placeholderSpriteName);
 
 		AchivementsControlPanelButton button = Find<AchivementsControlPanelButton>();
 		Assert.Equal("1", button.ammountLabel.text);

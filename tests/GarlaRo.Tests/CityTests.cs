@@ -167,7 +167,6 @@ public class CityTests : IDisposable
 	{
 		StartInCity();
 		HouseTopPanel panel = Go<HouseTopPanel>("House", () => GameHost.Execute("tap CityButtonsBehavier ShowHouse"));
-		panel.objectsToHide = new[] { new GameObject("counters") };
 		StorageButton storage = Find<StorageButton>();
 		storage.gameObject.SetActive(false);
 		storage.storageCamera = new GameObject("camera").AddComponent<Camera>();

@@ -16,24 +16,6 @@ public class PlayerDataTests : IDisposable
 		ForgetPlayer();
 	}
 
-	/// <summary>Closes the open windows and those waiting behind them, handing each to a_onActive
-	/// first; returns the types closed.</summary>
-	private static List<winSystem.BaseWindow.EType> CloseWindows(Action<winSystem.BaseWindow> a_onActive = null)
-	{
-		winSystem.WinManager windows = Singleton<winSystem.WinManager>.instance;
-		List<winSystem.BaseWindow.EType> closed = new List<winSystem.BaseWindow.EType>();
-		Action<winSystem.BaseWindow.EType> onClosed = closed.Add;
-		windows.OnWindowClosed += onClosed;
-		for (int i = 0; i < 8 && windows.activeWindow != null; i++)
-		{
-			a_onActive?.Invoke(windows.activeWindow);
-			windows.CloseActiveWindow();
-			EngineHost.RunFrames(2);
-		}
-		windows.OnWindowClosed -= onClosed;
-		return closed;
-	}
-
 	[Fact]
 	public void AchievementRewardClaimLeavesThePendingList()
 	{

@@ -39,10 +39,7 @@ public class StorageTests : IDisposable
 	/// <summary>Closes the open windows (the inbox) and opens the storage.</summary>
 	private static StorageWindow ShowStorage()
 	{
-		while (Singleton<WinManager>.instance.activeWindow != null)
-		{
-			Singleton<WinManager>.instance.CloseActiveWindow();
-		}
+		CloseWindows();
 		WinHelper.ShowStorage();
 		EngineHost.RunFrames(3);
 		return StorageWindow.instance;

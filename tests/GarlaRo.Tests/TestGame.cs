@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -44,5 +45,23 @@ public static class TestGame
 		a_action();
 		Assert.True(EngineHost.RunUntil(() => GameHost.server.log.Skip(from).Contains(a_request), 10));
 		EngineHost.RunFrames(3);
+	}
+
+	/// <summary>Closes the open windows and those waiting behind them, handing each to a_onActive
+	/// first; returns the types closed.</summary>
+	public static List<winSystem.BaseWindow.EType> CloseWindows(Action<winSystem.BaseWindow> a_onActive = null)
+	{
+		winSystem.WinManager windows = Singleton<winSystem.WinManager>.instance;
+		List<winSystem.BaseWindow.EType> closed = new List<winSystem.BaseWindow.EType>();
+		Action<winSystem.BaseWindow.EType> onClosed = closed.Add;
+		windows.OnWindowClosed += onClosed;
+		for (int i = 0; i < 8 && windows.activeWindow != null; i++)
+		{
+			a_onActive?.Invoke(windows.activeWindow);
+			windows.CloseActiveWindow();
+			EngineHost.RunFrames(2);
+		}
+		windows.OnWindowClosed -= onClosed;
+		return closed;
 	}
 }

@@ -20,6 +20,7 @@ public class GameModel : Singleton<GameModel>
 	public DataManager dataManager = new DataManager();
 
 	private bool mLaunched;
+	private bool mJoiningRealNetwork;
 	private ADS.FCAdsManager mAdsManager;
 	private AppsFlyerWrapper mAppsFlyer;
 	private Communication.ServerURLInitializer mUrlInitializer;
@@ -55,7 +56,8 @@ public class GameModel : Singleton<GameModel>
 		mUrlInitializer = new Communication.ServerURLInitializer();
 		mUrlInitializer.OnComplete += OnSettingsFetched;
 		mUrlInitializer.Run();
-		bool realNetwork = FirstSessionData.GetCurrentState() == FirstSessionData.EState.JoinedToSocialNetwork;
+		bool realNetwork = mJoiningRealNetwork || FirstSessionData.GetCurrentState() == FirstSessionData.EState.JoinedToSocialNetwork;
+		mJoiningRealNetwork = false;
 		Singleton<Social.SNManager>.instance.InitNetwork(realNetwork, StartLogin);
 	}
 
@@ -66,6 +68,16 @@ public class GameModel : Singleton<GameModel>
 
 	public static void RestartGame()
 	{
+		instance.Restart();
+	}
+
+	/// <summary>
+	/// Starts again on the real social network, which the player has just logged in to: the game
+	/// logs in as that user, and the login records the join, so later starts stay on it.
+	/// </summary>
+	public static void RestartOnRealNetwork()
+	{
+		instance.mJoiningRealNetwork = true;
 		instance.Restart();
 	}
 

@@ -52,6 +52,22 @@ public class LoginTests : IDisposable
 	}
 
 	[Fact]
+	public void GuestLogsInToFacebookFromTheConnectWindowAndLaterStartsStayOnIt()
+	{
+		TestGame.StartAsSeedPlayer();
+		Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "City", 5));
+		TestGame.CloseWindows();
+		GameHost.Execute("tap CityButtonsBehavier ShowTop");
+		GameHost.Execute("tap TIToggleController OnSecondToggleClick");
+		TestGame.Expect("getABTests", () => GameHost.Execute("tap SocialConnectWindow OnLoginClick"));
+		JsonObject player = GameHost.server.players[Singleton<User>.instance.playerData.id];
+		Assert.Equal(("fb", Facebook.Unity.AccessToken.CurrentAccessToken.TokenString), ((string)player["social_network"], (string)player["token"]));
+
+		TestGame.Expect("getABTests", GameHost.Start);
+		Assert.Equal((string)player["user_id"], Singleton<User>.instance.playerData.id);
+	}
+
+	[Fact]
 	public void UnreachableServerOffersRestart()
 	{
 		GameHost.StartServer();

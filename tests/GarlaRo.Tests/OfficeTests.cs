@@ -110,10 +110,9 @@ public class OfficeTests : IDisposable
 		int price = Singleton<Office>.instance.GetActiveWorkFinishPrice();
 		slot.FinishWork();
 		EngineHost.RunFrames(3);
-		NotEnoughMoney.Info info = MoneyInfo();
-		Assert.True(info.currency);
-		Assert.Equal(price - 1, info.amount);
-		Assert.Equal(RequestBehaviour.Requests.workSpeedUp, info.buyRequest.request);
+		NotEnoughMoney window = (NotEnoughMoney)Window();
+		Assert.Equal(((price - 1).ToString(), "Gold"), (window.amountLabel.text, window.currencyLabel.text));
+		Assert.Equal(RequestBehaviour.Requests.workSpeedUp, MoneyInfo().buyRequest.request);
 		Assert.False(Sent("workSpeedUp"));
 		Assert.True(Singleton<Office>.instance.hasActiveWork);
 	}

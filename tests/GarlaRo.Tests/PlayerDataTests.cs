@@ -16,20 +16,38 @@ public class PlayerDataTests : IDisposable
 		ForgetPlayer();
 	}
 
+	/// <summary>The texts of the labels under the window's object, the empty ones left out.</summary>
+	private static string[] Labels(Component a_window)
+	{
+		return a_window.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != "").ToArray();
+	}
+
+	private static string Gold()
+	{
+		return ((TopPanelGoldComponent)GameHost.Find("TopPanelGoldComponent")).valueLabel.text;
+	}
+
 	[Fact]
-	public void AchievementRewardClaimLeavesThePendingList()
+	public void AchievementsWindowShowsEachAchievementAndClaimsItsWaitingRewards()
 	{
 		JsonObject player = StartAsSeedPlayer();
-		AchievementsProgress progress = Singleton<User>.instance.playerData.achievements;
-		Assert.Equal("stylist", Singleton<Achievements>.instance.FindAchievementById(1).name);
-		Assert.Equal(1, progress.GetAchivementsToGetCount());
-		Assert.Equal(2, progress.GetActiveReward(1));
+		CloseWindows();
+		GameHost.Execute("tap CityButtonsBehavier ShowAchivementsWindow");
+		winSystem.BaseWindow window = Singleton<winSystem.WinManager>.instance.activeWindow;
+		Assert.Equal(new[] { "Stylist", "3", "14/100", "10", "Hard worker", "1", "3/5" }, Labels(window));
+		AchivementsControlPanelButton counter = (AchivementsControlPanelButton)GameHost.Find("AchivementsControlPanelButton");
 
-		Expect("receiveAchievementBonus", () => Assert.True(progress.RewardReceived(1)));
+		Expect("receiveAchievementBonus", () => GameHost.Execute("tap AchievementSlot OnClaimClick"));
+		Assert.Equal(("1", "20", "50"), (counter.ammountLabel.text, Labels(window)[3], Gold()));
+		Expect("receiveAchievementBonus", () => GameHost.Execute("tap AchievementSlot OnClaimClick"));
+		Assert.False(counter.ammountSection.activeSelf);
+		Assert.Equal("70", Gold());
+		Assert.Equal(3, (int)player["achievements"]["1"]["claimed"]);
 
-		Assert.Equal(3, progress.GetActiveReward(1));
-		Assert.Equal(2, (int)player["achievements"]["1"]["claimed"]);
-		Assert.Equal(50, (int)player["user"]["moneyReal"]);
+		int from = GameHost.server.log.Count;
+		window.GetComponentsInChildren<AchievementSlot>()[1].OnClaimClick();
+		EngineHost.RunFor(1);
+		Assert.Equal(from, GameHost.server.log.Count);
 	}
 
 	[Fact]
@@ -48,35 +66,34 @@ public class PlayerDataTests : IDisposable
 	}
 
 	[Fact]
-	public void InboxEventsAreCountedAndAdminBonusClaimed()
+	public void InboxWindowListsTheGiftsAndClaimsThem()
 	{
 		JsonObject player = StartAsSeedPlayer();
 		Inbox inbox = Singleton<Inbox>.instance;
-		Assert.Equal(2, inbox.GetItemsCount());
 		Assert.Equal(2, inbox.friendsHelp.GetHelpSkill(9001));
-		Assert.Equal("bot-2", inbox.friendsHelp.AllHelpedFriends().Single().friendSocialID);
-		Assert.Equal(UserResource.EType.Gold, inbox.adminBonus.AllBonuses()["gift-1"].type);
+		CloseWindows();
+		GameHost.Execute("tap CityButtonsBehavier OpenInbox");
+		Assert.Equal(new[] { "15", "Leo" }, Labels(Singleton<winSystem.WinManager>.instance.activeWindow));
 
-		Expect("receiveAdminBonus", () => inbox.adminBonus.OnGetBonus("gift-1"));
-
-		Assert.Equal(1, inbox.GetItemsCount());
+		Expect("receiveAdminBonus", () => GameHost.Execute("tap InboxSlot OnClaimClick"));
+		GameHost.Execute("tap InboxSlot OnClaimClick");
+		Assert.Equal(0, inbox.GetItemsCount());
+		Assert.Equal("55", Gold());
 		Assert.DoesNotContain(player["inbox"].AsArray(), e => (string)e["class"] == "AdminBonus");
-		Assert.Equal(55, (int)player["user"]["moneyReal"]);
 	}
 
 	[Fact]
-	public void LevelUpEventBuildsTheRewardsAndAsksForTheLevelWindow()
+	public void LevelUpEventShowsTheLevelAndItsRewards()
 	{
 		JsonObject player = StartAsSeedPlayer();
 		player["pendingEvents"].AsArray().Add(JsonNode.Parse("{\"name\":\"levelUp\",\"level\":7,\"bonus\":{\"moneyGame\":\"200\",\"moneyReal\":\"2\",\"tickets\":\"3\",\"energy\":\"5\"}}"));
-		PropertyInfo info = typeof(winSystem.BaseWindow).GetProperty("shownInfo", BindingFlags.Instance | BindingFlags.NonPublic);
-		winSystem.NewLevelInfo shown = null;
+		string[] shown = null;
 
 		Expect("receiveDailyBonus", Singleton<DailyBonus>.instance.OnRecieveDailyBonus);
-		CloseWindows(w => shown = shown ?? info.GetValue(w) as winSystem.NewLevelInfo);
+		CloseWindows(w => shown = shown ?? (w is winSystem.NewLevelWindow ? Labels(w).Concat(w.GetComponentsInChildren<ResourceIconDrawer>()
+			.Select(i => i.icon.spriteName).Where(n => n != "")).ToArray() : null));
 
-		Assert.Equal(7, shown.level);
-		Assert.Equal(new[] { "Silver 200", "Gold 2", "Tickets 3", "MaxEnergy 5" }, shown.rewards.Select(r => r.type + " " + r.value));
+		Assert.Equal(new[] { "7", "200", "2", "3", "5", "icon_silver", "icon_gold", "icon_tickets", "icon_maxenergy" }, shown);
 	}
 
 	[Fact]

@@ -55,8 +55,6 @@ public class TopPanelTests : IDisposable
 		bool ended = false;
 		TopPanelChangeAnimHelper.AnimUserResource(Find<TopPanelSilverComponent>().transform, new UserResource(UserResource.EType.Gold, "15"), () => ended = true);
 		Expect("receiveAdminBonus", () => Singleton<Inbox>.instance.adminBonus.OnGetBonus("gift-1"));
-		// The claim's resources as an answer brings them: no game code takes them in after this claim yet.
-		Singleton<User>.instance.ParseResources(JSON.Parse(player["user"].ToJsonString()));
 		Assert.InRange(int.Parse(Gold()), 41, 54);
 
 		EngineHost.RunFor(2);

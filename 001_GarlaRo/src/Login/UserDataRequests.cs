@@ -20,6 +20,14 @@ namespace Login
 			RequestBehaviour.Requests.cheatBuy, RequestBehaviour.Requests.energyBuy, RequestBehaviour.Requests.useBuff };
 
 		/// <summary>
+		/// The office's finishes, the tops' award and the claims of achievement, daily and admin
+		/// bonuses, whose answers bring the resources.
+		/// </summary>
+		private static readonly RequestBehaviour.Requests[] RESOURCE_REQUESTS = { RequestBehaviour.Requests.workSpeedUp,
+			RequestBehaviour.Requests.receiveWorkBonus, RequestBehaviour.Requests.topsReceiveReward, RequestBehaviour.Requests.receiveAchievementBonus,
+			RequestBehaviour.Requests.receiveDailyBonus, RequestBehaviour.Requests.receiveAdminBonus };
+
+		/// <summary>
 		/// a_onLoaded, if any, runs when every answer is in. The bots come first: they are the
 		/// friends that the inbox's help events name.
 		/// </summary>
@@ -30,14 +38,15 @@ namespace Login
 			requests.SetHandler(RequestBehaviour.Requests.getCurrentUser, HandleCurrentUser);
 			requests.SetHandler(RequestBehaviour.Requests.getSkillImprovements, a => Singleton<TrainingRoom>.instance.Parse(a["body"]));
 			requests.SetHandler(RequestBehaviour.Requests.getABTests, a => Singleton<GameModel>.instance.abTests.ParseABTests(a["body"]));
-			requests.SetHandler(RequestBehaviour.Requests.workSpeedUp, a => Singleton<User>.instance.ParseResources(a["body"]));
-			requests.SetHandler(RequestBehaviour.Requests.receiveWorkBonus, a => Singleton<User>.instance.ParseResources(a["body"]));
 			requests.SetHandler(RequestBehaviour.Requests.improveSkill, HandleUser);
-			requests.SetHandler(RequestBehaviour.Requests.topsReceiveReward, a => Singleton<User>.instance.ParseResources(a["body"]));
 			BaseShopOperations.SetAnswerHandlers(requests);
 			// The tops start afresh with each login; their first use sets their handlers.
 			Singleton<GarlaRo.Tops.Game.TGDataManager>.instance.Reset();
 			requests.eventParser.SetListener(EVENT_LEVEL_UP, LevelUpEvents.Parse);
+			foreach (RequestBehaviour.Requests resourceRequest in RESOURCE_REQUESTS)
+			{
+				requests.SetHandler(resourceRequest, a => Singleton<User>.instance.ParseResources(a["body"]));
+			}
 			foreach (RequestBehaviour.Requests storageRequest in STORAGE_REQUESTS)
 			{
 				requests.SetHandler(storageRequest, HandleStorage);

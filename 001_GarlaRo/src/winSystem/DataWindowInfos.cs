@@ -119,10 +119,25 @@ namespace winSystem
 	}
 
 	/// <summary>
-	/// The window that offers money when the player lacks it.
+	/// The window that tells the player the amount they lack, and its currency.
 	/// </summary>
 	public class NotEnoughMoney : BaseWindow
 	{
+		public UILabel amountLabel;
+		public UILabel currencyLabel;
+
+		public override EType windowType
+		{
+			get { return EType.NotEnoughMoney; }
+		}
+
+		protected override void onShow(BaseWindowInfo a_info)
+		{
+			Info info = (Info)a_info;
+			amountLabel.text = info.amount.ToString();
+			currencyLabel.text = Singleton<FCLocalization>.instance.GetStr(info.currency ? "ET_SO_GOLD" : "ET_SO_SILVER");
+		}
+
 		/// <summary>
 		/// The missing amount, its currency (true for gold), and the purchase to send once paid.
 		/// </summary>

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the player's data that the game asks for after login, and the
-// claims of achievement, daily and admin bonuses. Game-wide data comes from the seed's "game"; the
-// player's own from its keys user, achievements, dailyBonus, inbox, work, tryedItems, trySets,
-// promotions and abTests. Times left are kept as deadlines (key + "At", unix seconds).
+// claims of achievement, daily and admin bonuses, answered with the player's resources. Game-wide
+// data comes from the seed's "game"; the player's own from its keys user, achievements, dailyBonus,
+// inbox, work, tryedItems, trySets, promotions and abTests. Times left are kept as deadlines
+// (key + "At", unix seconds).
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -87,7 +88,7 @@ namespace GameServer
 			int claimed = (int)state["claimed"] + 1;
 			state["claimed"] = claimed;
 			Give(p, "gold", int.Parse((string)entry["bonuses"][claimed - 1]));
-			return null;
+			return ShowResources(p);
 		}
 
 		/// <summary>Gives the reward of the streak's day, once a day.</summary>
@@ -103,7 +104,7 @@ namespace GameServer
 			Give(p, "gold", (int)reward["gold"]);
 			Give(p, "tickets", (int)reward["tickets"]);
 			p["dailyBonus"]["received"] = true;
-			return null;
+			return ShowResources(p);
 		}
 
 		/// <summary>Gives the admin bonus of that id (its first resource) and takes it from the inbox.</summary>
@@ -119,7 +120,7 @@ namespace GameServer
 			JsonNode resource = bonus["data"]["bonuses"][0];
 			Give(p, (string)resource["type"], int.Parse((string)resource["value"]));
 			inbox.Remove(bonus);
-			return null;
+			return ShowResources(p);
 		}
 
 		private static JsonObject Game(Call c)

@@ -110,7 +110,6 @@ public class GameModel : Singleton<GameModel>
 	{
 		Debug.Log("GameModel: logged in as " + Singleton<User>.instance.playerData.id);
 		Singleton<FCLocalization>.instance.LoadLocaleFromServer();
-		Gallator.Utils.System.LowMemory.LowMemoryLogic.ShowMessageIfNeeded();
 		mLogin.RunPostLoading(OnPostLoading);
 	}
 
@@ -121,12 +120,14 @@ public class GameModel : Singleton<GameModel>
 
 	/// <summary>
 	/// The player's data is asked for once the content is in: its parsers look items up in the
-	/// shop catalogue.
+	/// shop catalogue. The windows that it and the low-memory alert ask for wait for the city.
 	/// </summary>
 	private void OnPostLoading()
 	{
 		if (dataManager.inited)
 		{
+			Singleton<winSystem.WinManager>.instance.Hold();
+			Gallator.Utils.System.LowMemory.LowMemoryLogic.ShowMessageIfNeeded();
 			Login.UserDataRequests.Load(OnUserDataLoaded);
 		}
 		else
@@ -150,7 +151,7 @@ public class GameModel : Singleton<GameModel>
 		Debug.Log("GameModel: player's data loaded");
 		if (!Singleton<User>.instance.isNewUser)
 		{
-			Singleton<SceneTeleporter>.instance.GoByShortcut("City", false, false);
+			GoToCity();
 		}
 		else
 		{
@@ -163,7 +164,22 @@ public class GameModel : Singleton<GameModel>
 	{
 		mCharacterCreation.Dispose();
 		mCharacterCreation = null;
+		GoToCity();
+	}
+
+	/// <summary>
+	/// The start ends in the city: the windows held for it open once it has loaded.
+	/// </summary>
+	private void GoToCity()
+	{
+		Singleton<SceneTeleporter>.instance.OnSceneLoaded += OnCityLoaded;
 		Singleton<SceneTeleporter>.instance.GoByShortcut("City", false, false);
+	}
+
+	private void OnCityLoaded()
+	{
+		Singleton<SceneTeleporter>.instance.OnSceneLoaded -= OnCityLoaded;
+		Singleton<winSystem.WinManager>.instance.Release();
 	}
 
 	private void Restart()
@@ -183,6 +199,7 @@ public class GameModel : Singleton<GameModel>
 			mCharacterCreation = null;
 		}
 		dataManager.OnInit -= OnDataManagerInited;
+		Singleton<SceneTeleporter>.instance.OnSceneLoaded -= OnCityLoaded;
 		mUrlInitializer.OnComplete -= OnSettingsFetched;
 		mErrorHandler.Reset();
 		SingletonBehaviour<RequestBehaviour>.instance.Reset();

@@ -16,14 +16,6 @@ public class CityTests : IDisposable
 		ForgetPlayer();
 	}
 
-	/// <summary>Starts as the seed's player p1, whom the game takes to the city.</summary>
-	private static void StartInCity()
-	{
-		StartAsSeedPlayer();
-		Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "City", 5));
-		EngineHost.RunFrames(2);
-	}
-
 	private static T Find<T>() where T : Component
 	{
 		return (T)GameHost.Find(typeof(T).Name);

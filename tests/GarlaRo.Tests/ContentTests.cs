@@ -188,24 +188,21 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
-	public void LowMemoryWarningAfterACrashOnlyOnALowMemoryDevice()
+	public void AfterACrashTheCityShowsTheLowMemoryAlertOnlyOnALowMemoryDevice()
 	{
 		StartAsSeedPlayer();
-		Singleton<winSystem.WinManager>.instance.Reset();
 		try
 		{
-			SystemInfo.systemMemorySize = 2048;
-			LowMemoryLogic.Init();
-			LowMemoryLogic.Init();
-			LowMemoryLogic.ShowMessageIfNeeded();
-			EngineHost.RunFrames(2);
-			Assert.DoesNotContain("low on memory", GameHost.Screen());
-
-			SystemInfo.systemMemorySize = 512;
-			LowMemoryLogic.Init();
-			LowMemoryLogic.ShowMessageIfNeeded();
-			EngineHost.RunFrames(2);
-			Assert.Contains("Your device is low on memory.", GameHost.Screen());
+			foreach (int memory in new[] { 2048, 512 })
+			{
+				PlayerPrefs.SetInt("MemoryCrashDetector.running", 1);
+				SystemInfo.systemMemorySize = memory;
+				LowMemoryLogic.Init();
+				Expect("getABTests", GameHost.Start);
+				Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "City", 5));
+				EngineHost.RunFrames(3);
+				Assert.Equal(memory < 1024, GameHost.Screen().Contains("Your device is low on memory."));
+			}
 		}
 		finally
 		{

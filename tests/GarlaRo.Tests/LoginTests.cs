@@ -54,8 +54,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void GuestLogsInToFacebookFromTheConnectWindowAndLaterStartsStayOnIt()
 	{
-		TestGame.StartAsSeedPlayer();
-		Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "City", 5));
+		TestGame.StartInCity();
 		TestGame.CloseWindows();
 		GameHost.Execute("tap CityButtonsBehavier ShowTop");
 		GameHost.Execute("tap TIToggleController OnSecondToggleClick");

@@ -51,18 +51,21 @@ public class PlayerDataTests : IDisposable
 	}
 
 	[Fact]
-	public void DailyBonusIsParsedAndClaimed()
+	public void TheCityShowsTheDailyBonusWhichIsClaimedOnce()
 	{
-		JsonObject player = StartAsSeedPlayer();
-		DailyBonus bonus = Singleton<DailyBonus>.instance;
-		Assert.Equal(3, bonus.days);
-		Assert.Equal(1, bonus.GetActiveDayReward().gold);
-		Assert.Equal(2, bonus.GetActiveDayReward().tickets);
+		// The window is asked for once a run of the game: this start counts as a new run.
+		typeof(DailyBonus).GetField("mOpenDailyRequest", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Singleton<DailyBonus>.instance, false);
+		JsonObject player = StartInCity();
+		winSystem.DailyBonusWindow window = (winSystem.DailyBonusWindow)Singleton<winSystem.WinManager>.instance.activeWindow;
+		Assert.Equal(new[] { "1", "2", "1,2", "1,3", "3,3" }, window.dayRewards.Select(d => string.Join(",", Labels(d))));
+		Assert.Equal(new[] { "1", "2" }, Labels(window.todayReward));
+		Assert.Equal(window.dayRewards[2].transform, window.todayMark.transform.parent);
 
-		Expect("receiveDailyBonus", bonus.OnRecieveDailyBonus);
-
+		Expect("receiveDailyBonus", () => GameHost.Execute("tap DailyBonusWindow OnClaimClick"));
+		Assert.Equal(("41", "10"), (Gold(), ((TopPanelTicketsComponent)GameHost.Find("TopPanelTicketsComponent")).valueLabel.text));
+		Expect("receiveDailyBonus", Singleton<DailyBonus>.instance.OnRecieveDailyBonus);
+		Assert.Equal(("41", 10), (Gold(), Singleton<User>.instance.tickets));
 		Assert.True((bool)player["dailyBonus"]["received"]);
-		Assert.Equal(10, (int)player["user"]["tickets"]);
 	}
 
 	[Fact]
@@ -161,7 +164,7 @@ public class PlayerDataTests : IDisposable
 	[Fact]
 	public void DailyBonusWindowIsAskedForOnce()
 	{
-		GameHost.Start();
+		StartInCity();
 		CloseWindows();
 		DailyBonus bonus = new DailyBonus();
 		bonus.Parse(JSON.Parse("{\"days\":1}"), true);

@@ -115,6 +115,8 @@ public class StorageTests : IDisposable
 
 		Slot(402).OnBuyClick();
 		Assert.Equal("button_warning", EngineHost.PlayedSounds.Last());
+		Assert.Equal(BaseWindow.EType.NotEnoughMoney, Singleton<WinManager>.instance.activeWindow.windowType);
+		Singleton<WinManager>.instance.CloseActiveWindow();
 
 		Slot(401).OnBuyClick();
 		Slot(401).OnBuyClick();

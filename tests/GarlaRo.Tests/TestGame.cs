@@ -23,6 +23,16 @@ public static class TestGame
 		return player;
 	}
 
+	/// <summary>Starts the game as the seed's player p1, as StartAsSeedPlayer does, and runs until the
+	/// game has taken the player to the city.</summary>
+	public static JsonObject StartInCity(Action<JsonObject> a_change = null)
+	{
+		JsonObject player = StartAsSeedPlayer(a_change);
+		Assert.True(EngineHost.RunUntil(() => EngineHost.CurrentScene == "City", 5));
+		EngineHost.RunFrames(2);
+		return player;
+	}
+
 	/// <summary>Starts the game as a new guest and runs until its data is in.</summary>
 	public static void StartAsNewGuest()
 	{

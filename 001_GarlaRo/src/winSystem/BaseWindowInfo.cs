@@ -14,11 +14,12 @@ namespace winSystem
 		}
 
 		/// <summary>
-		/// An urgent window opens at once over the open ones; another waits until they close.
+		/// An urgent window opens at once over the open ones; another waits until they close. A
+		/// window is urgent unless its info says otherwise.
 		/// </summary>
 		public virtual bool isUrgent
 		{
-			get { return false; }
+			get { return true; }
 		}
 
 		protected virtual bool isEqual(BaseWindowInfo a_info)

@@ -20,5 +20,13 @@ namespace winSystem
 		{
 			get { return BaseWindow.EType.NewLevel; }
 		}
+
+		/// <summary>
+		/// A level reached in a show waits for the show's windows.
+		/// </summary>
+		public override bool isUrgent
+		{
+			get { return false; }
+		}
 	}
 }

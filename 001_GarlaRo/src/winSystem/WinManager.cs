@@ -6,7 +6,8 @@ namespace winSystem
 {
 	/// <summary>
 	/// Opens and closes the windows. One window is active at a time: another info waits in turn
-	/// until the open windows close, unless it is urgent. A window object comes from the prefab
+	/// until the open windows close, unless it is urgent. While the game starts, the windows that
+	/// are not urgent wait for the scene it starts in (see Hold). A window object comes from the prefab
 	/// "Windows/&lt;type&gt;" and is kept, closed, for the next info of its type until the scene
 	/// changes (or destroyed at once when WindowToRegister says so).
 	/// </summary>
@@ -21,6 +22,7 @@ namespace winSystem
 		private readonly List<BaseWindow> mWindows = new List<BaseWindow>();
 		private readonly List<BaseWindowInfo> mWaiting = new List<BaseWindowInfo>();
 		private GameObject mRoot;
+		private bool mHeld;
 
 		/// <summary>
 		/// The open windows, the active one last.
@@ -45,7 +47,7 @@ namespace winSystem
 			{
 				return;
 			}
-			if (mOpened.Count > 0 && !a_info.isUrgent)
+			if ((mOpened.Count > 0 || mHeld) && !a_info.isUrgent)
 			{
 				mWaiting.Add(a_info);
 				return;
@@ -66,7 +68,27 @@ namespace winSystem
 				DestroyWindow(a_window);
 			}
 			SaveCalls.Call(OnWindowClosed, type);
-			if (mOpened.Count == 0 && mWaiting.Count > 0)
+			OpenWaiting();
+		}
+
+		/// <summary>
+		/// From now until Release, the windows that are not urgent wait, even with none open: the
+		/// game holds those it asks for while it starts, until the scene it starts in has come.
+		/// </summary>
+		public void Hold()
+		{
+			mHeld = true;
+		}
+
+		public void Release()
+		{
+			mHeld = false;
+			OpenWaiting();
+		}
+
+		private void OpenWaiting()
+		{
+			if (mOpened.Count == 0 && mWaiting.Count > 0 && !mHeld)
 			{
 				BaseWindowInfo next = mWaiting[0];
 				mWaiting.RemoveAt(0);
@@ -140,6 +162,7 @@ namespace winSystem
 				UnityEngine.Object.Destroy(mRoot);
 			}
 			mRoot = null;
+			mHeld = false;
 		}
 
 		/// <summary>

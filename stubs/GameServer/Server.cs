@@ -24,6 +24,9 @@ namespace GameServer
 		/// <summary>Every player, by user id.</summary>
 		public readonly Dictionary<string, JsonObject> players = new Dictionary<string, JsonObject>();
 		public readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
+		/// <summary>The sessions that get the player's waiting events: the game listens for them once
+		/// it asks for the player's data.</summary>
+		internal readonly HashSet<string> listening = new HashSet<string>();
 		public readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
 		public readonly JsonObject seed;
 		/// <summary>The names of the requests answered, in order.</summary>
@@ -216,7 +219,14 @@ namespace GameServer
 			{
 				reply["body"] = body;
 			}
-			PushEvents();
+			if (name == "getCurrentUser")
+			{
+				server.listening.Add(sid);
+			}
+			if (server.listening.Contains(sid))
+			{
+				PushEvents();
+			}
 			return reply;
 		}
 

@@ -86,16 +86,12 @@ public class PlayerDataTests : IDisposable
 	}
 
 	[Fact]
-	public void LevelUpEventShowsTheLevelAndItsRewards()
+	public void ALevelUpWaitingAtTheStartShowsTheLevelAndItsRewardsInTheCity()
 	{
-		JsonObject player = StartAsSeedPlayer();
-		player["pendingEvents"].AsArray().Add(JsonNode.Parse("{\"name\":\"levelUp\",\"level\":7,\"bonus\":{\"moneyGame\":\"200\",\"moneyReal\":\"2\",\"tickets\":\"3\",\"energy\":\"5\"}}"));
+		StartInCity(p => p["pendingEvents"].AsArray().Add(JsonNode.Parse("{\"name\":\"levelUp\",\"level\":7,\"bonus\":{\"moneyGame\":\"200\",\"moneyReal\":\"2\",\"tickets\":\"3\",\"energy\":\"5\"}}")));
 		string[] shown = null;
-
-		Expect("receiveDailyBonus", Singleton<DailyBonus>.instance.OnRecieveDailyBonus);
 		CloseWindows(w => shown = shown ?? (w is winSystem.NewLevelWindow ? Labels(w).Concat(w.GetComponentsInChildren<ResourceIconDrawer>()
 			.Select(i => i.icon.spriteName).Where(n => n != "")).ToArray() : null));
-
 		Assert.Equal(new[] { "7", "200", "2", "3", "5", "icon_silver", "icon_gold", "icon_tickets", "icon_maxenergy" }, shown);
 	}
 

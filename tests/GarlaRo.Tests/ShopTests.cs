@@ -29,7 +29,8 @@ public class ShopTests : IDisposable
 
 	private static void Go(string a_shortcut, Action<JsonObject> a_change = null)
 	{
-		sPlayer = StartAsSeedPlayer(a_change);
+		sPlayer = StartInCity(a_change);
+		CloseWindows();
 		Singleton<SceneTeleporter>.instance.GoByShortcut(a_shortcut);
 		EngineHost.RunFrames(3);
 	}

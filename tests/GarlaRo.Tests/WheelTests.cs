@@ -30,9 +30,8 @@ public class WheelTests : IDisposable
 	/// 2 tickets 3, 3 item 105, 4 silver 150, 5 one spin, 6 tickets 1, 7 jackpot 100 gold).</summary>
 	private WheelOfFortuneWindow Open(int a_win, Action<JsonObject> a_change = null)
 	{
-		StartAsSeedPlayer(a_change);
-		EngineHost.LoadLevelNow("City");
-		EngineHost.RunFrames(3);
+		StartInCity(a_change);
+		CloseWindows();
 		JsonArray sectors = (JsonArray)GameHost.server.seed["game"]["wheel"]["sectors"];
 		mSavedSectors = sectors.DeepClone();
 		for (int i = 0; i < sectors.Count; i++)

@@ -94,15 +94,18 @@ public static class GameHost
 		EngineHost.RunFor(SECONDS_PER_LINE);
 	}
 
-	/// <summary>Finds an active component of the named type in the open scene; one the game made
-	/// comes before a blank placeholder (a prefab no scene held, which the game copies).</summary>
+	/// <summary>Finds an active component of the named type in the open scene, "Type#N" the N-th
+	/// (1 the first) in the screen's order; those the game made come before blank placeholders (a
+	/// prefab no scene held, which the game copies).</summary>
 	public static Component Find(string componentType)
 	{
-		Component[] found = EngineHost.AllObjects
+		string[] typeAndIndex = componentType.Split('#');
+		return EngineHost.AllObjects
 			.Where(go => go.activeInHierarchy)
 			.SelectMany(go => go.GetComponents<Component>())
-			.Where(c => c.GetType().Name == componentType).ToArray();
-		return found.FirstOrDefault(c => !EngineHost.IsPlaceholder(c.gameObject)) ?? found.FirstOrDefault();
+			.Where(c => c.GetType().Name == typeAndIndex[0])
+			.OrderBy(c => EngineHost.IsPlaceholder(c.gameObject))
+			.ElementAtOrDefault(typeAndIndex.Length > 1 ? int.Parse(typeAndIndex[1]) - 1 : 0);
 	}
 
 	/// <summary>Calls the handler that the component's button would call.</summary>

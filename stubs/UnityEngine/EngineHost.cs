@@ -47,7 +47,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>Whether the object is, or lies under, a blank placeholder that stands for
-		/// art or a prefab no scene held.</summary>
+		/// art or a prefab no scene held; a copy the game made is not one, wherever it hangs, but a
+		/// placeholder copied along inside it still is.</summary>
 		public static bool IsPlaceholder(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
@@ -55,6 +56,10 @@ namespace UnityEngine
 				if (t.gameObject.m_Placeholder)
 				{
 					return true;
+				}
+				if (t.gameObject.m_Instantiated)
+				{
+					return false;
 				}
 			}
 			return false;

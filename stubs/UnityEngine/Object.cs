@@ -216,6 +216,7 @@ namespace UnityEngine
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
 		internal bool m_Placeholder;
+		internal bool m_Instantiated;
 		private Transform m_Transform;
 
 		public GameObject() : this("New Game Object")

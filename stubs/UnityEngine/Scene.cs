@@ -383,6 +383,8 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CloneObject(original, map);
 			clone.name = original.name + "(Clone)";
+			clone.m_Placeholder = false;
+			clone.m_Instantiated = true;
 			foreach (KeyValuePair<Object, Object> pair in map)
 			{
 				Component c = pair.Value as Component;
@@ -408,6 +410,7 @@ namespace UnityEngine
 			clone.m_ActiveSelf = original.m_ActiveSelf;
 			clone.tag = original.tag;
 			clone.layer = original.layer;
+			clone.m_Placeholder = original.m_Placeholder;
 			map[original] = clone;
 			map[original.transform] = clone.transform;
 			foreach (Component c in original.m_Components)
@@ -558,6 +561,7 @@ namespace UnityEngine
 				string[] p = e[0].Split('=');
 				int slash = p[0].IndexOf('/');
 				GameObject at = created.First(c => c.gameObject.name == p[0].Substring(0, slash)).transform.Find(p[0].Substring(slash + 1)).gameObject;
+				at.m_Placeholder = false;
 				Type type = EngineHost.ResolveType(p[1]);
 				Component c = Resources.SetValues(at.GetComponent(type) ?? CreateComponent(at, type), e);
 				FillReferences(c, at.m_Components.Where(x => !(x is Transform)).Concat(all).ToList(), s_PlaceholderDepth, new List<Type> { c.GetType() });

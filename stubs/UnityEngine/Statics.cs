@@ -576,6 +576,7 @@ namespace UnityEngine
 					}
 					parent = child;
 				}
+				parent.gameObject.m_Placeholder = false;
 				Type type = EngineHost.ResolveType(entry[1]);
 				Component c = parent.GetComponent(type) ?? Scene.CreateComponent(parent.gameObject, type);
 				placed.Add(c);

@@ -86,10 +86,20 @@ public class CityTests : IDisposable
 		Assert.False(slots[0].gameObject.activeInHierarchy);
 		GameHost.Execute("tap CityControllPanel OnFriendsButtonClick");
 
-		Assert.Equal("Mia", Go<HouseSceneLogic>("friendHome", () => slots[1].SendMessage("OnClick")).friendOwner.name);
+		Assert.Equal("Leo", Go<HouseSceneLogic>("friendHome", () => GameHost.Execute("tap FriendSlot#3 OnClick")).friendOwner.name);
 		Go<Component>("City", () => Singleton<SceneTeleporter>.instance.GoByShortcut("City"));
-		FriendSlot own = OpenFriendsPanel()[0];
-		Assert.Null(Go<HouseSceneLogic>("House", () => own.SendMessage("OnClick")).friendOwner);
+		OpenFriendsPanel();
+		Assert.Null(Go<HouseSceneLogic>("House", () => GameHost.Execute("tap FriendSlot OnClick")).friendOwner);
+	}
+
+	[Fact]
+	public void ANumberedTapCountsTheGamesCopiesInTheScreensOrderBeforeTheTemplates()
+	{
+		StartInCity();
+		OpenFriendsPanel();
+		string[] names = GameHost.Screen().Split('\n').Where(l => l.Contains("/nameLabel: ")).Select(l => l.Split(": ")[1]).ToArray();
+		Assert.Equal(names, new[] { 1, 2, 3 }.Select(n => ((FriendSlot)GameHost.Find("FriendSlot#" + n)).nameLabel.text));
+		Assert.True(EngineHost.IsPlaceholder(GameHost.Find("FriendSlot#4").gameObject));
 	}
 
 	[Fact]

@@ -77,18 +77,20 @@ public class OfficeTests : IDisposable
 	}
 
 	[Fact]
-	public void CancellingAsksAndOnlyYesSendsWorkCancel()
+	public void CancellingAsksAndOnlyYesSendsWorkCancelThenTheSecondJobStartsAgain()
 	{
 		JobSlot slot = Job(2);
-		slot.StopWork();
+		GameHost.Execute("tap JobSlot#2 StopWork");
 		GameHost.Execute("tap ModalDialog OnSecondButtonClick");
 		Assert.Null(Window());
 		Assert.True(Singleton<Office>.instance.hasActiveWork);
 
-		slot.StopWork();
+		GameHost.Execute("tap JobSlot#2 StopWork");
 		Expect("workCancel", () => GameHost.Execute("tap ModalDialog OnFirstButtonClick"));
 		Assert.Null(sPlayer["work"]);
 		Assert.True(slot.startWorkButton.gameObject.activeSelf);
+		Expect("workStart", () => GameHost.Execute("tap JobSlot#2 StartWork"));
+		Assert.Equal(2, (int)sPlayer["work"]["id"]);
 	}
 
 	[Fact]
@@ -97,7 +99,7 @@ public class OfficeTests : IDisposable
 		JobSlot slot = Job(2);
 		int price = Singleton<Office>.instance.GetActiveWorkFinishPrice();
 		Assert.Equal(price.ToString(), slot.priceToFinish.text);
-		Expect("workSpeedUp", slot.FinishWork);
+		Expect("workSpeedUp", () => GameHost.Execute("tap JobSlot#2 FinishWork"));
 		Assert.Equal(new[] { 40 - price, 1500 + 150 * 6 }, new[] { (int)State()["moneyReal"], (int)State()["moneyGame"] });
 		Assert.Equal(40 - price, Singleton<User>.instance.gold);
 		Assert.True(slot.startWorkButton.gameObject.activeSelf);
@@ -106,10 +108,9 @@ public class OfficeTests : IDisposable
 	[Fact]
 	public void FinishingEarlyWithTooLittleGoldOpensNotEnoughMoney()
 	{
-		JobSlot slot = Job(2, p => p["user"]["moneyReal"] = 1);
+		Job(2, p => p["user"]["moneyReal"] = 1);
 		int price = Singleton<Office>.instance.GetActiveWorkFinishPrice();
-		slot.FinishWork();
-		EngineHost.RunFrames(3);
+		GameHost.Execute("tap JobSlot#2 FinishWork");
 		NotEnoughMoney.Info info = MoneyInfo();
 		Assert.True(info.currency);
 		Assert.Equal(price - 1, info.amount);
@@ -138,7 +139,7 @@ public class OfficeTests : IDisposable
 		FCAdsManager ads = GameModel.instance.GetAdsManager();
 		int limit = ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP);
 		Assert.True(slot.adsFinishWorkButton.activeSelf && !slot.finishWorkButton.activeSelf);
-		Expect("workSpeedUp", slot.AdsFinishWork);
+		Expect("workSpeedUp", () => GameHost.Execute("tap JobSlot#2 AdsFinishWork"));
 		Assert.Equal(new[] { 40, 1500 + 150 * 6 }, new[] { (int)State()["moneyReal"], (int)State()["moneyGame"] });
 		Assert.Equal(limit - 1, ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP));
 		Assert.True(slot.startWorkButton.gameObject.activeSelf);
@@ -149,7 +150,7 @@ public class OfficeTests : IDisposable
 	{
 		JobSlot slot = Job(2, p => p["work"]["endIn"] = 0L);
 		Assert.True(slot.takeMoneyButton.activeSelf);
-		Expect("receiveWorkBonus", slot.TakeMoney);
+		Expect("receiveWorkBonus", () => GameHost.Execute("tap JobSlot#2 TakeMoney"));
 		Assert.Equal(2400, (int)State()["moneyGame"]);
 		Assert.True(EngineHost.RunUntil(() => ((TopPanelSilverComponent)GameHost.Find("TopPanelSilverComponent")).valueLabel.text == "2400", 10));
 	}
@@ -166,7 +167,7 @@ public class OfficeTests : IDisposable
 
 	private static void OpenTab(int a_tab)
 	{
-		Tabs().OpenTab(a_tab, false);
+		GameHost.Execute("tap TabPanel OpenTab " + a_tab + " false");
 	}
 
 	private static string[] Shown(TrainingTabsRoomLogic a_room)

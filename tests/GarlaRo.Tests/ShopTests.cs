@@ -68,10 +68,8 @@ public class ShopTests : IDisposable
 	public void OpenDoorEntersItsShopAndIsRemembered()
 	{
 		StartAsSeedPlayer();
-		Find<CityButtonsBehavier>().ShowShop(null);
-		EngineHost.RunFrames(3);
-		Find<ChooseShopSceneLogic>().Doors[0].OnDoorClick();
-		EngineHost.RunFrames(3);
+		GameHost.Execute("tap CityButtonsBehavier ShowShop");
+		GameHost.Execute("tap ChooseShopDoorHolder OnDoorClick");
 		Assert.Equal("ClothShop", EngineHost.CurrentScene);
 		Assert.Equal(1, Settings.sLastVisitedShop);
 		Assert.Equal(new[] { 101, 107 }, Ids(Find<ShopItemsView>().slots));
@@ -82,8 +80,7 @@ public class ShopTests : IDisposable
 	{
 		Go("ChooseShop");
 		ChooseShopSceneLogic hall = Find<ChooseShopSceneLogic>();
-		hall.Doors[1].OnDoorClick();
-		EngineHost.RunFrames(3);
+		GameHost.Execute("tap ChooseShopDoorHolder#2 OnDoorClick");
 		Assert.Equal("ChooseShop", EngineHost.CurrentScene);
 		Assert.Equal("wrong_click", EngineHost.PlayedSounds.Last());
 		BuyClosedShopWindow window = Assert.IsType<BuyClosedShopWindow>(Window());
@@ -93,8 +90,7 @@ public class ShopTests : IDisposable
 		EngineHost.RunFor(2);
 		Assert.False(hall.DoorLocks[0].gameObject.activeSelf);
 		Assert.True(hall.DoorLocks[1].gameObject.activeSelf);
-		hall.Doors[1].OnDoorClick();
-		EngineHost.RunFrames(3);
+		GameHost.Execute("tap ChooseShopDoorHolder#2 OnDoorClick");
 		Assert.Equal("ClothShop", EngineHost.CurrentScene);
 	}
 
@@ -219,7 +215,7 @@ public class ShopTests : IDisposable
 		ShowRoomSlot[] sets = Find<ShowRoomSlotsViewController>().activeSlots.Cast<ShowRoomSlot>().ToArray();
 		Assert.Equal(new[] { "0/2", "1/2", "0/1" }, sets.Select(s => s.mainView.countLabel.text));
 		Assert.Equal(new[] { false, false, true }, sets.Select(s => s.mainView.lockMark.activeSelf));
-		sets[0].OnSlotClick();
+		GameHost.Execute("tap ShowRoomSlot OnSlotClick");
 		Assert.True(sets[0].IsActive());
 		Assert.Contains(102, sets[0].openedView.data.botDrawer.bindedPlayer.equipedItemsIds);
 		Back();
@@ -234,8 +230,8 @@ public class ShopTests : IDisposable
 	{
 		Go("ShowRoom");
 		ShowRoomSlot set = Find<ShowRoomSlotsViewController>().activeSlots.Cast<ShowRoomSlot>().ElementAt(1);
-		set.OnSlotClick();
-		EngineHost.RunFor(2);
+		GameHost.Execute("tap ShowRoomSlot#2 OnSlotClick");
+		EngineHost.RunFor(1);
 		Slot(set.openedView.itemSlots, 105).OnButtonClick();
 		EngineHost.RunFrames(2);
 		Assert.Equal("30", Assert.IsType<BuyClosedShopWindow>(Window()).priceLabel.text);

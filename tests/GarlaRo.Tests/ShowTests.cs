@@ -69,7 +69,7 @@ public class ShowTests : IDisposable
 		TargetChooseInfo leo = Slots().Single();
 		Assert.Equal("Leo", leo.nameLabel.text);
 		Assert.True(leo.starsDrawer.oneStar.activeSelf && !leo.starsDrawer.twoStars.activeSelf);
-		Expect("startShow", leo.OnClick);
+		Expect("startShow", () => GameHost.Execute("tap TargetChooseInfo OnClick"));
 		Assert.Equal("b2", Singleton<TVShow>.instance.target.id);
 	}
 
@@ -89,13 +89,12 @@ public class ShowTests : IDisposable
 		JsonObject player = StartShow(3);
 		new Social.SNLoginManager().LoginToRealNetwork(a_token => { });
 		EngineHost.RunFrames(3);
-		Expect("startShow", Slots()[1].OnClick);
+		Expect("startShow", () => GameHost.Execute("tap TargetChooseInfo#2 OnClick"));
 		GameHost.Execute("tap TargetSelectContainerView FinishAnimEnd");
 		GameHost.Execute("tap SpeedUpShowWindow Close");
 		EngineHost.RunFor(MainShowPresenter.SHOW_TIME);
 		WinShowWindow win = (WinShowWindow)ActiveWindow();
-		win.OpenWindowEnd();
-		EngineHost.RunFor(1f);
+		GameHost.Execute("tap WinShowWindow OpenWindowEnd");
 		ShowRewardSlot[] slots = win.rewardGrid.GetComponentsInChildren<ShowRewardSlot>();
 		Assert.Equal(new[] { "+20", "+40" }, slots.Select(s => s.expLabel.text));
 
@@ -106,11 +105,9 @@ public class ShowTests : IDisposable
 		EngineHost.RunFor(0.4f);
 		Assert.True(drops[1].showAnimation.isPlaying);
 
-		slots[1].OnClick();
-		EngineHost.RunFor(1f);
-		slots = win.rewardGrid.GetComponentsInChildren<ShowRewardSlot>();
-		Assert.Equal("+100", slots.Single().silverLabel.text);
-		Expect("receiveShowBonus", slots[0].OnClick);
+		GameHost.Execute("tap ShowRewardSlot#2 OnClick");
+		Assert.Equal("+100", win.rewardGrid.GetComponentsInChildren<ShowRewardSlot>().Single().silverLabel.text);
+		Expect("receiveShowBonus", () => GameHost.Execute("tap ShowRewardSlot OnClick"));
 		Assert.Equal(1600, (int)player["user"]["moneyGame"]);
 		Assert.Equal(320 + 40, (int)player["user"]["exp"]);
 
@@ -121,15 +118,11 @@ public class ShowTests : IDisposable
 		DIAnimationObject[] flying = flights.animationHolder.GetComponentsInChildren<DIAnimationObject>();
 		Assert.Equal(2, flying.Length);
 		Assert.True(flights.storageItemCatcher.gameObject.activeSelf);
-		foreach (DIAnimationObject flight in flying)
-		{
-			flight.SendMessage("OnAnimationComplete");
-		}
-		EngineHost.RunFor(1.5f);
+		GameHost.Execute("tap DIAnimationObject OnAnimationComplete");
+		GameHost.Execute("tap DIAnimationObject OnAnimationComplete");
 		Assert.Empty(flights.animationHolder.GetComponentsInChildren<DIAnimationObject>());
 		Assert.False(flights.storageItemCatcher.gameObject.activeSelf);
-		win.CloseAnimEnd();
-		EngineHost.RunFrames(2);
+		GameHost.Execute("tap WinShowWindow CloseAnimEnd");
 		Assert.Equal("City", EngineHost.CurrentScene);
 	}
 
@@ -137,7 +130,7 @@ public class ShowTests : IDisposable
 	public void SpeedUpPausesTheShowAndTheLoseWindowLeadsToANewShow()
 	{
 		JsonObject player = StartShow(1);
-		Expect("startShow", Slots()[1].OnClick);
+		Expect("startShow", () => GameHost.Execute("tap TargetChooseInfo#2 OnClick"));
 		GameHost.Execute("tap TargetSelectContainerView FinishAnimEnd");
 		SpeedUpShowWindow speedUp = (SpeedUpShowWindow)ActiveWindow();
 		Assert.True(Singleton<TVShow>.instance.isPaused);

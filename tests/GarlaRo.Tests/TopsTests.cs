@@ -67,11 +67,11 @@ public class TopsTests : IDisposable
 		GoToTops();
 		Assert.Equal(new[] { "1|+3|Anna|10|", "2|-1|Kim|9|" }, Rows().Take(2));
 
-		Expect("topsRankTableCurrent", () => Tabs().OpenTab(1, false));
+		Expect("topsRankTableCurrent", () => GameHost.Execute("tap TabPanel OpenTab 1 false"));
 		Assert.Equal(new[] { "1||Kim|310|100", "2||Tom|240|50", "3||Sam|120|20", "4||Leo|90|" }, Rows().Take(4));
 		Assert.Equal("Weekly challenge", Find<TIChallengeCategoryDesc>().titleLabel.text);
 
-		Tabs().OpenTab(0, false);
+		GameHost.Execute("tap TabPanel OpenTab 0 false");
 		GameHost.Execute("tap TIToggleController OnSecondToggleClick");
 		Assert.Equal(BaseWindow.EType.SocialConnect, Singleton<WinManager>.instance.activeWindow.windowType);
 		Assert.True(Find<TIToggleController>().isFirstTab);
@@ -82,11 +82,10 @@ public class TopsTests : IDisposable
 	{
 		Start();
 		GoToTops();
-		TISlotData[] rows = Find<TISlotsController>().slotsTable.GetComponentsInChildren<TISlotData>();
 		TIMainWindow window = Find<TIMainWindow>();
-		rows.First(r => r.isUser).OnClick();
+		GameHost.Execute("tap TISlotData#4 OnClick");
 		Assert.False(window.visitButton.activeSelf);
-		rows[0].OnClick();
+		GameHost.Execute("tap TISlotData OnClick");
 		Assert.True(window.visitButton.activeSelf);
 
 		GameHost.Execute("tap TIMainWindow OnVisitButtonClick");
@@ -146,7 +145,7 @@ public class TopsTests : IDisposable
 		Assert.Equal(140, Singleton<User>.instance.gold);
 		Assert.Empty(Singleton<WinManager>.instance.openedWindows);
 
-		Tabs().OpenTab(1, false);
+		GameHost.Execute("tap TabPanel OpenTab 1 false");
 		Expect("topsRankTablePrevious", () => GameHost.Execute("tap TIToggleController OnSecondToggleClick"));
 		Assert.Equal(new[] { "1||Anna|320|100", "2||Kim|310|50" }, Rows().Take(2));
 	}

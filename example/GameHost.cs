@@ -142,6 +142,11 @@ public static class GameHost
 		{
 			return Enum.Parse(type, value);
 		}
+		if (type == typeof(Vector2))
+		{
+			string[] xy = value.Split(',');
+			return new Vector2((float)Convert(xy[0], typeof(float)), (float)Convert(xy[1], typeof(float)));
+		}
 		return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 

@@ -17,6 +17,9 @@ namespace UnityEngine
 		/// <summary>How many levels of placeholders a scene object gets below it.</summary>
 		internal static int s_PlaceholderDepth = 3;
 
+		/// <summary>The reference fields an entry left empty, until their object's references are filled.</summary>
+		internal static readonly HashSet<(object, string)> s_LeftEmpty = new HashSet<(object, string)>();
+
 		internal static Component CreateComponent(GameObject go, Type type)
 		{
 			if (type == typeof(Transform))
@@ -113,7 +116,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (f.GetValue(c) as Object != null)
+				if (f.GetValue(c) as Object != null || s_LeftEmpty.Remove((c, f.Name)))
 				{
 					continue;
 				}

@@ -597,7 +597,7 @@ namespace UnityEngine
 
 		/// <summary>Sets the values an entry gives after its type ("Field=value", "Field.Sub=value"),
 		/// before the references are wired: an enum by name, a component or object as the prefab of
-		/// that Resources path, an object array as blank children of the names ("a;b"), a string list ("a;b"), another type by conversion;
+		/// that Resources path, an empty value as a reference left empty (the script finds its own), an object array as blank children of the names ("a;b"), a string list ("a;b"), another type by conversion;
 		/// "enabled=false" disables a behaviour, as a scene holds a tween that the code plays.</summary>
 		internal static Component SetValues(Component c, string[] entry)
 		{
@@ -616,6 +616,11 @@ namespace UnityEngine
 				}
 				System.Reflection.FieldInfo field = Field(target.GetType(), names[names.Length - 1]);
 				Type t = field.FieldType;
+				if (value[1].Length == 0)
+				{
+					Scene.s_LeftEmpty.Add((target, field.Name));
+					continue;
+				}
 				field.SetValue(target, t.IsEnum ? Enum.Parse(t, value[1]) : t == typeof(GameObject) ? Load<GameObject>(value[1])
 					: t == typeof(GameObject[]) ? value[1].Split(';').Select(n => { GameObject go = new GameObject(n, Scene.IsAsset(c.gameObject)); go.transform.SetParent(c.transform, false); return go; }).ToArray()
 					: t == typeof(List<string>) ? value[1].Split(';').ToList()

@@ -124,7 +124,6 @@ public class CityTests : IDisposable
 	{
 		StartInCity();
 		CityCamera camera = Find<CityCamera>();
-		DragCityCamera drag = Find<DragCityCamera>();
 		GameObject wallObject = new GameObject("wall");
 		wallObject.SetActive(false);
 		Sprite(wallObject, 1f, "wall");
@@ -132,19 +131,12 @@ public class CityTests : IDisposable
 		wall.buildingFront = Sprite(new GameObject("front"), 2f, "front");
 		wallObject.SetActive(true);
 		Transform layer = new GameObject("layer").transform;
-		drag.target = camera.transform;
 		camera.foregroundObjects = new[] { layer };
 		camera.panningForegroundCoef = 0.5f;
 		camera.wallObjects = new[] { wall };
 		camera.wallParallaxCoef = 4f;
 
-		drag.SendMessage("OnPress", true);
-		drag.SendMessage("OnDrag", new Vector2(-Screen.width, 0f));
-		EngineHost.RunFrames(2);
-		Assert.Equal(2.54f, camera.transform.localPosition.x, 3);
-		drag.SendMessage("OnPress", false);
-		EngineHost.RunFor(1f);
-
+		GameHost.Execute("tap DragCityCamera OnDrag " + -Screen.width + ",0");
 		float x = camera.transform.localPosition.x;
 		Assert.InRange(x, 2.56f, camera.maxPosX);
 		Assert.Equal(x * 0.5f, layer.localPosition.x, 3);

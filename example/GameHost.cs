@@ -168,6 +168,7 @@ public static class GameHost
 				EngineHost.RunFor(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case "quit":
+				EngineHost.Quit();
 				return false;
 			default:
 				throw new ArgumentException("Unknown command '" + words[0] + "': use tap <Component> <Handler> [args], wait <seconds> or quit.");

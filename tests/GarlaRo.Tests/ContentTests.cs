@@ -188,7 +188,7 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
-	public void LowMemoryWarningAfterACrashOnlyOnALowMemoryDevice()
+	public void LowMemoryWarningAfterACrashOnlyOnALowMemoryDeviceAndNotAfterAQuit()
 	{
 		StartAsSeedPlayer();
 		Singleton<winSystem.WinManager>.instance.Reset();
@@ -206,9 +206,16 @@ public class ContentTests : IDisposable
 			LowMemoryLogic.ShowMessageIfNeeded();
 			EngineHost.RunFrames(2);
 			Assert.Contains("Your device is low on memory.", GameHost.Screen());
+
+			CloseWindows();
+			GameHost.Execute("quit");
+			LowMemoryLogic.Init();
+			LowMemoryLogic.ShowMessageIfNeeded();
+			Assert.Empty(Singleton<winSystem.WinManager>.instance.openedWindows);
 		}
 		finally
 		{
+			typeof(EventDispatcher).GetProperty("appQuitting").SetValue(null, false);
 			SystemInfo.systemMemorySize = 2048;
 			LowMemoryLogic.Init();
 		}

@@ -275,7 +275,7 @@ public class ItemDialog : MonoBehaviour
 
         // Layout is deferred to the dispatcher. CheckUpdate keeps requeuing until every icon has
         // drawn.
-        SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CheckUpdate, false);
+        SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CheckUpdate);
     }
 
     private void CalculateBounds()
@@ -444,7 +444,7 @@ public class ItemDialog : MonoBehaviour
     private void OnSpriteDrawn(tk2dBaseSprite sprite)
     {
         spritesInProgress.Remove(sprite);
-        SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CheckUpdate, false);
+        SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CheckUpdate);
     }
 
     /// <summary>
@@ -458,7 +458,7 @@ public class ItemDialog : MonoBehaviour
         }
         else
         {
-            SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CheckUpdate, false);
+            SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CheckUpdate);
         }
     }
 

@@ -565,20 +565,7 @@ namespace UnityEngine
 			foreach (string[] e in entries.Where(e => e[0].Contains('=')))
 			{
 				string[] entry = e[0].Split('=');
-				Transform parent = prefab.transform;
-				foreach (string name in entry[0].Split('/'))
-				{
-					Transform child = parent.Find(name);
-					if (child == null)
-					{
-						child = new GameObject(name, true).transform;
-						child.SetParent(parent, false);
-					}
-					parent = child;
-				}
-				parent.gameObject.m_Placeholder = false;
-				Type type = EngineHost.ResolveType(entry[1]);
-				Component c = parent.GetComponent(type) ?? Scene.CreateComponent(parent.gameObject, type);
+				Component c = Child(prefab.transform, entry[0], EngineHost.ResolveType(entry[1]));
 				placed.Add(c);
 				made.Add((SetValues(c, e), e));
 			}
@@ -595,9 +582,28 @@ namespace UnityEngine
 			s_Prefabs[path] = prefab;
 		}
 
+		/// <summary>The child at the path below the parent, made blank where missing, with its
+		/// component of the type (added when it has none); a placeholder there is no longer blank.</summary>
+		private static Component Child(Transform parent, string path, Type type)
+		{
+			foreach (string name in path.Split('/'))
+			{
+				Transform child = parent.Find(name);
+				if (child == null)
+				{
+					child = new GameObject(name, Scene.IsAsset(parent.gameObject)).transform;
+					child.SetParent(parent, false);
+				}
+				parent = child;
+			}
+			parent.gameObject.m_Placeholder = false;
+			return parent.GetComponent(type) ?? Scene.CreateComponent(parent.gameObject, type);
+		}
+
 		/// <summary>Sets the values an entry gives after its type ("Field=value", "Field.Sub=value"),
 		/// before the references are wired: an enum by name, a component or object as the prefab of
-		/// that Resources path, an empty value as a reference left empty (the script finds its own), an object array as blank children of the names ("a;b"), a string list ("a;b"), another type by conversion;
+		/// that Resources path, a component "./child/path" as the child at that path (made blank where
+		/// missing), an empty value as a reference left empty (the script finds its own), an object array as blank children of the names ("a;b"), a string list ("a;b"), another type by conversion;
 		/// "enabled=false" disables a behaviour, as a scene holds a tween that the code plays.</summary>
 		internal static Component SetValues(Component c, string[] entry)
 		{
@@ -624,7 +630,7 @@ namespace UnityEngine
 				field.SetValue(target, t.IsEnum ? Enum.Parse(t, value[1]) : t == typeof(GameObject) ? Load<GameObject>(value[1])
 					: t == typeof(GameObject[]) ? value[1].Split(';').Select(n => { GameObject go = new GameObject(n, Scene.IsAsset(c.gameObject)); go.transform.SetParent(c.transform, false); return go; }).ToArray()
 					: t == typeof(List<string>) ? value[1].Split(';').ToList()
-					: typeof(Component).IsAssignableFrom(t) ? Load<GameObject>(value[1]).GetComponent(t)
+					: typeof(Component).IsAssignableFrom(t) ? value[1].StartsWith("./") ? Child(c.transform, value[1].Substring(2), t) : Load<GameObject>(value[1]).GetComponent(t)
 					: Convert.ChangeType(value[1], t, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return c;

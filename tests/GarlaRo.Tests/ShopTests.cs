@@ -177,6 +177,27 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void TheInfoPopupShowsAnItemsStatsAndIconsBelowItsSlotAndClosesItself()
+	{
+		Go("ClothShop/0/1");
+		ItemDialog dialog = Find<ItemDialog>();
+		GameHost.Execute("tap ShopSlotContent OnInfoClick");
+		Assert.Equal(new[] { "12", "4" }, dialog.statsTable.GetComponentsInChildren<UILabel>().Select(l => l.text));
+		Assert.Equal(new[] { 1, 1 }, new[] { dialog.colorTable, dialog.styleTable }.Select(t => t.GetComponentsInChildren<tk2dSprite>().Length));
+		Assert.Equal(Slot(Find<ShopItemsView>().slots, 101).transform.position.y - 40, dialog.transform.position.y);
+		Assert.True(dialog.arrows[0].activeSelf && !dialog.arrows[1].activeSelf);
+		GameHost.Execute("wait 3");
+		Assert.False(dialog.IsOpen());
+
+		GameHost.Execute("tap ShopItemsView OnTabClick 1");
+		GameHost.Execute("tap ShopSlotContent#2 OnInfoClick");
+		Assert.Equal(new[] { "6", "3", "2" }, dialog.statsTable.GetComponentsInChildren<UILabel>().Select(l => l.text));
+		Assert.True(dialog.IsOpen());
+		GameHost.Execute("wait 3");
+		Assert.False(dialog.IsOpen());
+	}
+
+	[Fact]
 	public void ItemAboveTheLevelIsUnlockedForGold()
 	{
 		Go("ClothShop/0/1");

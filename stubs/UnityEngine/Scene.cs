@@ -535,10 +535,10 @@ namespace UnityEngine
 
 		/// <summary>Builds a scene: one root object per script component the host lists for it,
 		/// fields wired, then every component woken in order. The root is named after its type; an
-		/// entry "Root/child/path=Type" puts a component on that placeholder (its own component of
-		/// that type when it has one). An empty array of a component type takes the
-		/// listed components of that type. A root entry "Type#tag" tags the root; words
-		/// "field=value" after an entry set values as a prefab entry's do.</summary>
+		/// entry "Root/child/path=Type" puts a component on that placeholder, or on a blank child
+		/// made there (its own component of that type when it has one). An empty array of a
+		/// component type takes the listed components of that type. A root entry "Type#tag" tags
+		/// the root; words "field=value" after an entry set values as a prefab entry's do.</summary>
 		internal static void Build(IEnumerable<string[]> roots, IEnumerable<string[]> placed)
 		{
 			List<Component> created = new List<Component>();
@@ -563,11 +563,9 @@ namespace UnityEngine
 			{
 				string[] p = e[0].Split('=');
 				int slash = p[0].IndexOf('/');
-				GameObject at = created.First(c => c.gameObject.name == p[0].Substring(0, slash)).transform.Find(p[0].Substring(slash + 1)).gameObject;
-				at.m_Placeholder = false;
-				Type type = EngineHost.ResolveType(p[1]);
-				Component c = Resources.SetValues(at.GetComponent(type) ?? CreateComponent(at, type), e);
-				FillReferences(c, at.m_Components.Where(x => !(x is Transform)).Concat(all).ToList(), s_PlaceholderDepth, new List<Type> { c.GetType() });
+				Transform root = created.First(c => c.gameObject.name == p[0].Substring(0, slash)).transform;
+				Component c = Resources.SetValues(Resources.Child(root, p[0].Substring(slash + 1), EngineHost.ResolveType(p[1])), e);
+				FillReferences(c, c.gameObject.m_Components.Where(x => !(x is Transform)).Concat(all).ToList(), s_PlaceholderDepth, new List<Type> { c.GetType() });
 			}
 			foreach (Component c in all)
 			{

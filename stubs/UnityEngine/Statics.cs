@@ -584,7 +584,7 @@ namespace UnityEngine
 
 		/// <summary>The child at the path below the parent, made blank where missing, with its
 		/// component of the type (added when it has none); a placeholder there is no longer blank.</summary>
-		private static Component Child(Transform parent, string path, Type type)
+		internal static Component Child(Transform parent, string path, Type type)
 		{
 			foreach (string name in path.Split('/'))
 			{
@@ -603,7 +603,7 @@ namespace UnityEngine
 		/// <summary>Sets the values an entry gives after its type ("Field=value", "Field.Sub=value"),
 		/// before the references are wired: an enum by name, a component or object as the prefab of
 		/// that Resources path, a component "./child/path" as the child at that path (made blank where
-		/// missing), an empty value as a reference left empty (the script finds its own), an object array as blank children of the names ("a;b"), a string list ("a;b"), another type by conversion;
+		/// missing), an empty value as a reference left empty (the script finds its own), an enum array by names ("a;b"), an object array as blank children of the names ("a;b"), a string list ("a;b"), another type by conversion;
 		/// "enabled=false" disables a behaviour, as a scene holds a tween that the code plays.</summary>
 		internal static Component SetValues(Component c, string[] entry)
 		{
@@ -630,10 +630,19 @@ namespace UnityEngine
 				field.SetValue(target, t.IsEnum ? Enum.Parse(t, value[1]) : t == typeof(GameObject) ? Load<GameObject>(value[1])
 					: t == typeof(GameObject[]) ? value[1].Split(';').Select(n => { GameObject go = new GameObject(n, Scene.IsAsset(c.gameObject)); go.transform.SetParent(c.transform, false); return go; }).ToArray()
 					: t == typeof(List<string>) ? value[1].Split(';').ToList()
+					: t.IsArray && t.GetElementType().IsEnum ? EnumArray(t.GetElementType(), value[1].Split(';'))
 					: typeof(Component).IsAssignableFrom(t) ? value[1].StartsWith("./") ? Child(c.transform, value[1].Substring(2), t) : Load<GameObject>(value[1]).GetComponent(t)
 					: Convert.ChangeType(value[1], t, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return c;
+		}
+
+		/// <summary>An array of the enum type's values of the names.</summary>
+		private static Array EnumArray(Type type, string[] names)
+		{
+			Array values = Array.CreateInstance(type, names.Length);
+			Array.Copy(names.Select(n => Enum.Parse(type, n)).ToArray(), values, names.Length);
+			return values;
 		}
 
 		/// <summary>A serialized field of the name; on a stand-in's type, its public field.</summary>

@@ -128,23 +128,23 @@ public class TopPanelTests : IDisposable
 		// (level 4), clothes 105 (5) and 102 (6) are new.
 		PlayerPrefs.SetString("newItems_p1", "3");
 		Singleton<User>.instance.newItemsInfo.Reset();
-		Resources.RegisterPrefab("NewSign", "NewSign");
-		NewSign sign = Resources.Load<GameObject>("NewSign").GetComponent<NewSign>();
-		NewSignWrapper all = new GameObject("all").AddComponent<NewSignWrapper>();
-		all.signPrefab = sign;
-		all.itemTypes = new[] { UserNewItemsInfo.E_Type.Work, UserNewItemsInfo.E_Type.Cloth };
+		EngineHost.LoadLevelNow("City");
 		NewSignWrapperWithLevel level5 = new GameObject("level5").AddComponent<NewSignWrapperWithLevel>();
-		level5.signPrefab = sign;
+		level5.signPrefab = Resources.Load<GameObject>("City/NewSign").GetComponent<NewSign>();
 		level5.itemTypes = new[] { UserNewItemsInfo.E_Type.Cloth };
 		level5.minLevel = 5;
 		level5.maxLevel = 5;
 		EngineHost.RunFrames(2);
-		Assert.Equal("3", all.GetComponentInChildren<NewSign>().ammoLabel.text);
+		Assert.Contains("shopsButton/NewSign(Clone)/ammoLabel: 2", GameHost.Screen());
+		Assert.Contains("officeButton/NewSign(Clone)/ammoLabel: 1", GameHost.Screen());
 		Assert.Equal("1", level5.GetComponentInChildren<NewSign>().ammoLabel.text);
 
 		Singleton<User>.instance.newItemsInfo.RemoveItem(UserNewItemsInfo.E_Type.Cloth, 105);
 		Assert.False(level5.gameObject.activeSelf);
-		Assert.Equal("2", all.GetComponentInChildren<NewSign>().ammoLabel.text);
+		Assert.Contains("shopsButton/NewSign(Clone)/ammoLabel: 1", GameHost.Screen());
+		GameHost.Execute("tap CityButtonsBehavier ShowOffice");
+		GameHost.Execute("tap BackButton OnClick");
+		Assert.DoesNotContain("officeButton", GameHost.Screen());
 	}
 
 	[Fact]

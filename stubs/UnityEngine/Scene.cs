@@ -17,6 +17,9 @@ namespace UnityEngine
 		/// <summary>How many levels of placeholders a scene object gets below it.</summary>
 		internal static int s_PlaceholderDepth = 3;
 
+		/// <summary>The reference fields an entry left empty, until their object's references are filled.</summary>
+		internal static readonly HashSet<(object, string)> s_LeftEmpty = new HashSet<(object, string)>();
+
 		internal static Component CreateComponent(GameObject go, Type type)
 		{
 			if (type == typeof(Transform))
@@ -113,7 +116,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (f.GetValue(c) as Object != null)
+				if (f.GetValue(c) as Object != null || s_LeftEmpty.Remove((c, f.Name)))
 				{
 					continue;
 				}
@@ -383,6 +386,8 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject clone = CloneObject(original, map);
 			clone.name = original.name + "(Clone)";
+			clone.m_Placeholder = false;
+			clone.m_Instantiated = true;
 			foreach (KeyValuePair<Object, Object> pair in map)
 			{
 				Component c = pair.Value as Component;
@@ -408,6 +413,7 @@ namespace UnityEngine
 			clone.m_ActiveSelf = original.m_ActiveSelf;
 			clone.tag = original.tag;
 			clone.layer = original.layer;
+			clone.m_Placeholder = original.m_Placeholder;
 			map[original] = clone;
 			map[original.transform] = clone.transform;
 			foreach (Component c in original.m_Components)
@@ -529,10 +535,10 @@ namespace UnityEngine
 
 		/// <summary>Builds a scene: one root object per script component the host lists for it,
 		/// fields wired, then every component woken in order. The root is named after its type; an
-		/// entry "Root/child/path=Type" puts a component on that placeholder (its own component of
-		/// that type when it has one). An empty array of a component type takes the
-		/// listed components of that type. A root entry "Type#tag" tags the root; words
-		/// "field=value" after an entry set values as a prefab entry's do.</summary>
+		/// entry "Root/child/path=Type" puts a component on that placeholder, or on a blank child
+		/// made there (its own component of that type when it has one). An empty array of a
+		/// component type takes the listed components of that type. A root entry "Type#tag" tags
+		/// the root; words "field=value" after an entry set values as a prefab entry's do.</summary>
 		internal static void Build(IEnumerable<string[]> roots, IEnumerable<string[]> placed)
 		{
 			List<Component> created = new List<Component>();
@@ -557,10 +563,9 @@ namespace UnityEngine
 			{
 				string[] p = e[0].Split('=');
 				int slash = p[0].IndexOf('/');
-				GameObject at = created.First(c => c.gameObject.name == p[0].Substring(0, slash)).transform.Find(p[0].Substring(slash + 1)).gameObject;
-				Type type = EngineHost.ResolveType(p[1]);
-				Component c = Resources.SetValues(at.GetComponent(type) ?? CreateComponent(at, type), e);
-				FillReferences(c, at.m_Components.Where(x => !(x is Transform)).Concat(all).ToList(), s_PlaceholderDepth, new List<Type> { c.GetType() });
+				Transform root = created.First(c => c.gameObject.name == p[0].Substring(0, slash)).transform;
+				Component c = Resources.SetValues(Resources.Child(root, p[0].Substring(slash + 1), EngineHost.ResolveType(p[1])), e);
+				FillReferences(c, c.gameObject.m_Components.Where(x => !(x is Transform)).Concat(all).ToList(), s_PlaceholderDepth, new List<Type> { c.GetType() });
 			}
 			foreach (Component c in all)
 			{

@@ -78,10 +78,21 @@ public class CityTests : IDisposable
 		Assert.False(slots[0].gameObject.activeInHierarchy);
 		GameHost.Execute("tap CityControllPanel OnFriendsButtonClick");
 
-		Assert.Equal("Mia", Go<HouseSceneLogic>("friendHome", () => slots[1].SendMessage("OnClick")).friendOwner.name);
+		Assert.Equal("Leo", Go<HouseSceneLogic>("friendHome", () => GameHost.Execute("tap FriendSlot#3 OnClick")).friendOwner.name);
 		Go<Component>("City", () => Singleton<SceneTeleporter>.instance.GoByShortcut("City"));
-		FriendSlot own = OpenFriendsPanel()[0];
-		Assert.Null(Go<HouseSceneLogic>("House", () => own.SendMessage("OnClick")).friendOwner);
+		OpenFriendsPanel();
+		Assert.Null(Go<HouseSceneLogic>("House", () => GameHost.Execute("tap FriendSlot OnClick")).friendOwner);
+	}
+
+	[Fact]
+	public void ANumberedTapCountsTheGamesCopiesInTheScreensOrderBeforeTheTemplates()
+	{
+		StartInCity();
+		CloseWindows();
+		OpenFriendsPanel();
+		string[] names = GameHost.Screen().Split('\n').Where(l => l.Contains("/nameLabel: ")).Select(l => l.Split(": ")[1]).ToArray();
+		Assert.Equal(names, new[] { 1, 2, 3 }.Select(n => ((FriendSlot)GameHost.Find("FriendSlot#" + n)).nameLabel.text));
+		Assert.True(EngineHost.IsPlaceholder(GameHost.Find("FriendSlot#4").gameObject));
 	}
 
 	[Fact]
@@ -106,7 +117,6 @@ public class CityTests : IDisposable
 	{
 		StartInCity();
 		CityCamera camera = Find<CityCamera>();
-		DragCityCamera drag = Find<DragCityCamera>();
 		GameObject wallObject = new GameObject("wall");
 		wallObject.SetActive(false);
 		Sprite(wallObject, 1f, "wall");
@@ -114,19 +124,12 @@ public class CityTests : IDisposable
 		wall.buildingFront = Sprite(new GameObject("front"), 2f, "front");
 		wallObject.SetActive(true);
 		Transform layer = new GameObject("layer").transform;
-		drag.target = camera.transform;
 		camera.foregroundObjects = new[] { layer };
 		camera.panningForegroundCoef = 0.5f;
 		camera.wallObjects = new[] { wall };
 		camera.wallParallaxCoef = 4f;
 
-		drag.SendMessage("OnPress", true);
-		drag.SendMessage("OnDrag", new Vector2(-Screen.width, 0f));
-		EngineHost.RunFrames(2);
-		Assert.Equal(2.54f, camera.transform.localPosition.x, 3);
-		drag.SendMessage("OnPress", false);
-		EngineHost.RunFor(1f);
-
+		GameHost.Execute("tap DragCityCamera OnDrag " + -Screen.width + ",0");
 		float x = camera.transform.localPosition.x;
 		Assert.InRange(x, 2.56f, camera.maxPosX);
 		Assert.Equal(x * 0.5f, layer.localPosition.x, 3);

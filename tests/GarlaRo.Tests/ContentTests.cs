@@ -188,7 +188,7 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
-	public void AfterACrashTheCityShowsTheLowMemoryAlertOnlyOnALowMemoryDevice()
+	public void AfterACrashTheCityShowsTheLowMemoryAlertOnlyOnALowMemoryDeviceAndNotAfterAQuit()
 	{
 		StartAsSeedPlayer();
 		try
@@ -203,9 +203,16 @@ public class ContentTests : IDisposable
 				EngineHost.RunFrames(3);
 				Assert.Equal(memory < 1024, GameHost.Screen().Contains("Your device is low on memory."));
 			}
+
+			CloseWindows();
+			GameHost.Execute("quit");
+			LowMemoryLogic.Init();
+			LowMemoryLogic.ShowMessageIfNeeded();
+			Assert.Empty(Singleton<winSystem.WinManager>.instance.openedWindows);
 		}
 		finally
 		{
+			typeof(EventDispatcher).GetProperty("appQuitting").SetValue(null, false);
 			SystemInfo.systemMemorySize = 2048;
 			LowMemoryLogic.Init();
 		}

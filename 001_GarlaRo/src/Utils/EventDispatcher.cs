@@ -18,11 +18,13 @@ public class EventDispatcher : SingletonBehaviour<EventDispatcher>
 	private List<Action> mSingleCalls = new List<Action>();
 
 	/// <summary>
-	/// Calls the action once on the next frame; a unique call already waiting is not added again.
+	/// Calls the action once on the next frame; an action already waiting is not added again. The
+	/// flag is the callers' (true from the game-wide inbox and resource unloader, false from a
+	/// scene's objects); nothing here depends on it.
 	/// </summary>
-	public void AddSingleCall(Action a_call, bool a_unique = true)
+	public void AddSingleCall(Action a_call, bool a_gameWide = true)
 	{
-		if (a_unique && mSingleCalls.Contains(a_call))
+		if (mSingleCalls.Contains(a_call))
 		{
 			return;
 		}

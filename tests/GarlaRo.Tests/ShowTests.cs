@@ -100,6 +100,7 @@ public class ShowTests : IDisposable
 
 		DIShowItemView[] drops = win.GetComponentsInChildren<DIShowItemView>().Where(d => d.transform.parent.GetComponent<UIGrid>() != null).ToArray();
 		Assert.Equal(2, drops.Length);
+		Assert.Equal(new[] { 105, 202 }, player["user"]["inventory"].AsArray().Select(i => (int)i));
 		Assert.True(EngineHost.RunUntil(() => drops[0].showAnimation.isPlaying, 5));
 		Assert.False(drops[1].showAnimation.isPlaying);
 		EngineHost.RunFor(0.4f);
@@ -130,6 +131,7 @@ public class ShowTests : IDisposable
 	public void SpeedUpPausesTheShowAndTheLoseWindowLeadsToANewShow()
 	{
 		JsonObject player = StartShow(1);
+		int reports = GameHost.server.crashReports.Count;
 		Expect("startShow", () => GameHost.Execute("tap TargetChooseInfo#2 OnClick"));
 		GameHost.Execute("tap TargetSelectContainerView FinishAnimEnd");
 		SpeedUpShowWindow speedUp = (SpeedUpShowWindow)ActiveWindow();
@@ -141,6 +143,7 @@ public class ShowTests : IDisposable
 		Assert.False(Singleton<TVShow>.instance.isPaused);
 		LoseShowWindow lose = (LoseShowWindow)ActiveWindow();
 		Assert.Equal("+6", lose.ExpRewardLabel.text);
+		Assert.Empty(GameHost.server.crashReports.Skip(reports));
 		Assert.Equal(320 + 6, (int)player["user"]["exp"]);
 		GameHost.Execute("tap LoseShowWindow StartNewShow");
 		Assert.Equal("ShowTypeSelect", EngineHost.CurrentScene);

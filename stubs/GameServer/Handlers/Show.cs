@@ -2,7 +2,7 @@
 // other players, of the other sex; friends are the seed's bots. A player's show score is ten times
 // their skill for the show type (1 to 3, from "skills") plus the items they wear; the higher score
 // wins, a tie goes to the player. A won show drops an item of the seed's "showDrops" for each star
-// of the opponent, and its reward waits under the player's key "show" until it is claimed; a lost
+// of the opponent into the player's inventory, and its reward waits under the player's key "show" until it is claimed; a lost
 // one gives its exp at once. House drops are the inbox's HomeDropItem events.
 using System;
 using System.Collections.Generic;
@@ -68,10 +68,12 @@ namespace GameServer
 			if (win)
 			{
 				JsonArray showDrops = Game(c)["showDrops"].AsArray();
+				JsonArray inventory = (JsonArray)(p["user"]["inventory"] ??= new JsonArray());
 				int wins = (int?)show["wins"] ?? 0;
 				for (int i = 0; i < stars; i++)
 				{
 					drops.Add(showDrops[(wins + i) % showDrops.Count].DeepClone());
+					inventory.Add(showDrops[(wins + i) % showDrops.Count].DeepClone());
 				}
 				show["wins"] = wins + 1;
 				show["bonus"] = new JsonObject { ["exp"] = exp, ["silver"] = silver };

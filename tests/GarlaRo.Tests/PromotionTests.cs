@@ -209,6 +209,14 @@ public class PromotionTests : IDisposable
 		Assert.False(loader.inProgress);
 	}
 
+	[Fact]
+	public void AnEventWhoseBundleTheServerLacksDressesNothingAndTheGameGoesOn()
+	{
+		StartInCity(p => p["promotions"][DECOR]["params"]["name"] = "CEMissing");
+		Assert.False(CEManager.instance.graphicIsReady);
+		Assert.DoesNotContain("could not be loaded", GameHost.Screen());
+	}
+
 	/// <summary>A new run restores the saved event less the time the game was away; an event with a
 	/// minute or less left does not start, nor one for a player who is neither a hermit nor on a
 	/// social network.</summary>

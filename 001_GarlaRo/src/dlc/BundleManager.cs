@@ -153,8 +153,7 @@ namespace dlc
 				}
 				else if (Time.realtimeSinceStartup - mStartTimes[pair.Key] > LOADING_TIMEOUT)
 				{
-					Fail(pair.Key, "timeout");
-					SaveCalls.Call(OnTimeoutLoadingError);
+					Fail(pair.Key, "timeout", OnTimeoutLoadingError);
 				}
 			}
 			if (mMetas == null)
@@ -199,8 +198,7 @@ namespace dlc
 			AssetBundle bundle = a_www.error == null ? AssetBundle.LoadFromMemory(a_www.bytes) : null;
 			if (bundle == null)
 			{
-				Fail(a_name, a_www.error);
-				SaveCalls.Call(OnLoadingError);
+				Fail(a_name, a_www.error, OnLoadingError);
 				return;
 			}
 			mBundles[a_name] = bundle;
@@ -211,15 +209,28 @@ namespace dlc
 		}
 
 		/// <summary>
-		/// A failed bundle ends its loads and the background load.
+		/// A failed bundle of the game's content (one the list names) ends its loads and the
+		/// background load, and raises the loading error, which stops the game. Another bundle's
+		/// clients get no asset, so each takes its own error path.
 		/// </summary>
-		private void Fail(string a_name, string a_error)
+		private void Fail(string a_name, string a_error, Action a_loadingError)
 		{
 			Debug.LogWarning("[BundleManager] " + a_name + " failed: " + a_error);
 			mDownloads.Remove(a_name);
+			List<Request> requests;
+			mRequests.TryGetValue(a_name, out requests);
 			mRequests.Remove(a_name);
-			mFoneQueue.Clear();
-			mOnFoneComplete = null;
+			if (mMetas.ContainsKey(a_name))
+			{
+				mFoneQueue.Clear();
+				mOnFoneComplete = null;
+				SaveCalls.Call(a_loadingError);
+				return;
+			}
+			for (int i = 0; requests != null && i < requests.Count; i++)
+			{
+				requests[i].client.OnLoadingComplete(a_name, null);
+			}
 		}
 
 		private void Deliver(string a_name)

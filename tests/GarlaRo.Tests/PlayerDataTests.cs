@@ -45,8 +45,7 @@ public class PlayerDataTests : IDisposable
 		Assert.Equal(3, (int)player["achievements"]["1"]["claimed"]);
 
 		int from = GameHost.server.log.Count;
-		window.GetComponentsInChildren<AchievementSlot>()[1].OnClaimClick();
-		EngineHost.RunFor(1);
+		GameHost.Execute("tap AchievementSlot#2 OnClaimClick");
 		Assert.Equal(from, GameHost.server.log.Count);
 	}
 

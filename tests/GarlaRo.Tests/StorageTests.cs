@@ -42,13 +42,19 @@ public class StorageTests : IDisposable
 		CloseWindows();
 		WinHelper.ShowStorage();
 		EngineHost.RunFrames(3);
-		return StorageWindow.instance;
+		return Storage();
+	}
+
+	/// <summary>The open storage: the active window.</summary>
+	private static StorageWindow Storage()
+	{
+		return (StorageWindow)Singleton<WinManager>.instance.activeWindow;
 	}
 
 	/// <summary>The active tab's slots, in list order.</summary>
 	private static T[] Slots<T>() where T : BaseBuffShopSlot
 	{
-		return StorageWindow.instance.GetComponentsInChildren<T>();
+		return Storage().GetComponentsInChildren<T>();
 	}
 
 	private static BuffSlot Slot(int a_id)
@@ -86,7 +92,7 @@ public class StorageTests : IDisposable
 		EngineHost.RunFrames(3);
 
 		Assert.Equal("BuffShop", EngineHost.CurrentScene);
-		Assert.False(StorageWindow.instance.isStorage);
+		Assert.False(Storage().isStorage);
 		// 404 is of level 8, 405 is not on sale, the pack 301 has its own tab.
 		Assert.Equal(new[] { "401", "403", "402" }, Ids());
 		Assert.True(Slot(402).buyButton.activeSelf);
@@ -158,7 +164,7 @@ public class StorageTests : IDisposable
 		RawSlot raw = Slots<RawSlot>().Single();
 		Assert.Equal("3", raw.ammoLabel.text);
 		raw.Press();
-		RawSlotHint hint = StorageWindow.instance.GetComponentInChildren<BuffSlotRawContainer>().slotHint;
+		RawSlotHint hint = Storage().GetComponentInChildren<BuffSlotRawContainer>().slotHint;
 		Assert.True(hint.gameObject.activeSelf);
 		Assert.Equal("Fabric", hint.nameLabel.text);
 	}

@@ -106,7 +106,6 @@ public class RequestBehaviour : SingletonBehaviour<RequestBehaviour>
 	private Dictionary<Requests, RequestHandler> mHandlers = new Dictionary<Requests, RequestHandler>();
 	private Action mOnAllRequestsComplete;
 	private Communication.ConnectionErrorHandler mErrorHandler;
-	private int mLockCounter;
 
 	public readonly EventParser eventParser = new EventParser();
 

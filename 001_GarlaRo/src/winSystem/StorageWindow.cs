@@ -89,7 +89,7 @@ namespace winSystem
             // Index 0 holds predicted coin (silver) and index 1 predicted gold.
             mPredictedStats = new int[2];
 
-            // instance is set here and set back to null in clear, unless a newer window took it.
+            // instance is set here and set back to null in clear.
             s_instance = this;
             OnInit();
             // Seeds the prediction from the current balances before any purchase.
@@ -105,10 +105,7 @@ namespace winSystem
         {
             mPresenter.OnButtonLabelChange -= UpdateStoragebuttonLabel;
             mBuyEnergyLogic.OnRequestComplete -= OnRequestComplete;
-            if (s_instance == this)
-            {
-                s_instance = null;
-            }
+            s_instance = null;
         }
 
         protected override void onShow(BaseWindowInfo info)

@@ -31,7 +31,8 @@ namespace GameServer
 		}
 
 		/// <summary>Buys the items of "buy" (each open to the player and not owned) for their gold and
-		/// silver, then dresses the player in "wear" (owned items); the bought ones are no more tried.</summary>
+		/// silver, then dresses the player in "wear" (items owned or bought here); the bought ones are
+		/// no more tried. A refused request changes nothing.</summary>
 		public static JsonNode itemsBuy(Call c)
 		{
 			JsonObject p = c.Player();
@@ -47,13 +48,13 @@ namespace GameServer
 				gold += IntAttr(xml, "gold");
 				silver += IntAttr(xml, "silver");
 			}
-			PayFor(user, gold, silver);
-			user["inventory"] = new JsonArray(IdList(user, "inventory").Concat(buy.Select(b => b.id)).Distinct().Select(i => (JsonNode)i).ToArray());
 			int[] wear = c.data["wear"].AsArray().Select(i => (int)i).ToArray();
-			if (wear.Any(i => !OwnsItem(user, i)))
+			if (wear.Any(i => !OwnsItem(user, i) && !buy.Any(b => b.id == i)))
 			{
 				throw new CallError(400, "not owned: " + string.Join(",", wear));
 			}
+			PayFor(user, gold, silver);
+			user["inventory"] = new JsonArray(IdList(user, "inventory").Concat(buy.Select(b => b.id)).Distinct().Select(i => (JsonNode)i).ToArray());
 			user["appearance"] = new JsonArray(wear.Select(i => (JsonNode)i).ToArray());
 			p["tryedItems"] = Tried(IdList(p["tryedItems"], "items").Except(buy.Select(b => b.id)));
 			return ShopAnswer(p);

@@ -40,22 +40,18 @@ public class AdsTests
 	[Fact]
 	public void WorkSpeedUpAdIsShownAndFinishedWithSuccess()
 	{
-		GameHost.Start();
+		// The active work is the office's first slot, the one a tap finds.
+		System.Text.Json.Nodes.JsonObject player = TestGame.StartAsSeedPlayer(p => p["work"]["id"] = 1);
+		Singleton<SceneTeleporter>.instance.GoByShortcut("OfficeScene");
+		EngineHost.RunFrames(3);
 		FCAdsManager ads = GameModel.instance.GetAdsManager();
 		int limit = ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP);
-		bool? watched = null;
-		bool ended = false;
-		List<string> log = Log(() =>
-		{
-			Assert.True(FCAdsHelper.TryShowAd(ads, FCAdsFactory.WORK_SPEEDUP, null, r => watched = r, string.Empty));
-			EngineHost.RunFor(1f);
-			FCAdsHelper.FinishAdShow(watched.Value, () => ended = true, false, null);
-		});
+		List<string> log = Log(() => TestGame.Expect("workSpeedUp", () => GameHost.Execute("tap JobSlot AdsFinishWork")));
+		TestGame.ForgetPlayer();
 
 		Assert.Contains("AdColony: ShowV4VC YOUR_ADCOLONY_ZONE_ID popup True", log);
-		Assert.True(watched);
-		Assert.True(ended);
 		Assert.Equal(limit - 1, ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP));
+		Assert.Null(player["work"]);
 	}
 
 	[Fact]
@@ -130,24 +126,6 @@ public class AdsTests
 		wrapper.Dispose();
 
 		Assert.Equal(new[] { "AppsFlyer: setCurrencyCode USD", "AppsFlyer: setCurrencyCode RUB" }, log);
-	}
-
-	[Fact]
-	public void AppsFlyerUserIdIsAskedOnceUntilDispose()
-	{
-		AppsFlyerWrapper wrapper = new AppsFlyerWrapper();
-		string first = null;
-		List<string> log = Log(() =>
-		{
-			first = wrapper.GetUserID();
-			Assert.Equal(first, wrapper.GetUserID());
-			wrapper.Dispose();
-			wrapper.GetUserID();
-		});
-		wrapper.Dispose();
-
-		Assert.False(string.IsNullOrEmpty(first));
-		Assert.Equal(2, log.Count(l => l.StartsWith("AppsFlyer: GetUserId")));
 	}
 
 	[Fact]

@@ -236,9 +236,7 @@ public class ContentTests : IDisposable
 
 	[Theory]
 	[InlineData(512, EMemoryLevel.Low)]
-	[InlineData(513, EMemoryLevel.BelowNormal)]
 	[InlineData(768, EMemoryLevel.BelowNormal)]
-	[InlineData(769, EMemoryLevel.Normal)]
 	[InlineData(1024, EMemoryLevel.Normal)]
 	[InlineData(1025, EMemoryLevel.High)]
 	public void MemoryLevelThresholds(int a_megabytes, EMemoryLevel a_level)

@@ -9,16 +9,12 @@ namespace Facebook.Unity
 {
 	public enum HttpMethod
 	{
-		GET,
-		POST,
-		DELETE
+		GET
 	}
 
 	public enum OGActionType
 	{
-		SEND,
-		ASKFOR,
-		TURN
+		SEND
 	}
 
 	public interface IResult

@@ -7,14 +7,6 @@ namespace UnityEngine
 	[Serializable]
 	public struct Keyframe
 	{
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
-		}
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;
@@ -46,8 +38,6 @@ namespace UnityEngine
 		}
 
 		public Keyframe[] keys { get; set; }
-
-		public int length { get { return keys.Length; } }
 
 		/// <summary>The value at a time: linear between the neighbouring keys, the end key's value
 		/// outside them, 0 with no keys.</summary>

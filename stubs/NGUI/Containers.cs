@@ -14,7 +14,6 @@ public class UIPanel : UIRect
 {
 	private float mAlpha = 1f;
 
-	public int depth;
 	public int sortingOrder;
 	public int startingRenderQueue = 3000;
 
@@ -23,7 +22,7 @@ public class UIPanel : UIRect
 
 	public Vector2 clipOffset { get; set; }
 
-	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
+	public float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 
 	/// <summary>The alpha times the alpha of the panels above.</summary>
 	public float finalAlpha
@@ -84,8 +83,7 @@ public class UIScrollView : MonoBehaviour
 	public enum Movement
 	{
 		Horizontal,
-		Vertical,
-		Unrestricted
+		Vertical
 	}
 
 	public Movement movement = Movement.Horizontal;
@@ -222,8 +220,7 @@ public class UIRoot : MonoBehaviour
 	public enum Scaling
 	{
 		Flexible,
-		Constrained,
-		ConstrainedOnMobiles
+		Constrained
 	}
 
 	public Scaling scalingStyle = Scaling.Constrained;
@@ -434,10 +431,6 @@ public class UIButtonColor : UIWidgetContainer
 
 public class UIButton : UIButtonColor
 {
-	public static UIButton current;
-
-	public List<EventDelegate> onClick = new List<EventDelegate>();
-
 	private bool mIsEnabled = true;
 
 	/// <summary>Whether clicks are taken. Setting it also switches the collider, if any, and tints
@@ -465,23 +458,6 @@ public class UIButton : UIButtonColor
 			}
 		}
 	}
-
-	/// <summary>The click message (UICamera.Notify or SendMessage): runs onClick when enabled.</summary>
-	protected virtual void OnClick()
-	{
-		if (current == null && isEnabled)
-		{
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onClick);
-			}
-			finally
-			{
-				current = null;
-			}
-		}
-	}
 }
 
 public class UIToggle : UIWidgetContainer
@@ -491,7 +467,6 @@ public class UIToggle : UIWidgetContainer
 	/// <summary>Toggles that share a non-zero group are exclusive.</summary>
 	public int group;
 	public bool startsActive;
-	public bool optionCanBeNone;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	private bool? mState;
@@ -529,15 +504,6 @@ public class UIToggle : UIWidgetContainer
 			{
 				current = before;
 			}
-		}
-	}
-
-	/// <summary>The click message: flips the state; a grouped toggle that is on stays on unless optionCanBeNone.</summary>
-	protected virtual void OnClick()
-	{
-		if (enabled && !(value && group != 0 && !optionCanBeNone))
-		{
-			value = !value;
 		}
 	}
 }
@@ -588,15 +554,12 @@ public class UICamera : MonoBehaviour
 {
 	public enum ClickNotification
 	{
-		None,
 		Always,
 		BasedOnDelta
 	}
 
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
-		public Vector2 delta;
 		public GameObject pressed;
 		public ClickNotification clickNotification = ClickNotification.Always;
 	}

@@ -31,37 +31,6 @@ public class BetterList<T> : IEnumerable<T>
 		++size;
 	}
 
-	public int IndexOf(T item)
-	{
-		return buffer == null ? -1 : Array.IndexOf(buffer, item, 0, size);
-	}
-
-	public bool Contains(T item)
-	{
-		return IndexOf(item) >= 0;
-	}
-
-	public void RemoveAt(int index)
-	{
-		if (index >= 0 && index < size)
-		{
-			--size;
-			Array.Copy(buffer, index + 1, buffer, index, size - index);
-			buffer[size] = default(T);
-		}
-	}
-
-	public void Clear()
-	{
-		size = 0;
-	}
-
-	public void Release()
-	{
-		size = 0;
-		buffer = null;
-	}
-
 	public T[] ToArray()
 	{
 		T[] result = new T[size];
@@ -185,30 +154,10 @@ public static class NGUITools
 		return go != null && go.activeInHierarchy;
 	}
 
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null)
-		{
-			go.SetActive(state);
-		}
-	}
-
 	/// <summary>The colour with its rgb multiplied by its alpha.</summary>
 	public static Color ApplyPMA(Color c)
 	{
 		return new Color(c.r * c.a, c.g * c.a, c.b * c.a, c.a);
-	}
-
-	/// <summary>Destroys at the end of the frame; a GameObject is unparented at once, so layouts no
-	/// longer see it.</summary>
-	public static void Destroy(Object obj)
-	{
-		GameObject go = obj as GameObject;
-		if (go != null)
-		{
-			go.transform.SetParent(null, false);
-		}
-		Object.Destroy(obj);
 	}
 }
 

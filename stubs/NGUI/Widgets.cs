@@ -39,8 +39,6 @@ public abstract class UIRect : MonoBehaviour
 
 	public GameObject cachedGameObject { get { return gameObject; } }
 
-	public abstract float alpha { get; set; }
-
 	/// <summary>Corners in the object's own space: bottom-left, top-left, top-right, bottom-right.</summary>
 	public abstract Vector3[] localCorners { get; }
 
@@ -162,7 +160,6 @@ public class UIWidget : UIRect
 	protected int mDepth;
 	protected Color mColor = Color.white;
 	protected Pivot mPivot = Pivot.Center;
-	protected bool mChanged = true;
 	private UIPanel mPanel;
 
 	/// <summary>When set, a BoxCollider on the object follows the widget's rectangle.</summary>
@@ -186,8 +183,6 @@ public class UIWidget : UIRect
 
 	public virtual int minHeight { get { return 2; } }
 
-	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-
 	public Color color
 	{
 		get { return mColor; }
@@ -201,22 +196,10 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public override float alpha { get { return mColor.a; } set { color = new Color(mColor.r, mColor.g, mColor.b, value); } }
-
 	/// <summary>The widget's alpha times its panel's.</summary>
 	public float finalAlpha { get { return panel != null ? mColor.a * panel.finalAlpha : mColor.a; } }
 
 	public int depth { get { return mDepth; } set { mDepth = value; } }
-
-	public Pivot pivot
-	{
-		get { return mPivot; }
-		set
-		{
-			mPivot = value;
-			MarkAsChanged();
-		}
-	}
 
 	/// <summary>The pivot as a fraction of the size: (0,0) bottom-left, (1,1) top-right.</summary>
 	public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
@@ -267,7 +250,6 @@ public class UIWidget : UIRect
 
 	public virtual void MarkAsChanged()
 	{
-		mChanged = true;
 		BoxCollider box = autoResizeBoxCollider ? GetComponent<BoxCollider>() : null;
 		if (box != null)
 		{
@@ -287,7 +269,6 @@ public class UIWidget : UIRect
 	public void RemoveFromPanel()
 	{
 		mPanel = null;
-		mChanged = true;
 	}
 
 	/// <summary>Fills the geometry buffers; nothing calls it since nothing is drawn.</summary>
@@ -346,16 +327,13 @@ public abstract class UIBasicSprite : UIWidget
 	{
 		Simple,
 		Sliced,
-		Tiled,
-		Filled,
-		Advanced
+		Filled
 	}
 
 	public enum AdvancedType
 	{
 		Invisible,
-		Sliced,
-		Tiled
+		Sliced
 	}
 
 	protected Type mType = Type.Simple;

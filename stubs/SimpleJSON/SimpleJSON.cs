@@ -83,10 +83,6 @@ namespace SimpleJSON
 
 		public virtual void Add(JSONNode aItem) => Add(null, aItem);
 
-		public virtual JSONNode Remove(string aKey) => null;
-
-		public virtual JSONNode Remove(int aIndex) => null;
-
 		public virtual IEnumerable<JSONNode> Childs => new JSONNode[0];
 
 		/// <summary>Enumerates the child nodes (the values, for an object).</summary>
@@ -216,17 +212,6 @@ namespace SimpleJSON
 
 		public override void Add(string aKey, JSONNode aItem) => mList.Add(Normalize(aItem));
 
-		public override JSONNode Remove(int aIndex)
-		{
-			if (aIndex < 0 || aIndex >= mList.Count)
-			{
-				return null;
-			}
-			JSONNode n = mList[aIndex];
-			mList.RemoveAt(aIndex);
-			return n;
-		}
-
 		public override IEnumerable<JSONNode> Childs => mList;
 
 		internal override void Write(StringBuilder sb)
@@ -277,9 +262,6 @@ namespace SimpleJSON
 
 		public override int Count => mKeys.Count;
 
-		/// <summary>The keys in insertion order (a copy, so the object may be changed while looping).</summary>
-		public IEnumerable<string> Keys => new List<string>(mKeys);
-
 		/// <summary>Adds or replaces (keeping the position); a null key picks a fresh unique key.</summary>
 		public override void Add(string aKey, JSONNode aItem)
 		{
@@ -298,20 +280,6 @@ namespace SimpleJSON
 			}
 			mDict[aKey] = Normalize(aItem);
 		}
-
-		public override JSONNode Remove(string aKey)
-		{
-			JSONNode n;
-			if (aKey == null || !mDict.TryGetValue(aKey, out n))
-			{
-				return null;
-			}
-			mDict.Remove(aKey);
-			mKeys.Remove(aKey);
-			return n;
-		}
-
-		public override JSONNode Remove(int aIndex) => aIndex >= 0 && aIndex < mKeys.Count ? Remove(mKeys[aIndex]) : null;
 
 		public override IEnumerable<JSONNode> Childs
 		{
@@ -365,13 +333,9 @@ namespace SimpleJSON
 
 		public JSONData(string aData) => SetData(aData, aData == null ? Kind.Null : Kind.String);
 
-		public JSONData(float aData) => AsFloat = aData;
-
 		public JSONData(double aData) => AsDouble = aData;
 
 		public JSONData(bool aData) => AsBool = aData;
-
-		public JSONData(int aData) => AsInt = aData;
 
 		public JSONData(long aData) => AsLong = aData;
 
@@ -458,10 +422,6 @@ namespace SimpleJSON
 		public override void Add(string aKey, JSONNode aItem) => Make(() => new JSONClass()).Add(aKey, aItem);
 
 		public override void Add(JSONNode aItem) => Make(() => new JSONArray()).Add(aItem);
-
-		public override JSONNode Remove(string aKey) => Created is not null ? Created.Remove(aKey) : null;
-
-		public override JSONNode Remove(int aIndex) => Created is not null ? Created.Remove(aIndex) : null;
 
 		public override IEnumerable<JSONNode> Childs => Created is not null ? Created.Childs : new JSONNode[0];
 

@@ -83,11 +83,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		get { return collection; }
 	}
 
-	public int spriteId
-	{
-		get { return _spriteId; }
-	}
-
 	public Color color
 	{
 		get { return _color; }

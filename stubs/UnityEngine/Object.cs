@@ -19,19 +19,9 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID()
-		{
-			return m_InstanceId;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
-		}
-
-		public static implicit operator bool(Object o)
-		{
-			return !ReferenceEquals(o, null) && !o.m_Destroyed;
 		}
 
 		public static bool operator ==(Object a, Object b)
@@ -70,11 +60,6 @@ namespace UnityEngine
 			return Instantiate(original, null, false);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Instantiate(original, parent, false);
-		}
-
 		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
 			if (original == null)
@@ -103,26 +88,9 @@ namespace UnityEngine
 			return clone;
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object result = Instantiate(original);
-			Transform t = result is GameObject ? ((GameObject)result).transform : (result as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return result;
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, false);
 		}
 
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -149,15 +117,6 @@ namespace UnityEngine
 				return;
 			}
 			EngineHost.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj == null)
-			{
-				return;
-			}
-			Scene.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -261,8 +220,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
-
 		public bool activeSelf
 		{
 			get { return m_ActiveSelf; }
@@ -279,11 +236,6 @@ namespace UnityEngine
 				Transform parent = m_Transform.parent;
 				return parent == null || parent.gameObject.activeInHierarchy;
 			}
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public void SetActive(bool value)
@@ -330,19 +282,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			return m_Components.FirstOrDefault(c => c.GetType().Name == type && !c.m_Destroyed);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return m_Components.Where(c => c is T && !c.m_Destroyed).Cast<T>().ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray();
 		}
 
 		public T GetComponentInChildren<T>()
@@ -394,16 +336,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> result = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				result.AddRange(t.gameObject.GetComponents<T>());
-			}
-			return result.ToArray();
-		}
-
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -427,42 +359,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			foreach (MonoBehaviour c in GetComponentsInChildren<MonoBehaviour>())
-			{
-				Messages.Send(c, methodName, parameter, true);
-			}
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_Transform; t != null; t = t.parent)
-			{
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
@@ -493,11 +389,6 @@ namespace UnityEngine
 		{
 			return Scene.s_Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Scene.s_Objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -520,17 +411,6 @@ namespace UnityEngine
 			set { if (m_GameObject != null) m_GameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -541,19 +421,9 @@ namespace UnityEngine
 			return m_GameObject.GetComponent(type);
 		}
 
-		public T[] GetComponents<T>()
-		{
-			return m_GameObject.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return m_GameObject.GetComponentInChildren<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return m_GameObject.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -571,11 +441,6 @@ namespace UnityEngine
 			return m_GameObject.GetComponentInParent<T>();
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return m_GameObject.GetComponentsInParent<T>(includeInactive);
-		}
-
 		public void SendMessage(string methodName)
 		{
 			m_GameObject.SendMessage(methodName);
@@ -584,26 +449,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			m_GameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			m_GameObject.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			m_GameObject.BroadcastMessage(methodName, parameter, options);
 		}
 	}
 
@@ -638,8 +483,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null)
@@ -657,83 +500,14 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
-			IEnumerator routine = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-			Coroutine c = StartCoroutine(routine);
-			if (c != null)
-			{
-				c.m_MethodName = methodName;
-			}
-			return c;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_Coroutines.Where(c => c.m_Root == routine).ToArray())
-			{
-				c.Stop();
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.Stop();
-			}
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in m_Coroutines.Where(c => c.m_MethodName == methodName).ToArray())
-			{
-				c.Stop();
-			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in m_Coroutines.ToArray())
-			{
-				c.Stop();
-			}
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			EngineHost.AddInvoke(this, methodName, time, -1f);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineHost.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			EngineHost.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			EngineHost.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

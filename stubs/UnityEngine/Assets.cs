@@ -12,10 +12,6 @@ namespace UnityEngine
 	{
 		private readonly byte[] m_Bytes;
 
-		public TextAsset() : this(new byte[0])
-		{
-		}
-
 		public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
 		{
 		}
@@ -28,11 +24,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return Encoding.UTF8.GetString(m_Bytes); }
-		}
-
-		public byte[] bytes
-		{
-			get { return m_Bytes; }
 		}
 	}
 
@@ -63,9 +54,7 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGB24 = 3
 	}
 
 	public class Sprite : Object
@@ -103,18 +92,9 @@ namespace UnityEngine
 			this.shader = shader;
 		}
 
-		public Material(Material source)
-		{
-			shader = source.shader;
-			mainTexture = source.mainTexture;
-			color = source.color;
-		}
-
 		public Shader shader { get; set; }
 
 		public Texture mainTexture { get; set; }
-
-		public Color color { get; set; } = Color.white;
 
 		public int renderQueue { get; set; } = 3000;
 	}
@@ -125,15 +105,7 @@ namespace UnityEngine
 
 		public Material material { get; set; } = new Material(Shader.Find("Standard"));
 
-		public Material sharedMaterial
-		{
-			get { return material; }
-			set { material = value; }
-		}
-
 		public int sortingOrder { get; set; }
-
-		public Bounds bounds { get; set; }
 	}
 
 	public class MeshRenderer : Renderer
@@ -156,8 +128,6 @@ namespace UnityEngine
 	{
 		public float orthographicSize { get; set; } = 1f;
 
-		public bool orthographic { get; set; } = true;
-
 		public RenderTexture targetTexture { get; set; }
 
 		public void Render()
@@ -167,17 +137,6 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
-		public void Play()
-		{
-			isPlaying = true;
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
-		}
 	}
 
 	/// <summary>Plays nothing; it remembers which clip was asked for.</summary>
@@ -221,32 +180,22 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Keeps its parameters; the state it reports is the last trigger set.</summary>
+	/// <summary>Plays nothing; the state it reports is the last trigger set.</summary>
 	public class Animator : Behaviour
 	{
-		private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-		private readonly HashSet<string> m_Triggers = new HashSet<string>();
 		private string m_State;
 
 		public void SetBool(string name, bool value)
 		{
-			m_Bools[name] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			return m_Bools.TryGetValue(name, out bool v) && v;
 		}
 
 		public void SetTrigger(string name)
 		{
-			m_Triggers.Add(name);
 			m_State = name;
 		}
 
 		public void ResetTrigger(string name)
 		{
-			m_Triggers.Remove(name);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -80,7 +80,6 @@ namespace UnityEngine
 			}
 			Scene.UnloadScene();
 			CurrentScene = name;
-			Time.s_LevelLoadTime = Time.time;
 			string[][] entries = typeNames.Select(n => n.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
 			Scene.Build(entries.Where(e => !e[0].Contains('=')), entries.Where(e => e[0].Contains('=')));
 			foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
@@ -253,11 +252,6 @@ namespace UnityEngine
 			s_Invokes.RemoveAll(e => e.target.m_GameObject == (object)go);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_Invokes.Any(e => e.target == (object)target && e.method == method);
-		}
-
 		private static void RunInvokes()
 		{
 			foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -316,14 +310,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -358,37 +344,15 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private readonly Func<bool> m_Predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			m_Predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return m_Predicate(); }
-		}
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
 	}
 
 	/// <summary>A running coroutine: a stack of iterators, resumed by the frame loop.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Root;
-		internal string m_MethodName;
 		private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		private int m_ResumeFrame;
 		private float m_ResumeTime;
@@ -398,7 +362,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			m_Owner = owner;
-			m_Root = routine;
 			m_Stack.Push(routine);
 			m_ResumeFrame = -1;
 		}

@@ -11,16 +11,9 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float s_LevelLoadTime;
-
 		public static float time { get; private set; }
 
 		public static float deltaTime { get; private set; }
-
-		public static float unscaledTime
-		{
-			get { return time; }
-		}
 
 		public static float unscaledDeltaTime
 		{
@@ -32,14 +25,7 @@ namespace UnityEngine
 			get { return time; }
 		}
 
-		public static float timeSinceLevelLoad
-		{
-			get { return time - s_LevelLoadTime; }
-		}
-
 		public static int frameCount { get; private set; }
-
-		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float step)
 		{
@@ -53,7 +39,6 @@ namespace UnityEngine
 			time = 0f;
 			deltaTime = 0f;
 			frameCount = 0;
-			s_LevelLoadTime = 0f;
 		}
 	}
 
@@ -69,52 +54,28 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian,
-		Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish,
-		Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+		English = 10,
+		Russian = 30
 	}
 
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
+		DontSave = 52
 	}
 
 	public enum SendMessageOptions
 	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1
+		RequireReceiver = 0
 	}
 
 	public enum ThreadPriority
 	{
 		Low = 0,
-		BelowNormal = 1,
 		Normal = 2,
 		High = 4
 	}
@@ -138,37 +99,11 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		public static string version
-		{
-			get { return "2.6.25"; }
-		}
-
-		public static string bundleIdentifier
-		{
-			get { return "com.ixvevik.garlaro"; }
-		}
-
-		public static int targetFrameRate { get; set; } = 30;
-
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-
-		public static bool runInBackground { get; set; }
 
 		/// <summary>Where PlayerPrefs and the game's files live: the GARLARO_DATA_PATH setting,
 		/// else a folder named userdata in the working directory.</summary>
@@ -194,16 +129,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath
-		{
-			get { return persistentDataPath; }
-		}
-
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory; }
-		}
-
 		public static string streamingAssetsPath
 		{
 			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
@@ -223,13 +148,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name)
 		{
 			EngineHost.RequestLevel(name);
-		}
-
-		public static AsyncOperation LoadLevelAsync(string name)
-		{
-			EngineHost.RequestLevel(name);
-			AsyncOperation op = new AsyncOperation();
-			return op;
 		}
 
 		/// <summary>The addresses the game asked the device to open, latest last.</summary>
@@ -263,11 +181,6 @@ namespace UnityEngine
 	{
 		private static bool s_InLog;
 
-		public static bool isDebugBuild
-		{
-			get { return false; }
-		}
-
 		private static void Write(LogType type, object message, string stackTrace)
 		{
 			string text = message == null ? "Null" : message.ToString();
@@ -296,11 +209,6 @@ namespace UnityEngine
 			Write(LogType.Log, message, string.Empty);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogFormat(string format, params object[] args)
 		{
 			Log(string.Format(format, args));
@@ -309,16 +217,6 @@ namespace UnityEngine
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, message, string.Empty);
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			LogWarning(string.Format(format, args));
 		}
 
 		public static void LogError(object message)
@@ -331,19 +229,9 @@ namespace UnityEngine
 			LogError(message);
 		}
 
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty);
-		}
-
-		public static void LogException(Exception exception, Object context)
-		{
-			LogException(exception);
 		}
 
 		public static void Assert(bool condition)
@@ -353,14 +241,6 @@ namespace UnityEngine
 				Write(LogType.Assert, "Assertion failed", null);
 			}
 		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-			{
-				Write(LogType.Assert, message, null);
-			}
-		}
 	}
 
 	public static class Screen
@@ -368,8 +248,6 @@ namespace UnityEngine
 		public static int width { get; set; } = 1280;
 
 		public static int height { get; set; } = 720;
-
-		public static float dpi { get; set; } = 160f;
 	}
 
 	public static class SystemInfo
@@ -378,10 +256,6 @@ namespace UnityEngine
 
 		/// <summary>The device's memory in megabytes; the host may set it.</summary>
 		public static int systemMemorySize { get; set; } = 2048;
-
-		public static string deviceModel { get; set; } = "Stand-in device";
-
-		public static string operatingSystem { get; set; } = "Android OS 7.0 / API-24";
 
 		/// <summary>A lasting id for this device, kept beside the PlayerPrefs.</summary>
 		public static string deviceUniqueIdentifier
@@ -472,21 +346,6 @@ namespace UnityEngine
 			Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
-		}
-
 		public static void Save()
 		{
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
@@ -517,16 +376,6 @@ namespace UnityEngine
 		public static float Range(float min, float max)
 		{
 			return min + (float)s_Random.NextDouble() * (max - min);
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = s_Random.NextDouble() * Math.PI * 2;
-				double r = Math.Sqrt(s_Random.NextDouble());
-				return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-			}
 		}
 	}
 
@@ -635,11 +484,6 @@ namespace UnityEngine
 			return (T)Load(path, typeof(T));
 		}
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static Object Load(string path, Type type)
 		{
 			if (type == typeof(TextAsset) || type == typeof(Object))
@@ -726,19 +570,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
 		}
 	}
 }

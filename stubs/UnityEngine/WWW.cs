@@ -118,11 +118,6 @@ namespace UnityEngine
 			get { return m_Done; }
 		}
 
-		public float progress
-		{
-			get { return m_Done ? 1f : 0f; }
-		}
-
 		public string error
 		{
 			get { return m_Done ? m_Error : null; }

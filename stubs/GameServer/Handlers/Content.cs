@@ -1,8 +1,8 @@
 // Stand-in for the game's content server: the list of bundles and the bundles themselves, made from
-// the seed's "content" (locales, sprite collections; decor events in Promotions.cs), and the
-// player's language. What a bundle holds is blank placeholder art: a collection holds its sprite
-// names as squares on one blank texture; a locale bundle names the locale's text files that ship
-// with the game.
+// the seed's "content" (locales, sprite collections; decor events in Promotions.cs), the same for
+// every player; changeLanguage keeps the language the player picks. What a bundle holds is blank
+// placeholder art: a collection holds its sprite names as squares on one blank texture; a locale
+// bundle names the locale's text files that ship with the game.
 using System.Collections.Generic;
 using System.Text;
 using System.Text.Json.Nodes;

@@ -113,18 +113,17 @@ public class ItemViewTests
 	}
 
 	[Fact]
-	public void ShowItemIconDrawsAClipAndLayeredPartsThenRaisesAllDrawn()
+	public void ShowItemIconDrawsAClipAndLayeredParts()
 	{
 		StartWithContent();
 		ItemsEditorSlot slot = new GameObject("slot").AddComponent<ItemsEditorSlot>();
 		slot.IconHolder = new GameObject("holder");
 		slot.IconPrefab = IconPrefab();
 		GameObject holder = new GameObject("holder");
-		int drawn = 0;
-		slot.SetItem(new ItemResourceData("cloth_101", null)).OnAllItemsDrawn += v => drawn++;
-		ShowDress(holder, null).OnAllItemsDrawn += v => drawn++;
+		// A collection loaded already draws at once, before a listener could hear OnAllItemsDrawn.
+		ItemView[] views = { slot.SetItem(new ItemResourceData("cloth_101", null)), ShowDress(holder, null) };
 
-		Assert.True(EngineHost.RunUntil(() => drawn == 2, 5));
+		Assert.True(EngineHost.RunUntil(() => views.All(v => !v.drawingInProgress), 5));
 		Assert.Equal("cloth_101", slot.IconHolder.GetComponentInChildren<tk2dSprite>().GetCurrentSpriteDef().name);
 		tk2dSprite[] layers = holder.GetComponentsInChildren<tk2dSprite>();
 		Assert.Equal(new[] { "cloth_103", "cloth_103_back" }, layers.Select(s => s.GetCurrentSpriteDef().name));

@@ -7,9 +7,9 @@ namespace winSystem
 	/// <summary>
 	/// Opens and closes the windows. One window is active at a time: another info waits in turn
 	/// until the open windows close, unless it is urgent. While the game starts, the windows that
-	/// are not urgent wait for the scene it starts in (see Hold). A window object comes from the prefab
-	/// "Windows/&lt;type&gt;" and is kept, closed, for the next info of its type until the scene
-	/// changes (or destroyed at once when WindowToRegister says so).
+	/// are not urgent wait for the scene it starts in (see Hold). A window object comes from the
+	/// prefab "Windows/&lt;type&gt;" and is kept, closed, for the next info of its type until the
+	/// scene changes (or destroyed at once when WindowToRegister says so).
 	/// </summary>
 	public class WinManager : IDataContainer
 	{

@@ -72,8 +72,9 @@ namespace GameServer
 				int wins = (int?)show["wins"] ?? 0;
 				for (int i = 0; i < stars; i++)
 				{
-					drops.Add(showDrops[(wins + i) % showDrops.Count].DeepClone());
-					inventory.Add(showDrops[(wins + i) % showDrops.Count].DeepClone());
+					JsonNode drop = showDrops[(wins + i) % showDrops.Count];
+					drops.Add(drop.DeepClone());
+					inventory.Add(drop.DeepClone());
 				}
 				show["wins"] = wins + 1;
 				show["bonus"] = new JsonObject { ["exp"] = exp, ["silver"] = silver };

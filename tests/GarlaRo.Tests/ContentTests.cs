@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Gallator.Utils.System.LowMemory;
 using Gallator.Utils.System.LowMemory.Checker;
@@ -86,6 +87,36 @@ public class ContentTests : IDisposable
 		}
 		finally
 		{
+			collections.Remove("Refused");
+		}
+	}
+
+	[Fact]
+	public void RestartAfterAFailedFirstSessionBundleDropsTheWindowsThatWaited()
+	{
+		GameHost.StartServer();
+		JsonObject collections = (JsonObject)GameHost.server.seed["content"]["collections"];
+		collections["Refused"] = new JsonObject { ["sprites"] = new JsonArray("refused_1"), ["firstSession"] = true };
+		Action<string> refuse = line =>
+		{
+			if (line.StartsWith("sysMetaInfoMobile"))
+			{
+				GameHost.server.files.Remove("bundles/Refused");
+			}
+		};
+		GameHost.server.OnRequest += refuse;
+		// The daily bonus is asked for once a run of the game: this start counts as a new run.
+		typeof(DailyBonus).GetField("mOpenDailyRequest", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Singleton<DailyBonus>.instance, false);
+		try
+		{
+			StartAsNewGuest();
+			EngineHost.RunFor(2f);
+			GameHost.Execute("tap ModalDialog OnFirstButtonClick");
+			Assert.Equal(new[] { winSystem.BaseWindow.EType.ModalDialog }, Singleton<winSystem.WinManager>.instance.openedWindows.Select(w => w.windowType));
+		}
+		finally
+		{
+			GameHost.server.OnRequest -= refuse;
 			collections.Remove("Refused");
 		}
 	}

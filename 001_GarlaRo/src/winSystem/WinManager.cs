@@ -153,7 +153,7 @@ namespace winSystem
 		}
 
 		/// <summary>
-		/// Drops every window: the game starts again without them.
+		/// Drops every window, open or waiting: the game starts again without them.
 		/// </summary>
 		public void Reset()
 		{
@@ -162,6 +162,7 @@ namespace winSystem
 				UnityEngine.Object.Destroy(mRoot);
 			}
 			mRoot = null;
+			mWaiting.Clear();
 			mHeld = false;
 		}
 

@@ -190,6 +190,12 @@ public class ShopTests : IDisposable
 		GameHost.Execute("wait 3");
 		Assert.False(dialog.IsOpen());
 
+		GameHost.Execute("tap ShopSlotContent#2 OnInfoClick");
+		Assert.False(dialog.gameObject.activeSelf);
+		GameHost.Execute("tap ShopSlotContent OnInfoClick");
+		Assert.True(dialog.gameObject.activeSelf);
+		GameHost.Execute("wait 3");
+
 		GameHost.Execute("tap ShopItemsView OnTabClick 1");
 		GameHost.Execute("tap ShopSlotContent#2 OnInfoClick");
 		Assert.Equal(new[] { "6", "3", "2" }, dialog.statsTable.GetComponentsInChildren<UILabel>().Select(l => l.text));

@@ -143,6 +143,12 @@ public class TopPanelTests : IDisposable
 		GameHost.Execute("tap CityButtonsBehavier ShowOffice");
 		GameHost.Execute("tap BackButton OnClick");
 		Assert.DoesNotContain("officeButton", GameHost.Screen());
+
+		// The clothes shop's second tab shows 102.
+		GameHost.Execute("tap CityButtonsBehavier ShowShop");
+		GameHost.Execute("tap ChooseShopDoorHolder OnDoorClick");
+		GameHost.Execute("tap ShopItemsView OnTabClick 1");
+		Assert.Equal(0, Singleton<User>.instance.newItemsInfo.GetItemsCount(UserNewItemsInfo.E_Type.Cloth));
 	}
 
 	[Fact]

@@ -44,6 +44,16 @@ namespace Slots
 			mIcon.SetData(mData.item);
 			nameLabel.text = mData.item.label;
 			noteLabel.text = mData.note;
+			// The item is seen: it is no longer new, as a buff slot clears its item once shown.
+			Item item = mData.item;
+			UserNewItemsInfo newItems = Singleton<User>.instance.newItemsInfo;
+			if (newItems.IsNew(newItems.ItemTypeToNewItemType(item.type), item.id))
+			{
+				SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(() =>
+				{
+					newItems.RemoveItem(newItems.ItemTypeToNewItemType(item.type), item.id);
+				}, false);
+			}
 		}
 
 		/// <summary>

@@ -130,9 +130,10 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void BackWithNothingTriedLeaves()
+	public void BackWithNothingToBuyLeaves()
 	{
-		Go("ChooseShop", p => p["tryedItems"]["items"] = new JsonArray());
+		// 106 is above the level: locked, it is not for sale.
+		Go("ChooseShop", p => p["tryedItems"]["items"] = new JsonArray(106));
 		Back();
 		Assert.Equal("City", EngineHost.CurrentScene);
 	}

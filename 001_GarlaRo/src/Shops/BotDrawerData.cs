@@ -75,11 +75,12 @@ public class BotDrawerData
 	}
 
 	/// <summary>
-	/// The tried items the player lacks; the free ones only if a_addFreeItems.
+	/// The tried items the player lacks and may buy (none locked above the level); the free ones
+	/// only if a_addFreeItems.
 	/// </summary>
 	public List<Item> GetAllItemsToBuy(bool a_addFreeItems)
 	{
-		return mTryed.FindAll(i => !HasItem(i) && (a_addFreeItems || i.silverPrice + i.goldPrice > 0));
+		return mTryed.FindAll(i => !HasItem(i) && !Singleton<User>.instance.IsItemLocked(i) && (a_addFreeItems || i.silverPrice + i.goldPrice > 0));
 	}
 
 	/// <summary>

@@ -89,6 +89,17 @@ public class PromotionTests : IDisposable
 	}
 
 	[Fact]
+	public void AGoldOfferWithTooLittleGoldOpensNotEnoughMoneyAndSendsNothing()
+	{
+		StartInCity(p => p["user"]["moneyReal"] = 2);
+		OpenOffer();
+		int from = GameHost.server.log.Count;
+		GameHost.Execute("tap SpecialOfferWindow BuyOffer");
+		Assert.Contains("NotEnoughMoney(Clone)/amountLabel: 28", GameHost.Screen());
+		Assert.DoesNotContain("buySpecialOffer", GameHost.server.log.Skip(from));
+	}
+
+	[Fact]
 	public void ARealMoneyOfferIsBoughtOnlyWhenTheStoreIsPaid()
 	{
 		StartInCity(p =>

@@ -68,8 +68,9 @@ namespace ActionEventNS
 		}
 
 		/// <summary>
-		/// Gold goes through the server; real money is paid in the store first and the server then
-		/// gives the goods for the store's receipt. a_onDone tells whether the goods came.
+		/// Gold goes through the server, once the player has it (else NotEnoughMoney opens); real
+		/// money is paid in the store first and the server then gives the goods for the store's
+		/// receipt. a_onDone tells whether the goods came.
 		/// </summary>
 		public void BuySpecialOffer(Transform a_from, Action<bool> a_onDone)
 		{
@@ -79,7 +80,7 @@ namespace ActionEventNS
 			{
 				Billing.Store.Purchase(mName, OnStoreAnswer);
 			}
-			else
+			else if (Singleton<User>.instance.CheckMoney(realPrice, 0, new RequestFormat(RequestBehaviour.Requests.buySpecialOffer, new object[] { "name", mName, "receipt", null }), false))
 			{
 				SendBuy(null);
 			}

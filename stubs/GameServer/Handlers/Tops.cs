@@ -18,12 +18,10 @@ namespace GameServer
 		public static JsonNode topsList(Call c)
 		{
 			JsonObject state = TopsState(c);
-			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			return new JsonArray(TopsCategories(c).Select(cat =>
 			{
-				JsonNode challenge = state[(string)cat["name"]];
-				JsonObject desc = TopsDescription(cat, challenge == null ? 0 : (long)challenge["endAt"] - now);
-				if (challenge?["previous"] != null)
+				JsonObject desc = TopsDescription(cat, TopsTimeRemain(state, cat));
+				if (state[(string)cat["name"]]?["previous"] != null)
 				{
 					desc["previous"] = TopsDescription(cat, 0);
 				}
@@ -50,7 +48,15 @@ namespace GameServer
 
 		public static JsonNode topsGetById(Call c)
 		{
-			return TopsDescription(TopsCategory(c, (string)c.data), 0);
+			JsonObject cat = TopsCategory(c, (string)c.data);
+			return TopsDescription(cat, TopsTimeRemain(TopsState(c), cat));
+		}
+
+		/// <summary>The seconds left of the player's challenge in the category; 0 for a rating.</summary>
+		private static long TopsTimeRemain(JsonObject state, JsonObject cat)
+		{
+			JsonNode challenge = state[(string)cat["name"]];
+			return challenge == null ? 0 : (long)challenge["endAt"] - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		}
 
 		/// <summary>Gives the oldest award not yet received.</summary>

@@ -40,7 +40,7 @@ public class PlayerDataTests : IDisposable
 		Expect("receiveAchievementBonus", () => GameHost.Execute("tap AchievementSlot OnClaimClick"));
 		Assert.Equal(("1", "20", "50"), (counter.ammountLabel.text, Labels(window)[3], Gold()));
 		Expect("receiveAchievementBonus", () => GameHost.Execute("tap AchievementSlot OnClaimClick"));
-		Assert.False(counter.ammountSection.activeSelf);
+		Assert.DoesNotContain("ammountLabel", GameHost.Screen());
 		Assert.Equal("70", Gold());
 		Assert.Equal(3, (int)player["achievements"]["1"]["claimed"]);
 

@@ -71,7 +71,6 @@ public class WheelOfFortunePriseDialog : MonoBehaviour
             break;
         case UserResource.EType.Item:
             icon.gameObject.SetActive(false);
-            iconHolder.gameObject.SetActive(true);
             // The item prize value must be a numeric id, since int.Parse throws on anything else.
             int id = int.Parse(mPrize.value);
             GameObjectUtils.ClearChildren(iconHolder.gameObject);

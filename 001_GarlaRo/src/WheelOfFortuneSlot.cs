@@ -88,7 +88,6 @@ public class WheelOfFortuneSlot : MonoBehaviour
         case UserResource.EType.Item:
             icon.gameObject.SetActive(false);
             ammoLabel.gameObject.SetActive(false);
-            iconHolder.gameObject.SetActive(true);
             int id = int.Parse(slot.value.value);
             Item item = Shop.Instance.GetItemById(id);
             if (item != null) {

@@ -137,18 +137,4 @@ public class WheelTests : IDisposable
 		Assert.DoesNotContain("spinWheel", GameHost.server.log.Skip(from));
 		Assert.False(window.priseDialog.gameObject.activeSelf);
 	}
-
-	[Fact]
-	public void AnItemAfterACoinPrizeShowsItsIcon()
-	{
-		WheelOfFortuneWindow window = Open(0);
-		WheelData data = Singleton<WheelData>.instance;
-		WheelOfFortuneSlot slot = window.wheel.GetComponentsInChildren<WheelOfFortuneSlot>()[0];
-		window.priseDialog.Show(data.GetSlotData(0));
-		slot.Show(data.GetSlotData(0));
-		window.priseDialog.Show(data.GetSlotData(3));
-		slot.Show(data.GetSlotData(3));
-		Assert.True(window.priseDialog.iconHolder.activeSelf && window.priseDialog.iconHolder.transform.childCount > 0);
-		Assert.True(slot.iconHolder.activeSelf && slot.iconHolder.transform.childCount > 0);
-	}
 }

@@ -5,25 +5,10 @@ using System.Linq;
 using ADS;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class AdsTests
 {
-	private static List<string> Log(Action a_run)
-	{
-		List<string> lines = new List<string>();
-		Action<LogType, string> sink = EngineHost.LogSink;
-		EngineHost.LogSink = (type, text) => lines.Add(text);
-		try
-		{
-			a_run();
-		}
-		finally
-		{
-			EngineHost.LogSink = sink;
-		}
-		return lines;
-	}
-
 	/// <summary>Shows the place's ad as the office does; null when none starts.</summary>
 	private static bool? WatchAd(FCAdsManager a_ads, string a_place)
 	{
@@ -35,23 +20,6 @@ public class AdsTests
 		EngineHost.RunUntil(() => result != null, 2f);
 		FCAdsHelper.FinishAdShow(result.Value, null, false, null);
 		return result;
-	}
-
-	[Fact]
-	public void WorkSpeedUpAdIsShownAndFinishedWithSuccess()
-	{
-		// The active work is the office's first slot, the one a tap finds.
-		System.Text.Json.Nodes.JsonObject player = TestGame.StartAsSeedPlayer(p => p["work"]["id"] = 1);
-		Singleton<SceneTeleporter>.instance.GoByShortcut("OfficeScene");
-		EngineHost.RunFrames(3);
-		FCAdsManager ads = GameModel.instance.GetAdsManager();
-		int limit = ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP);
-		List<string> log = Log(() => TestGame.Expect("workSpeedUp", () => GameHost.Execute("tap JobSlot AdsFinishWork")));
-		TestGame.ForgetPlayer();
-
-		Assert.Contains("AdColony: ShowV4VC YOUR_ADCOLONY_ZONE_ID popup True", log);
-		Assert.Equal(limit - 1, ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP));
-		Assert.Null(player["work"]);
 	}
 
 	[Fact]

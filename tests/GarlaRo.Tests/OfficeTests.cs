@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
@@ -138,7 +139,8 @@ public class OfficeTests : IDisposable
 		FCAdsManager ads = GameModel.instance.GetAdsManager();
 		int limit = ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP);
 		Assert.True(slot.adsFinishWorkButton.activeSelf && !slot.finishWorkButton.activeSelf);
-		Expect("workSpeedUp", () => GameHost.Execute("tap JobSlot#2 AdsFinishWork"));
+		List<string> log = Log(() => Expect("workSpeedUp", () => GameHost.Execute("tap JobSlot#2 AdsFinishWork")));
+		Assert.Contains("AdColony: ShowV4VC YOUR_ADCOLONY_ZONE_ID popup True", log);
 		Assert.Equal(new[] { 40, 1500 + 150 * 6 }, new[] { (int)State()["moneyReal"], (int)State()["moneyGame"] });
 		Assert.Equal(limit - 1, ads.GetAdLimit(FCAdsFactory.WORK_SPEEDUP));
 		Assert.True(slot.startWorkButton.gameObject.activeSelf);

@@ -194,20 +194,13 @@ public class StorageTests : IDisposable
 	{
 		OpenStorage().OpenShop();
 		EngineHost.RunFrames(3);
-		List<string> log = new List<string>();
-		Action<LogType, string> sink = EngineHost.LogSink;
-		EngineHost.LogSink = (type, text) => log.Add(text);
-		try
+		List<string> log = Log(() =>
 		{
 			// The balance falls by 50 silver on the server before the first buy.
 			GameHost.server.players["p1"]["user"]["moneyGame"] = 1450;
 			Expect("buffBuy", () => Slot(401).OnBuyClick());
 			Expect("buffBuy", () => Slot(401).OnBuyClick());
-		}
-		finally
-		{
-			EngineHost.LogSink = sink;
-		}
+		});
 		Assert.Single(log, l => l.Contains("unpredicted money values"));
 		Assert.Equal(1250, Singleton<User>.instance.coin);
 	}

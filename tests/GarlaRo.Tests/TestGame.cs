@@ -57,6 +57,23 @@ public static class TestGame
 		EngineHost.RunFrames(3);
 	}
 
+	/// <summary>Runs the action and returns the lines it logged.</summary>
+	public static List<string> Log(Action a_run)
+	{
+		List<string> lines = new List<string>();
+		Action<LogType, string> sink = EngineHost.LogSink;
+		EngineHost.LogSink = (type, text) => lines.Add(text);
+		try
+		{
+			a_run();
+		}
+		finally
+		{
+			EngineHost.LogSink = sink;
+		}
+		return lines;
+	}
+
 	/// <summary>Closes the open windows and those waiting behind them, handing each to a_onActive
 	/// first; returns the types closed.</summary>
 	public static List<winSystem.BaseWindow.EType> CloseWindows(Action<winSystem.BaseWindow> a_onActive = null)

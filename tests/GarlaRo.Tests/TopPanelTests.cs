@@ -66,13 +66,12 @@ public class TopPanelTests : IDisposable
 	public void AShownValueThatDiffersFromTheUserIsASyncError()
 	{
 		StartInCity();
-		List<string> log = new List<string>();
-		Action<LogType, string> sink = EngineHost.LogSink;
-		EngineHost.LogSink = (type, text) => log.Add(text);
-		TopPanelChangeAnimHelper.AnimUserResource(Find<TopPanelGoldComponent>().transform, new UserResource(UserResource.EType.Gold, "15"), null);
-		EngineHost.RunFrames(5);
-		Singleton<User>.instance.ParseResources(JSON.Parse("{\"moneyReal\":60,\"moneyGame\":1500,\"tickets\":8,\"exp\":320}"));
-		EngineHost.LogSink = sink;
+		List<string> log = Log(() =>
+		{
+			TopPanelChangeAnimHelper.AnimUserResource(Find<TopPanelGoldComponent>().transform, new UserResource(UserResource.EType.Gold, "15"), null);
+			EngineHost.RunFrames(5);
+			Singleton<User>.instance.ParseResources(JSON.Parse("{\"moneyReal\":60,\"moneyGame\":1500,\"tickets\":8,\"exp\":320}"));
+		});
 
 		Assert.Contains("[TopPanelComponent] resource sync error: Gold", log);
 		Assert.Equal("60", Gold());

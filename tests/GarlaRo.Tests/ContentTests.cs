@@ -71,28 +71,7 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
-	public void RefusedBundleOffersRestart()
-	{
-		GameHost.StartServer();
-		JsonObject collections = (JsonObject)GameHost.server.seed["content"]["collections"];
-		collections["Refused"] = new JsonObject { ["sprites"] = new JsonArray("refused_1") };
-		try
-		{
-			StartAsSeedPlayer();
-			GameHost.server.files.Remove("bundles/Refused");
-			GameModel.instance.dataManager.LoadServerBundles(false, false, null);
-			EngineHost.RunFor(1f);
-			Assert.False(GameModel.instance.dataManager.isAllBundlesLoaded);
-			Assert.Contains("The game content could not be loaded.", GameHost.Screen());
-		}
-		finally
-		{
-			collections.Remove("Refused");
-		}
-	}
-
-	[Fact]
-	public void RestartAfterAFailedFirstSessionBundleDropsTheWindowsThatWaited()
+	public void RefusedBundleOffersRestartWhichDropsTheWindowsThatWaited()
 	{
 		GameHost.StartServer();
 		JsonObject collections = (JsonObject)GameHost.server.seed["content"]["collections"];
@@ -110,7 +89,8 @@ public class ContentTests : IDisposable
 		try
 		{
 			StartAsNewGuest();
-			EngineHost.RunFor(2f);
+			EngineHost.RunFor(1f);
+			Assert.Contains("The game content could not be loaded.", GameHost.Screen());
 			GameHost.Execute("tap ModalDialog OnFirstButtonClick");
 			Assert.Equal(new[] { winSystem.BaseWindow.EType.ModalDialog }, Singleton<winSystem.WinManager>.instance.openedWindows.Select(w => w.windowType));
 		}

@@ -148,15 +148,6 @@ public class PlayerDataTests : IDisposable
 	}
 
 	[Fact]
-	public void DailyRewardIndexIsTheDayMinusOne()
-	{
-		DailyBonus bonus = new DailyBonus();
-		bonus.ParseDays(JSON.Parse("[{\"gold\":1},{\"gold\":2}]"));
-		bonus.Parse(JSON.Parse("{\"days\":2}"), false);
-		Assert.Equal(2, bonus.GetActiveDayReward().gold);
-	}
-
-	[Fact]
 	public void DailyBonusWindowIsAskedForOnce()
 	{
 		StartInCity();

@@ -109,7 +109,10 @@ public class CityTests : IDisposable
 		EngineHost.RunFrames(2);
 		TIChallengeTimer timer = Find<CityControllPanel>().topsTimer;
 		Assert.True(timer.timerView.activeSelf);
-		Assert.NotEqual("", timer.timerLabel.text);
+		string before = timer.timerLabel.text;
+		EngineHost.RunFor(2.5f);
+		Assert.NotEqual(before, timer.timerLabel.text);
+		Assert.Matches("^6d 23:59:5[5-9]$", timer.timerLabel.text);
 	}
 
 	[Fact]

@@ -166,27 +166,6 @@ public class ItemViewTests
 	}
 
 	[Fact]
-	public void ItemDialogShowsStatsColoursAndStyleThenClosesAfterThreeSeconds()
-	{
-		StartWithContent();
-		ItemDialog dialog = Dialog();
-		int closed = 0;
-		dialog.OnClose += () => closed++;
-		dialog.Show(Vector3.up, Shop.Instance.GetClothById(103));
-
-		Assert.True(EngineHost.RunUntil(() => dialog.dialogCollider.enabled, 5));
-		Assert.Equal(new[] { "15", "8", "5" }, dialog.statsTable.GetComponentsInChildren<ItemDialogParam>().Select(p => p.valueLabel.text));
-		Assert.Equal(new[] { "+10%", "+5%" }, dialog.bonusTable.GetComponentsInChildren<ItemDialogParam>().Select(p => p.valueLabel.text));
-		Assert.Equal(new[] { "color_red", "color_blue" }, dialog.colorTable.GetComponentsInChildren<tk2dSprite>().Select(s => s.GetCurrentSpriteDef().name));
-		Assert.Equal("style_casual", dialog.styleTable.GetComponentInChildren<tk2dSprite>().GetCurrentSpriteDef().name);
-		Assert.True(dialog.IsOpen());
-
-		EngineHost.RunFor(3.1f);
-		Assert.False(dialog.IsOpen());
-		Assert.Equal(1, closed);
-	}
-
-	[Fact]
 	public void ItemDialogClosesOnTheSameItemADragOrATapElsewhere()
 	{
 		StartWithContent();

@@ -197,9 +197,10 @@ public class ShopTests : IDisposable
 		Assert.True(dialog.gameObject.activeSelf);
 		GameHost.Execute("wait 3");
 
-		GameHost.Execute("tap ShopItemsView OnTabClick 1");
-		GameHost.Execute("tap ShopSlotContent#2 OnInfoClick");
-		Assert.Equal(new[] { "6", "3", "2" }, dialog.statsTable.GetComponentsInChildren<UILabel>().Select(l => l.text));
+		GameHost.Execute("tap ShopItemsView OnTabClick 2");
+		GameHost.Execute("tap ShopSlotContent OnInfoClick");
+		Assert.Equal(new[] { "15", "8", "5", "+10%", "+5%" }, new[] { dialog.statsTable, dialog.bonusTable }.SelectMany(t => t.GetComponentsInChildren<UILabel>()).Select(l => l.text));
+		Assert.Equal(new[] { "color_red", "color_blue", "style_casual" }, new[] { dialog.colorTable, dialog.styleTable }.SelectMany(t => t.GetComponentsInChildren<tk2dSprite>()).Select(s => s.GetCurrentSpriteDef().name));
 		Assert.True(dialog.IsOpen());
 		GameHost.Execute("wait 3");
 		Assert.False(dialog.IsOpen());

@@ -94,20 +94,6 @@ public class TopsTests : IDisposable
 	}
 
 	[Fact]
-	public void InTheCityTheChallengeTimerCountsDown()
-	{
-		Start();
-		Singleton<SceneTeleporter>.instance.GoByShortcut("City");
-		EngineHost.RunFrames(3);
-		TIChallengeTimer timer = Find<TIChallengeTimer>();
-		string before = timer.timerLabel.text;
-		EngineHost.RunFor(2.5f);
-		Assert.True(timer.timerView.activeSelf);
-		Assert.NotEqual(before, timer.timerLabel.text);
-		Assert.Matches("^6d 23:59:5[5-9]$", timer.timerLabel.text);
-	}
-
-	[Fact]
 	public void TheCityButtonsShortcutsOpenAWorkingTopsScene()
 	{
 		Start();

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (namespace Facebook.Unity), a sign-in service: it signs one
 // stand-in user in with the permissions asked for, hands out a token, and answers the graph
-// requests the game makes (me, me/friends, me/permissions), app requests and feed shares.
+// requests the game makes (me, me/friends, me/invitable_friends, me/permissions), app requests and
+// feed shares.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -57,6 +58,14 @@ namespace Facebook.Unity
 
 		private static readonly HashSet<string> sGranted = new HashSet<string>();
 
+		/// <summary>The stand-in user's friends who do not play the game: invite token, name, picture.</summary>
+		private static readonly string[][] sInvitableFriends =
+		{
+			new[] { "invite-token-kate", "Kate", "https://graph.facebook.example/kate/picture.png" },
+			new[] { "invite-token-nina", "Nina", "https://graph.facebook.example/nina/picture.png" },
+			new[] { "invite-token-paul", "Paul", "https://graph.facebook.example/paul/picture.png" }
+		};
+
 		/// <summary>Every app request and feed share made, latest last.</summary>
 		public static readonly List<IDictionary<string, object>> Sent = new List<IDictionary<string, object>>();
 
@@ -109,6 +118,15 @@ namespace Facebook.Unity
 			else if (query.StartsWith("me/permissions"))
 			{
 				result.ResultDictionary["data"] = sGranted.Select(p => (object)new Dictionary<string, object> { { "permission", p }, { "status", "granted" } }).ToList();
+			}
+			else if (query.StartsWith("me/invitable_friends"))
+			{
+				result.ResultDictionary["data"] = sInvitableFriends.Select(f => (object)new Dictionary<string, object>
+				{
+					{ "id", f[0] },
+					{ "name", f[1] },
+					{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", f[2] } } } } }
+				}).ToList();
 			}
 			else if (query.StartsWith("me/friends"))
 			{

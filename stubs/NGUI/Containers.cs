@@ -506,6 +506,12 @@ public class UIToggle : UIWidgetContainer
 			}
 		}
 	}
+
+	/// <summary>A tap turns it over.</summary>
+	private void OnClick()
+	{
+		value = !value;
+	}
 }
 
 public class UIProgressBar : UIWidgetContainer

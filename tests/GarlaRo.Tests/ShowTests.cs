@@ -33,10 +33,15 @@ public class ShowTests : IDisposable
 	private static JsonObject StartShow(int a_type)
 	{
 		JsonObject player = StartAsSeedPlayer();
+		GoToShow(a_type);
+		return player;
+	}
+
+	private static void GoToShow(int a_type)
+	{
 		Singleton<SceneTeleporter>.instance.GoByShortcut("ShowTypeSelect");
 		EngineHost.RunFrames(2);
 		Expect("getShowTargets", () => GameHost.Execute("tap TVShowButtonBehavier SelectShowType " + a_type));
-		return player;
 	}
 
 	private static TargetChooseInfo[] Slots()
@@ -74,13 +79,28 @@ public class ShowTests : IDisposable
 	}
 
 	[Fact]
-	public void FriendsModeWithoutFriendsOfTheOtherSexOpensTheInviteWindow()
+	public void FriendsModeWithoutFriendsOfTheOtherSexOpensTheConnectWindowAndOnFacebookTheInviteWindow()
 	{
 		StartShow(1);
 		Singleton<User>.instance.friends.RemoveAll(f => f.sex);
 		GameHost.Execute("tap TargetSelectButtonsView SwitchToFriends");
 		Assert.Empty(Slots());
 		Assert.Equal(BaseWindow.EType.SocialConnect, ActiveWindow().windowType);
+
+		// The game starts again on Facebook.
+		Expect("getABTests", () => GameHost.Execute("tap SocialConnectWindow OnLoginClick"));
+		GoToShow(1);
+		Singleton<User>.instance.friends.RemoveAll(f => f.sex);
+		GameHost.Execute("tap TargetSelectButtonsView SwitchToFriends");
+		Assert.Contains("Slot(Clone)/nameLabel: Nina", GameHost.Screen());
+		int from = GameHost.server.log.Count;
+		GameHost.Execute("tap InviteFriendWindow OnInviteClick");
+		Assert.DoesNotContain("inviteFriendsSocial", GameHost.server.log.Skip(from));
+		GameHost.Execute("tap UIToggle#1 OnClick");
+		GameHost.Execute("tap UIToggle#3 OnClick");
+		Expect("inviteFriendsSocial", () => GameHost.Execute("tap InviteFriendWindow OnInviteClick"));
+		Assert.Equal(new[] { "invite-token-kate", "invite-token-paul" }, GameHost.server.players[Singleton<User>.instance.playerData.id]["invited"].AsArray().Select(t => (string)t));
+		Assert.Null(ActiveWindow());
 	}
 
 	[Fact]

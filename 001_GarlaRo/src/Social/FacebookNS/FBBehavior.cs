@@ -74,6 +74,19 @@ namespace Social.FacebookNS
 				FinishLoading();
 				SaveCalls.Call(onLoadFriendsComplete);
 			});
+			// The friends who do not play yet, whom the invite window lists.
+			StartLoading();
+			FB.API("me/invitable_friends", HttpMethod.GET, result =>
+			{
+				mInviteFriends.Clear();
+				IList<object> data = FBParseUtils.GetDataArray(result);
+				for (int i = 0; data != null && i < data.Count; i++)
+				{
+					FBResultDataWrapper.BaseData friend = FBResultDataWrapper.Wrap(data[i]);
+					mInviteFriends.Add(new SNInviteFriend(friend["id"], friend["name"], friend["picture"]["data"]["url"]));
+				}
+				FinishLoading();
+			});
 		}
 
 		public void LoadUserData(Action<SNUserData> onUserLoadComplete)

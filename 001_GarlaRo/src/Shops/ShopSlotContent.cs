@@ -45,13 +45,14 @@ namespace Slots
 			nameLabel.text = mData.item.label;
 			noteLabel.text = mData.note;
 			// The item is seen: it is no longer new, as a buff slot clears its item once shown.
-			Item item = mData.item;
+			int id = mData.item.id;
 			UserNewItemsInfo newItems = Singleton<User>.instance.newItemsInfo;
-			if (newItems.IsNew(newItems.ItemTypeToNewItemType(item.type), item.id))
+			UserNewItemsInfo.E_Type type = newItems.ItemTypeToNewItemType(mData.item.type);
+			if (newItems.IsNew(type, id))
 			{
 				SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(() =>
 				{
-					newItems.RemoveItem(newItems.ItemTypeToNewItemType(item.type), item.id);
+					newItems.RemoveItem(type, id);
 				}, false);
 			}
 		}

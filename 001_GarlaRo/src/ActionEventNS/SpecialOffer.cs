@@ -80,7 +80,7 @@ namespace ActionEventNS
 			{
 				Billing.Store.Purchase(mName, OnStoreAnswer);
 			}
-			else if (Singleton<User>.instance.CheckMoney(realPrice, 0, new RequestFormat(RequestBehaviour.Requests.buySpecialOffer, new object[] { "name", mName, "receipt", null }), false))
+			else if (Singleton<User>.instance.CheckMoney(realPrice, 0, BuyRequest(null), false))
 			{
 				SendBuy(null);
 			}
@@ -101,7 +101,12 @@ namespace ActionEventNS
 		{
 			RequestBehaviour requests = SingletonBehaviour<RequestBehaviour>.instance;
 			requests.SetHandler(RequestBehaviour.Requests.buySpecialOffer, OnBought);
-			requests.Send(RequestBehaviour.Requests.buySpecialOffer, this, "name", mName, "receipt", a_receipt);
+			requests.SendSeveral(this, BuyRequest(a_receipt));
+		}
+
+		private RequestFormat BuyRequest(string a_receipt)
+		{
+			return new RequestFormat(RequestBehaviour.Requests.buySpecialOffer, new object[] { "name", mName, "receipt", a_receipt });
 		}
 
 		/// <summary>

@@ -160,12 +160,11 @@ public abstract class BaseBuffSlotContainer : MonoBehaviour
     }
 
     /// <summary>
-    /// mDragPanelController exists only when slicedPanel was set at Init, so the same null check
-    /// guards the unsubscribe.
+    /// mDragPanelController exists only when slicedPanel was set at Init, and Init may not have run.
     /// </summary>
     private void OnDestroy()
     {
-        if (slicedPanel != null)
+        if (mDragPanelController != null)
         {
             mDragPanelController.OnDestroy();
             mDragPanelController.OnSlotShow -= OnSlotShow;

@@ -76,8 +76,9 @@ using UnityEngine;
 
             UpdateBuyButtonContent();
             UpdateButtonsVisability();
-            UpdateButtonsPosition();
+            // After the stock check, which switches the EnergyWin buttons.
             UpdateChangableData();
+            UpdateButtonsPosition();
 
 
             UpdateTitle(mItem.label);

@@ -43,9 +43,12 @@ public class CollectionManager
 				CollectionData collection;
 				if (sprite != null && sSpriteLoading.TryGetValue(sprite, out collection)) {
 						// The maps are touched only if the collection still had a waiting list,
-						// i.e. it is still loading.
+						// i.e. it is still loading. The collection the sprite was drawn with before is
+						// released too.
 						if (collection.CancelSpriteLoading(sprite)) {
 								sSpriteLoading.Remove(sprite);
+								if (sSpriteUsing.TryGetValue(sprite, out collection))
+										collection.ResetSprite(sprite);
 								sSpriteUsing.Remove(sprite);
 								EventDispatcher.instance.AddSingleCall(DeleteUnusedCollections);
 						}
@@ -167,6 +170,9 @@ public class CollectionManager
 				if (sSpriteLoading.TryGetValue(sprite, out collection)) {
 						collection.ResetSprite(sprite);
 						sSpriteLoading.Remove(sprite);
+						// The collection the sprite was drawn with before lets it go as well.
+						if (sSpriteUsing.TryGetValue(sprite, out collection))
+								collection.ResetSprite(sprite);
 						sSpriteUsing.Remove(sprite);
 						EventDispatcher.instance.AddSingleCall(DeleteUnusedCollections);
 						return true;

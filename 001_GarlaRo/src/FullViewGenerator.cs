@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Builds per-sex lists of shop item ids keyed by item type, then picks at most one id per type on
@@ -24,10 +25,9 @@ public class FullViewGenerator : RandomViewGenerator
     /// <returns>List of id to dress</returns>
     public int[] GenerateRandomCustomizableViews(Dictionary<Item.E_ItemType, float> a_customItemProbs, bool a_sex)
     {
-		// The id lists are rebuilt only on first use or when the sex changes; a later call with
-		// new item types but the same sex keeps the old keys, and a type missing from them throws
-		// on lookup.
-		if (!_init || _sex != a_sex) {
+		// The id lists are rebuilt on first use, when the sex changes, or when a call asks for an
+		// item type they don't hold yet.
+		if (!_init || _sex != a_sex || !a_customItemProbs.Keys.All(_randomItemsIds.ContainsKey)) {
 			_sex = a_sex;
 			LoadRandomClothes(a_customItemProbs);
 			_init = true;

@@ -106,6 +106,8 @@ public class ItemDialog : MonoBehaviour
         }
         // Cancels the previous item's auto-close so it cannot cut the new one short.
         Singleton<Timer>.instance.Remove(Close);
+        // An earlier item with nothing to show turned the dialog off.
+        gameObject.SetActive(true);
         mTransf.position = new Vector3(position.x, position.y - HIDE_PANEL_OFFSET, position.z);
         panel.alpha = 1;
 
@@ -232,6 +234,8 @@ public class ItemDialog : MonoBehaviour
 
     private void ShowSetParams()
     {
+        // The icons of an item shown before are cleared below, drawn or not, so none is waited on.
+        spritesInProgress.Clear();
         GameObjectUtils.ClearChildren(colorTable.transform);
         GameObjectUtils.ClearChildren(styleTable.transform);
 
@@ -448,10 +452,15 @@ public class ItemDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// If any draw never reports back, the popup is never revealed and the timer never starts.
+    /// If any draw never reports back, the popup is never revealed and the timer never starts. A
+    /// popup closed while its icons draw is not revealed.
     /// </summary>
     private void CheckUpdate()
     {
+        if (mSelectedItem == null)
+        {
+            return;
+        }
         if (spritesInProgress.Count == 0)
         {
             UpdateDialogViev();

@@ -27,6 +27,14 @@ public class OfficePresenter
         Singleton<Timer>.instance.AddTickTimer (UpdateActiveWork, 1f);
     }
 
+    /// <summary>
+    /// Stops the timer refresh as the screen goes.
+    /// </summary>
+    public void Destroy()
+    {
+        Singleton<Timer>.instance.Remove(UpdateActiveWork);
+    }
+
     public bool isADAvailable
     {
         get

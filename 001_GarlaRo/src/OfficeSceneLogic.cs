@@ -33,11 +33,13 @@ public class OfficeSceneLogic : MonoBehaviour
   }
 
   /// <summary>
-  /// Unsubscribes from the presenter so it does not keep calling the destroyed screen.
+  /// Unsubscribes from the presenter and stops its timer, so it does not keep calling the destroyed
+  /// screen.
   /// </summary>
   void OnDestroy()
   {
     mPresenter.OnUpdate -= UpdateSlots;
+    mPresenter.Destroy();
     slotsController.Destroy();
   }
 

@@ -9,9 +9,9 @@ public class PhotoLoaderManager : Singleton<PhotoLoaderManager>
 
     public void LoadPhoto(PhotoLoaderCommand command)
     {
-        // Starts at once while the in-progress count is at most MAX_LOAD_COUNT; otherwise the
+        // Starts at once while fewer than MAX_LOAD_COUNT loads are in progress; otherwise the
         // command waits in arrival order.
-        if (mLoadingsInProgress <= MAX_LOAD_COUNT)
+        if (mLoadingsInProgress < MAX_LOAD_COUNT)
         {
             mLoadingsInProgress++;
             command.Execute(OnLoadFinished);

@@ -42,19 +42,25 @@ public class WheelOfFortuneSlot : MonoBehaviour
     }
     /// <summary>
     /// Rebuilt after every change of children, because icons added by Show bring new widgets that
-    /// must be shaded too.
+    /// must be shaded too. A widget already listed keeps its stored original colour, as its current
+    /// one may be dimmed.
     /// </summary>
     private void FillSpritesLists() {
         if (mTransf == null) {
             mTransf        = transform;
         }
+        Dictionary<UIWidget, Color> oldColors = mUiSprites;
         mUiSprites = new Dictionary<UIWidget, Color>();
         UIWidget[] uiSprites = mTransf.GetComponentsInChildren<UIWidget>();
         for (int i = 0; i < uiSprites.Length; i++) {
             // The widget on the object named Pin1 is left out, so it keeps its colour under any
             // shading.
             if (uiSprites[i].gameObject.name == "Pin1") continue;
-            mUiSprites.Add(uiSprites[i], uiSprites[i].color);
+            Color color;
+            if (oldColors == null || !oldColors.TryGetValue(uiSprites[i], out color)) {
+                color = uiSprites[i].color;
+            }
+            mUiSprites.Add(uiSprites[i], color);
         }
     }
     public void Show(WheelData.Slot slot)

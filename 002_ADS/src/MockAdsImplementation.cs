@@ -52,10 +52,12 @@ namespace ADS
 
 		private void AdsFinished(bool success)
 		{
-			// Reports the zone before clearing it, so handlers receive the zone that was shown.
-			OnAdsFinished.Call(success, mZoneName);
-			
+			// Clears the zone before reporting it, so a handler may start the next ad; handlers
+			// receive the zone that was shown.
+			string zoneName = mZoneName;
 			mZoneName = null;
+			
+			OnAdsFinished.Call(success, zoneName);
 		}
 
 		private void OnGUI()

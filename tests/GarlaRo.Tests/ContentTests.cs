@@ -136,6 +136,25 @@ public class ContentTests : IDisposable
 	}
 
 	[Fact]
+	public void ASpriteRedrawnOrCancelledWhileLoadingReleasesTheCollectionItShowed()
+	{
+		StartAsSeedPlayer();
+		tk2dSprite sprite = new GameObject("icon").AddComponent<tk2dSprite>();
+		CollectionManager.DrawImage(sprite, "organ_201");
+		EngineHost.RunFrames(2);
+		CollectionManager.DrawImage(sprite, "cloth_103");
+		CollectionManager.DrawImage(sprite, "cloth_104");
+		EngineHost.RunFrames(3);
+		Assert.Equal("cloth_104", sprite.GetCurrentSpriteDef().name);
+		Assert.False(CollectionLoaded("Organs"));
+
+		CollectionManager.DrawImage(sprite, "organ_201");
+		CollectionManager.CancelSprite(sprite);
+		EngineHost.RunFrames(3);
+		Assert.False(CollectionLoaded("Clothes"));
+	}
+
+	[Fact]
 	public void DontUnloadCollectionLivesUntilTheLevelLoadAfterRestart()
 	{
 		StartAsSeedPlayer();

@@ -177,11 +177,17 @@ public class ItemViewTests
 		ItemDialogTapListener listener = new GameObject("listener").AddComponent<ItemDialogTapListener>();
 		listener.OnOtherClicked += dialog.ForceClose;
 
+		// Another item, then the same one again, while the icons still load.
+		dialog.Show(Vector3.up, Shop.Instance.GetClothById(101));
 		dialog.Show(Vector3.up, dress);
 		dialog.Show(Vector3.up, dress);
 		Assert.False(dialog.IsOpen());
+		EngineHost.RunFrames(3);
+		Assert.False(dialog.dialogCollider.enabled);
 
 		dialog.Show(Vector3.up, dress);
+		EngineHost.RunFrames(3);
+		Assert.True(dialog.dialogCollider.enabled);
 		list.onDragStarted();
 		Assert.False(dialog.IsOpen());
 

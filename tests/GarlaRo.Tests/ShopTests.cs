@@ -245,9 +245,10 @@ public class ShopTests : IDisposable
 		ShowRoomSlot[] sets = Find<ShowRoomSlotsViewController>().activeSlots.Cast<ShowRoomSlot>().ToArray();
 		Assert.Equal(new[] { "0/2", "1/2", "0/1" }, sets.Select(s => s.mainView.countLabel.text));
 		Assert.Equal(new[] { false, false, true }, sets.Select(s => s.mainView.lockMark.activeSelf));
-		GameHost.Execute("tap ShowRoomSlot OnSlotClick");
+		Expect("itemsTry", () => GameHost.Execute("tap ShowRoomSlot OnSlotClick"));
 		Assert.True(sets[0].IsActive());
 		Assert.Contains(102, sets[0].openedView.data.botDrawer.bindedPlayer.equipedItemsIds);
+		Assert.Contains(102, Tried());
 		Back();
 		Assert.False(sets[0].IsActive());
 		Assert.Equal("ShowRoom", EngineHost.CurrentScene);
@@ -295,7 +296,8 @@ public class ShopTests : IDisposable
 	{
 		StartAsSeedPlayer();
 		Dictionary<Item.E_ItemType, float> probabilities = new Dictionary<Item.E_ItemType, float> { { Item.E_ItemType.EIT_TOP, 1f }, { Item.E_ItemType.EIT_HAIR, 1f }, { Item.E_ItemType.EIT_SHOES, 0f } };
-		int[] view = new FullViewGenerator().GenerateRandomCustomizableViews(probabilities, true);
-		Assert.Equal(new[] { 108, 207 }, view);
+		FullViewGenerator generator = new FullViewGenerator();
+		Assert.Equal(new[] { 108 }, generator.GenerateRandomCustomizableViews(new Dictionary<Item.E_ItemType, float> { { Item.E_ItemType.EIT_TOP, 1f } }, true));
+		Assert.Equal(new[] { 108, 207 }, generator.GenerateRandomCustomizableViews(probabilities, true));
 	}
 }

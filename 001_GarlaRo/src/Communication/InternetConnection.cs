@@ -51,23 +51,22 @@ namespace Communication
         }
 
         /// <summary>
-        /// Exactly one callback fires, then Reset clears both callbacks and the request.
+        /// Exactly one callback fires, after Reset has cleared both callbacks and the request, so the
+        /// callback may start a new check.
         /// </summary>
         private void OnUpdate()
         {
             if (mWWW.isDone)
             {
-                if (string.IsNullOrEmpty(mWWW.error) && mWWW.text.Length > 0)
-                    SaveCalls.Call(mOnInternetAvailable);
-                else
-                    SaveCalls.Call(mOnNoConnection);
-
+                Action callback = string.IsNullOrEmpty(mWWW.error) && mWWW.text.Length > 0 ? mOnInternetAvailable : mOnNoConnection;
                 Reset();
+                SaveCalls.Call(callback);
             }
             else if (Time.time > mFinishRequestTime)
             {
-                SaveCalls.Call(mOnNoConnection);
+                Action callback = mOnNoConnection;
                 Reset();
+                SaveCalls.Call(callback);
             }
         }
     }

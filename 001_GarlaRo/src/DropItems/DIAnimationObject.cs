@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 namespace DropItems {
@@ -26,8 +27,9 @@ namespace DropItems {
 			TransformUtils.SetPosZ(mTrans, finalPosition.z);
             mSpline = CreateSpline(mTrans.position, finalPosition);
 
-			// Without cloning, icons are moved out of iconsParent and take this object's layer.
-			foreach (Transform child in iconsParent) {
+			// Without cloning, icons are moved out of iconsParent and take this object's layer; the
+			// children are listed first, because moving one shifts the others' indices.
+			foreach (Transform child in iconsParent.Cast<Transform>().ToArray()) {
 				if (cloneObjects) {
 					GameObjectUtils.AddChild<Transform>(iconHolder.gameObject, child, false, true);
 				} else {

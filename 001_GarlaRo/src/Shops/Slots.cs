@@ -183,8 +183,6 @@ namespace Slots
 
 		protected virtual void infoOpenClick(ShopSlotContent a_slot)
 		{
-			// An item with nothing to show turned the popup off.
-			itemDialog.gameObject.SetActive(true);
 			itemDialog.Show(a_slot.transform.position, a_slot.GetItem());
 		}
 

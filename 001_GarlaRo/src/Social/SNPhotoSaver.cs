@@ -9,6 +9,10 @@ namespace Social
         private const string FILE_NAME = "temp_photo.png";
         
         private static Action<string> sOnPhotoSaved;
+        /// <summary>
+        /// Uploads whose callback was cleared before their answer came; their answers are dropped.
+        /// </summary>
+        private static int sClearedUploads;
         
         public static void Save(byte[] data, Action<string> onPhotoSaved)
         {
@@ -30,6 +34,10 @@ namespace Social
         /// </summary>
         public static void ClearCallback()
         {
+            if (sOnPhotoSaved != null)
+            {
+                sClearedUploads++;
+            }
             sOnPhotoSaved = null;
         }
         
@@ -48,6 +56,12 @@ namespace Social
         
         private static void OnScreenshotUploaded(JSONNode json)
         {
+            // Answers come in the order of the uploads, so a cleared upload's answer comes first.
+            if (sClearedUploads > 0)
+            {
+                sClearedUploads--;
+                return;
+            }
             // The response body is appended to the server URL as-is.
             string picture = Communication.RequestURL.serverURL + (string)json["body"];
             

@@ -29,8 +29,9 @@ namespace Social
 		private void Init()
 		{
 			// A replacement left over from a previous editor play session is cleared here.
-			// Otherwise the reference atlas would keep pointing at stale data.
-			if(referenceAtlas.replacement != null)
+			// Otherwise the reference atlas would keep pointing at stale data. The empty instance
+			// made for a missing asset has no reference atlas.
+			if(referenceAtlas != null && referenceAtlas.replacement != null)
 			{
 				referenceAtlas.replacement = null;
 				Debug.LogError("[SNSettings] reference is already exists. Don't change the scprips during game is running in editor", referenceAtlas);
@@ -42,7 +43,8 @@ namespace Social
 			// The "[SN]" tag is replaced by the network name. For "fb", the path becomes
 			// "fb/UISocialAtlas_REF".
 			UIAtlas atlas = Resources.Load<UIAtlas>(SOCIAL_ATLAS_PATH.Replace(NETWORK_TAG, networkName));			
-			referenceAtlas.replacement = atlas;
+			if(referenceAtlas != null)
+				referenceAtlas.replacement = atlas;
 			mNetworkName = networkName;
         }
 

@@ -203,8 +203,9 @@ namespace tutorial
                 mSavedRequests.Add(sr);
                 SingletonBehaviour<RequestBehaviour>.instance.StartCoroutine(FakePing(sr, body));
             }
-            else if (fakeResponses.Count == 0)
+            else
             {
+                // A batch with any body passed on goes to the server whole, which answers every body.
                 mBaseSender.AddRequest(sr);
             }
         }

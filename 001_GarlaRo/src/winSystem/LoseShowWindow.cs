@@ -27,8 +27,9 @@ namespace winSystem
 
         protected override void onShow(BaseWindowInfo info)
         {
-            // A new drawer is added under the container on every show.
-            characterDrawer = GameObjectUtils.AddChild<CharacterDrawer>(characterDrawerContainer, characterDrawerPrefab, true, true);
+            // The drawer is added under the container on the first show and kept for the next ones.
+            if (characterDrawer == null)
+                characterDrawer = GameObjectUtils.AddChild<CharacterDrawer>(characterDrawerContainer, characterDrawerPrefab, true, true);
             ExpRewardLabel.text = "+"+Singleton<ShowLogic.TVShow>.instance.expReward;
             // bigCharacter picks the "_sad_big" or "_sad_small" variant.
             if (bigCharacter)

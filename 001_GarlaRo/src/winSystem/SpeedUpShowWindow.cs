@@ -81,10 +81,12 @@ namespace winSystem
         }
 
         /// <summary>
-        /// Flags are reset on close, so a reopened window waits for both signals again.
+        /// Flags are reset on close, so a reopened window waits for both signals again and offers
+        /// the speed-up again.
         /// </summary>
         private void Reset()
         {
+            speedUpButton.isEnabled = true;
             animator.SetBool("Started", false);
             mAnimationFinished = false;
             mRequestFinished = false;

@@ -65,7 +65,7 @@ namespace DropItems.Test
 
 		public int GetRandomTestID()
 		{
-			int arrIdx = UnityEngine.Random.Range(0, ITEM_IDS.Length-1);
+			int arrIdx = UnityEngine.Random.Range(0, ITEM_IDS.Length);
 			return ITEM_IDS[arrIdx];
 		}
 
@@ -78,7 +78,7 @@ namespace DropItems.Test
 				do
 				{
 					// Rerolls until the ID is not already in the array.
-					rndItemID = ITEM_IDS[UnityEngine.Random.Range(0, ITEM_IDS.Length-1)];
+					rndItemID = ITEM_IDS[UnityEngine.Random.Range(0, ITEM_IDS.Length)];
 				}
 				while(Array.Exists(items, (itemID) => itemID == rndItemID));
 				items[i] = rndItemID;

@@ -60,14 +60,16 @@ namespace GarlaRo.ShowRoom
 
             private set
             {
-                // Only a real change runs the rest. Going back to -1 clears tried items before
-                // listeners hear of the change.
+                // Only a real change runs the rest. Going back to -1 clears tried items, and
+                // opening a set tries its clothes on, before listeners hear of the change.
                 if(_activeSetId != value)
                 {
                     _activeSetId = value;
 
                     if(_activeSetId == -1)
                         UntryItems();
+                    else
+                        TryActiveSet();
 
                     SaveCalls.Call(OnActiveSetIdChange);
                 }   

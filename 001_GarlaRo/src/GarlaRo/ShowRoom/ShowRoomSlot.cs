@@ -37,6 +37,9 @@ namespace GarlaRo.ShowRoom
 
         public override void SetData (Slots.BaseSlotData data)
         {
+            // A reused slot lets go of its earlier set's presenter first.
+            if (mSlotdata != null)
+                OnDestroy();
             mSlotdata = data as ShowRoomSlotData;
             openedView.Init(mSlotdata.presenter, mSlotdata.itemInfoDialog);
             mSlotdata.presenter.OnActiveSetIdChange += OnUpdateActiveSet;

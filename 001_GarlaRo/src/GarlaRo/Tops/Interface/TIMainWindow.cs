@@ -128,11 +128,17 @@ namespace GarlaRo.Tops.Interface
 		
 		void OnDestroy()
 		{
-			// Unsubscribing stops the presenter from calling into a destroyed window.
+			// Unsubscribing stops the presenter, and a category still loading, from calling into a
+			// destroyed window.
 			if (_presenter != null)
 			{
 				_presenter.OnNewSlotSelected -= OnNewSlotSelected;
 				_presenter = null;
+			}
+			if(_waitCategoryPair != null)
+			{
+				_waitCategoryPair.OnCategoryLoaded -= OnCategoryLoaded;
+				_waitCategoryPair = null;
 			}
 		}
 		

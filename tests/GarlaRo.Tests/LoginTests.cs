@@ -78,6 +78,12 @@ public class LoginTests : IDisposable
 		int from = GameHost.server.log.Count;
 		GameHost.Execute("tap ModalDialog OnFirstButtonClick");
 		Assert.True(LoggedIn(from));
+
+		// An answer of the connectivity check may start the next check.
+		InternetConnection probe = new InternetConnection();
+		int answers = 0;
+		probe.CheckInternet(() => { if (++answers == 1) probe.CheckInternet(() => answers++, null, true); }, null, true);
+		Assert.True(EngineHost.RunUntil(() => answers == 2, 5));
 	}
 
 	[Fact]

@@ -148,6 +148,20 @@ public class ShowTests : IDisposable
 	}
 
 	[Fact]
+	public void APhotoUploadLeftBeforeItsAnswerDoesNotAnswerTheNextOne()
+	{
+		StartAsSeedPlayer();
+		List<string> pictures = new List<string>();
+		Social.SNPhotoSaver.Save(new byte[] { 1, 9 }, pictures.Add);
+		Social.SNPhotoSaver.ClearCallback();
+		Social.SNPhotoSaver.Save(new byte[] { 2, 9 }, pictures.Add);
+		Assert.True(EngineHost.RunUntil(() => pictures.Count > 0, 5));
+		EngineHost.RunFor(1);
+		string second = GameHost.server.files.Single(f => f.Value.SequenceEqual(new byte[] { 2, 9 })).Key;
+		Assert.EndsWith(second, Assert.Single(pictures));
+	}
+
+	[Fact]
 	public void SpeedUpPausesTheShowAndTheLoseWindowLeadsToANewShow()
 	{
 		JsonObject player = StartShow(1);
@@ -165,6 +179,16 @@ public class ShowTests : IDisposable
 		Assert.Equal("+6", lose.ExpRewardLabel.text);
 		Assert.Empty(GameHost.server.crashReports.Skip(reports));
 		Assert.Equal(320 + 6, (int)player["user"]["exp"]);
+
+		// Both shown again in the same scene: the speed-up is offered again, and one drawer stays.
+		WinManager windows = Singleton<WinManager>.instance;
+		windows.CloseWindow(lose);
+		WinHelper.ShowSpeedUpShowWindow(new MainShowPresenter(null, null));
+		Assert.Same(speedUp, ActiveWindow());
+		Assert.True(speedUp.speedUpButton.isEnabled);
+		windows.CloseWindow(speedUp);
+		WinHelper.ShowLoseShowWindow();
+		Assert.Single(lose.characterDrawerContainer.GetComponentsInChildren<CharacterDrawer>());
 		GameHost.Execute("tap LoseShowWindow StartNewShow");
 		Assert.Equal("ShowTypeSelect", EngineHost.CurrentScene);
 	}
@@ -209,6 +233,10 @@ public class ShowTests : IDisposable
 		items.Dispose();
 		data.SetTestItems(new Dictionary<string, int[]> { { "show", new[] { 7 } } });
 		Assert.Equal(3, changes);
+
+		// As many drops as the test data has ids: each one of them.
+		Assert.True(System.Threading.Tasks.Task.Run(() => data.GenerateRandomItems(14)).Wait(5000));
+		Assert.Equal(14, data.GetCategory("house").Count());
 	}
 
 	[Fact]

@@ -78,6 +78,20 @@ public class TopsTests : IDisposable
 	}
 
 	[Fact]
+	public void LeavingWhileATabLoadsLeavesTheRankingToNoDestroyedWindow()
+	{
+		Start();
+		GoToTops();
+		List<string> log = Log(() =>
+		{
+			Tabs().OpenTab(1, false);
+			Expect("topsRankTableCurrent", () => Singleton<SceneTeleporter>.instance.GoByShortcut("City"));
+		});
+		Assert.Equal("City", EngineHost.CurrentScene);
+		Assert.DoesNotContain(log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
 	public void TheVisitButtonGoesToTheSelectedPlayersHouse()
 	{
 		Start();

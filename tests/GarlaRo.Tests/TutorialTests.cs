@@ -83,6 +83,14 @@ public class TutorialTests : IDisposable
 	}
 
 	[Fact]
+	public void BatchOfAScriptedAndAPassedRequestGoesToTheServer()
+	{
+		Wrap();
+		Expect("changeLanguage", () => requests.SendSeveral(null, new RequestFormat(RequestBehaviour.Requests.getBots, null), new RequestFormat(RequestBehaviour.Requests.changeLanguage, new object[] { "language", "ru" })));
+		Assert.Equal("ru", (string)player["language"]);
+	}
+
+	[Fact]
 	public void StartShowIsDropped()
 	{
 		Wrap();

@@ -71,6 +71,12 @@ public class WheelTests : IDisposable
 		Assert.True(slots[3].iconHolder.activeSelf && !slots[3].ammoLabel.gameObject.activeSelf);
 		Assert.Equal("3", window.spinsLabel.text);
 		Assert.False(window.priseDialog.gameObject.activeSelf);
+
+		// A sector shown again while dimmed takes its own colours back.
+		Color color = slots[1].icon.color;
+		slots[1].UpdateShading(0.5f);
+		slots[1].Show(Singleton<WheelData>.instance.GetSlotData(1));
+		Assert.Equal(color, slots[1].icon.color);
 	}
 
 	[Fact]

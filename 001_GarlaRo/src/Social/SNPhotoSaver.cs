@@ -10,8 +10,10 @@ namespace Social
         
         private static Action<string> sOnPhotoSaved;
         /// <summary>
-        /// Uploads whose callback was cleared before their answer came; their answers are dropped.
+        /// Uploads sent and not answered yet, and how many of them had their callback cleared; as
+        /// answers come in the order of the uploads, those answers come first and are dropped.
         /// </summary>
+        private static int sUploadsInProgress;
         private static int sClearedUploads;
         
         public static void Save(byte[] data, Action<string> onPhotoSaved)
@@ -34,10 +36,7 @@ namespace Social
         /// </summary>
         public static void ClearCallback()
         {
-            if (sOnPhotoSaved != null)
-            {
-                sClearedUploads++;
-            }
+            sClearedUploads = sUploadsInProgress;
             sOnPhotoSaved = null;
         }
         
@@ -47,6 +46,7 @@ namespace Social
                 RequestBehaviour.Requests.uploadImage, OnScreenshotUploaded);
             
             string screenshotData = Convert.ToBase64String(data);
+            sUploadsInProgress++;
             
             SingletonBehaviour<RequestBehaviour>.instance.Send(
                 RequestBehaviour.Requests.uploadImage,
@@ -56,7 +56,7 @@ namespace Social
         
         private static void OnScreenshotUploaded(JSONNode json)
         {
-            // Answers come in the order of the uploads, so a cleared upload's answer comes first.
+            sUploadsInProgress--;
             if (sClearedUploads > 0)
             {
                 sClearedUploads--;

@@ -238,6 +238,8 @@ namespace GarlaRo.ShowRoom
 		public override void SetItems(List<Item> a_items, BotDrawerData a_userItems, int a_unlockLevel, bool a_isLocked)
 		{
 			mUserItems = a_userItems;
+			a_userItems.ClearTryed();
+			a_items.ForEach(a_userItems.TryItem);
 			itemSlots.gameObject.SetActive(false);
 			itemSlots.Fill(a_items);
 			base.SetItems(a_items, a_userItems, a_unlockLevel, a_isLocked);

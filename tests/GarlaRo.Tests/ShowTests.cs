@@ -235,7 +235,9 @@ public class ShowTests : IDisposable
 		Assert.Equal(3, changes);
 
 		// As many drops as the test data has ids: each one of them.
-		Assert.True(System.Threading.Tasks.Task.Run(() => data.GenerateRandomItems(14)).Wait(5000));
+		System.Threading.Thread generate = new System.Threading.Thread(() => data.GenerateRandomItems(14)) { IsBackground = true };
+		generate.Start();
+		Assert.True(generate.Join(5000));
 		Assert.Equal(14, data.GetCategory("house").Count());
 	}
 

@@ -39,13 +39,15 @@ public class WinShowWindowManager : UnityEngine.MonoBehaviour
         // Drops the pending screenshot and save callbacks so they don't run after leaving.
         winWindow.screenMaker.ClearScreenshotCallback();
         Social.SNPhotoSaver.ClearCallback();
-        // The close animation waits until the drop items are cleared.
+        // The close animation waits until the drop items are cleared, and starts once.
+        dropItemsController.ItemsCleared -= OnItemsCleared;
         dropItemsController.ItemsCleared += OnItemsCleared;
         dropItemsController.OnClose();
     }
 
     private void OnItemsCleared()
     {
+        dropItemsController.ItemsCleared -= OnItemsCleared;
         winWindow.PlayCloseAnimation();
     }
 

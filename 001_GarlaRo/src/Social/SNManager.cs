@@ -102,12 +102,13 @@ namespace Social
 				mActiveNetwork.OnLoadingStarted -= OnNetworkLoadingStateChanged;
 				mActiveNetwork.OnLoadingFinished -= OnNetworkLoadingStateChanged;
 				mActiveNetwork.OnFriendsInvited -= OnFriendsInvited;
-				// The old network is unsubscribed and reset before the switch, and its loading
-				// lock is released without strict checking.
+				// The old network is unsubscribed and reset before the switch, its loading lock is
+				// released without strict checking, and the callers waiting on its init are dropped.
 				mActiveNetwork.Reset();
 
 				RemoveLock(false);
 				ClearInitParams();
+				mOnInitComplete = null;
 			}
 
 			mActiveNetwork = newNetwork;
@@ -227,8 +228,10 @@ namespace Social
 
 		private void InitTimeout()
 		{
-			// Reset clears the waiters, so callers pending on init are never called.
+			// Reset clears the waiters, so callers pending on init are never called. The mode is
+			// forgotten, so asking for it again inits the network again.
 			Reset();
+			mIsRealNetwork = null;
 
 			RestartErrorKeeper.AddRestartErrorInfo(RestartErrorKeeper.EErrorType.ClientError, "social_network_init_timeout");
             WinHelper.ShowInfoMessageWithAction("ET_SOCIAL_NETWORK_ERROR_NOT_REACHABLE", "ET_REBOOT", GameModel.RestartGame, string.Empty, null, true);

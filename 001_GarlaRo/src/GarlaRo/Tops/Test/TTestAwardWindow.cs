@@ -29,6 +29,11 @@ namespace GarlaRo.Tops.Test
 			AddInfo(1, 1, 3098, "One Gold One silver");
 			ShowInfo();
 		}
+
+		private void OnDestroy()
+		{
+			Singleton<winSystem.WinManager>.instance.OnWindowClosed -= OnWindowClosed;
+		}
 		
 		private void AddInfo(int gold, int silver, int place, string challengeName)
 		{

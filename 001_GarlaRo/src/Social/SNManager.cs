@@ -228,10 +228,8 @@ namespace Social
 
 		private void InitTimeout()
 		{
-			// Reset clears the waiters, so callers pending on init are never called. The mode is
-			// forgotten, so asking for it again inits the network again.
+			// Reset clears the waiters, so callers pending on init are never called.
 			Reset();
-			mIsRealNetwork = null;
 
 			RestartErrorKeeper.AddRestartErrorInfo(RestartErrorKeeper.EErrorType.ClientError, "social_network_init_timeout");
             WinHelper.ShowInfoMessageWithAction("ET_SOCIAL_NETWORK_ERROR_NOT_REACHABLE", "ET_REBOOT", GameModel.RestartGame, string.Empty, null, true);
@@ -241,6 +239,8 @@ namespace Social
 		{
 			ClearInitParams();
 			mOnInitComplete = null;
+			// The mode is forgotten, so asking for it again inits the network unless it is inited.
+			mIsRealNetwork = null;
 
 			if(mActiveNetwork != null)
 			{

@@ -22,21 +22,16 @@ namespace ADS
 
 		public void Init(AdsImplInfo info)
 		{
-			return;
 		}
 
 		public void Clear()
 		{
 			mZoneName = null;
-			
-			return;
 		}
 
 		public bool IsAdsAvailable(string zoneName)
 		{
-			bool result = true;
-
-			return result;
+			return true;
 		}
 
 		public bool ShowAds(string zoneName)
@@ -45,9 +40,7 @@ namespace ADS
 			
 			OnAdsStarted.Call(mZoneName);
 
-			bool result = true;
-			
-			return result;
+			return true;
 		}
 
 		private void AdsFinished(bool success)

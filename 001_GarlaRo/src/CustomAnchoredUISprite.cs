@@ -28,8 +28,7 @@ public class CustomAnchoredUISprite : UISprite
 
     private void UpdateAnchor(UIRect.AnchorPoint anchor, int minValue)
     {
-        Transform target = anchor.target;
-        if (target == null)
+        if (anchor.target == null)
         {
             return;
         }

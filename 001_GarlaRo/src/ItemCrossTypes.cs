@@ -5,11 +5,11 @@ using System.Collections.Generic;
 /// </summary>
 public class ItemCrossTypes : Singleton<ItemCrossTypes>
 {
-    private System.Collections.Generic.Dictionary<Item.E_ItemType, Item.E_ItemType[]> _crossTypes;
+    private Dictionary<Item.E_ItemType, Item.E_ItemType[]> _crossTypes;
     
     public ItemCrossTypes()
     {
-        this._crossTypes = new System.Collections.Generic.Dictionary<Item.E_ItemType, Item.E_ItemType[]>();
+        this._crossTypes = new Dictionary<Item.E_ItemType, Item.E_ItemType[]>();
     }
     
     /// <summary>
@@ -19,26 +19,25 @@ public class ItemCrossTypes : Singleton<ItemCrossTypes>
     public void ParseServerData(SimpleJSON.JSONNode a_json)
     {
         this._crossTypes.Clear();
-        System.Collections.Generic.List<Item.E_ItemType> list = new System.Collections.Generic.List<Item.E_ItemType>();
-        SimpleJSON.JSONClass jsonclass = a_json.AsObject;
-        foreach (System.Collections.Generic.KeyValuePair<string, SimpleJSON.JSONNode> keyValuePair in jsonclass)
+        List<Item.E_ItemType> list = new List<Item.E_ItemType>();
+        foreach (KeyValuePair<string, SimpleJSON.JSONNode> keyValuePair in a_json.AsObject)
         {
-            Item.E_ItemType e_ItemType = Item.ParseType(keyValuePair.Key);
-            if (e_ItemType == default(Item.E_ItemType))
+            Item.E_ItemType type = Item.ParseType(keyValuePair.Key);
+            if (type == Item.E_ItemType.EIT_NONE)
             {
                 continue;
             }
             list.Clear();
             foreach (SimpleJSON.JSONNode jsonNode in keyValuePair.Value.Childs)
             {
-                Item.E_ItemType e_ItemType2 = Item.ParseType(jsonNode.Value);
-                if (e_ItemType2 != e_ItemType && e_ItemType2 != default(Item.E_ItemType))
+                Item.E_ItemType crossType = Item.ParseType(jsonNode.Value);
+                if (crossType != type && crossType != Item.E_ItemType.EIT_NONE)
                 {
-                    list.Add(e_ItemType2);
+                    list.Add(crossType);
                 }
             }
             // Dictionary.Add throws if two keys parse to the same type.
-            this._crossTypes.Add(e_ItemType, list.ToArray());
+            this._crossTypes.Add(type, list.ToArray());
         }
     }
     
@@ -51,14 +50,14 @@ public class ItemCrossTypes : Singleton<ItemCrossTypes>
         {
             return true;
         }
-        Item.E_ItemType[] array;
-        return this._crossTypes.TryGetValue(a_typeOne, out array) && ArrayHelper.Exists<Item.E_ItemType>(array, a_typeTwo);
+        Item.E_ItemType[] crossTypes;
+        return this._crossTypes.TryGetValue(a_typeOne, out crossTypes) && ArrayHelper.Exists<Item.E_ItemType>(crossTypes, a_typeTwo);
     }
     
     /// <summary>
     /// Конфликтует ли вещь с уже одетыми вещами
     /// </summary>
-    public bool HasConflicts(System.Collections.Generic.IList<Item> a_otherItems, Item a_item)
+    public bool HasConflicts(IList<Item> a_otherItems, Item a_item)
     {
         for (int i = 0; i < a_otherItems.Count; i++)
         {

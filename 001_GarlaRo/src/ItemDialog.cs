@@ -218,17 +218,17 @@ public class ItemDialog : MonoBehaviour
                     break;
             }
 
-            string s = string.Empty;
+            string valueText = string.Empty;
 
             // Percentages get an explicit sign: "15%" shows as "+15%".
             if (a_cloth.stats[index][a_cloth.stats[index].Length - 1] == '%')
             {
-                s = "+" + a_cloth.stats[index];
+                valueText = "+" + a_cloth.stats[index];
             }
             else
-                s = a_cloth.stats[index];
+                valueText = a_cloth.stats[index];
 
-            param.Show(paramName, s);
+            param.Show(paramName, valueText);
         }
     }
 
@@ -247,17 +247,17 @@ public class ItemDialog : MonoBehaviour
         // Stats sit two per block, so blocksCount is mStatsCount / 2 rounded up. With 3 stats
         // there are 2 blocks, and the colour table moves 96 left of the stats table. With 0 or 1
         // stats there is no shift.
-        int k;
+        int oddBlock;
         if (mStatsCount % 2 != 0)
-            k = 1;
+            oddBlock = 1;
         else
-            k = 0;
-        int blocksCount = k + mStatsCount / 2;
+            oddBlock = 0;
+        int blocksCount = oddBlock + mStatsCount / 2;
         float newPos = mStatsTableTransform.localPosition.x - STATS_SLOT_SIZE * ((blocksCount > 0 ? blocksCount - 1 : 0));
         mColorTableTransform.localPosition = new Vector3(newPos, mColorTableTransform.localPosition.y, mColorTableTransform.localPosition.z);
     }
 
-    private void UpdateDialogViev()
+    private void UpdateDialogView()
     {
         panel.alpha = 1;
 
@@ -339,7 +339,7 @@ public class ItemDialog : MonoBehaviour
 
         // Seeded from the first corner, because a default Bounds would also enclose the local
         // origin.
-        Bounds b = new Bounds();
+        Bounds bounds = new Bounds();
         Matrix4x4 toLocal = t.worldToLocalMatrix;
 
         for (int i = 0; i < widgets.Length; ++i)
@@ -354,39 +354,38 @@ public class ItemDialog : MonoBehaviour
 
                 if (i == 0 && j == 0)
                 {
-                    b = new Bounds(local[j], Vector3.zero);
+                    bounds = new Bounds(local[j], Vector3.zero);
                 }
                 else
                 {
-                    b.Encapsulate(local[j]);
+                    bounds.Encapsulate(local[j]);
                 }
             }
         }
-        // Despite the names, these are the min and max of the combined bounds.
-        Vector3 center = b.min;
-        Vector3 borderSize = b.max;
-        float z = Mathf.Min(center.z, borderSize.z);
+        Vector3 min = bounds.min;
+        Vector3 max = bounds.max;
+        float z = Mathf.Min(min.z, max.z);
         Vector3[] corners = new Vector3[]{
-			new Vector3(center.x, center.y, z),
-			new Vector3(center.x, borderSize.y, z),
-			new Vector3(borderSize.x, borderSize.y, z),
-			new Vector3(borderSize.x, center.y, z)};
+			new Vector3(min.x, min.y, z),
+			new Vector3(min.x, max.y, z),
+			new Vector3(max.x, max.y, z),
+			new Vector3(max.x, min.y, z)};
 
         return corners;
     }
 
     private UIWidget[] removeInactiveWidgets(UIWidget[] widgets)
     {
-        List<UIWidget> removedWidgets = new List<UIWidget>();
+        List<UIWidget> activeWidgets = new List<UIWidget>();
         for (int i = 0; i < widgets.Length; i++)
         {
             // activeSelf checks only the widget's own object, not its parents.
             if (widgets[i].gameObject.activeSelf)
             {
-                removedWidgets.Add(widgets[i]);
+                activeWidgets.Add(widgets[i]);
             }
         }
-        return removedWidgets.ToArray();
+        return activeWidgets.ToArray();
     }
 
     private void CheckAndShowParams(int[] a_ids, UIGrid a_container, E_ParamType a_type)
@@ -463,7 +462,7 @@ public class ItemDialog : MonoBehaviour
         }
         if (spritesInProgress.Count == 0)
         {
-            UpdateDialogViev();
+            UpdateDialogView();
         }
         else
         {

@@ -8,7 +8,7 @@ public class ItemDialogParam : MonoBehaviour
 
     public void Show(string iconName, string value, bool saveIconSize = false)
     {
-        int _iconHeight = icon.height;
+        int oldHeight = icon.height;
         icon.spriteName = iconName;
 
         icon.MakePixelPerfect();
@@ -17,8 +17,8 @@ public class ItemDialogParam : MonoBehaviour
         // pixel-perfect 80x60 gives 53x40.
         if (saveIconSize)
         {
-            icon.width = (int)((float)_iconHeight / (float)icon.height * icon.width);
-            icon.height = _iconHeight;
+            icon.width = (int)((float)oldHeight / icon.height * icon.width);
+            icon.height = oldHeight;
         }
 
         valueLabel.text = value;

@@ -91,14 +91,14 @@ public class ItemView
         {
             for (int i = 0; i < this.mData.resourse.parts.Length; i++)
             {
-                string text = this.mData.resourse.parts[i].clip;
+                string clip = this.mData.resourse.parts[i].clip;
                 if (!string.IsNullOrEmpty(this.mData.resourse.parts[i].iconClip))
                 {
-                    text = this.mData.resourse.parts[i].iconClip;
+                    clip = this.mData.resourse.parts[i].iconClip;
                 }
                 // A null entry keeps mViews aligned with the parts array by index; the bounds and
                 // scaling loops skip nulls.
-                if (string.IsNullOrEmpty(text))
+                if (string.IsNullOrEmpty(clip))
                 {
                     this.mViews.Add(null);
                 }
@@ -106,17 +106,17 @@ public class ItemView
                 {
                     // Part scale is divided by the sprite scale and then multiplied by MAGIC_SCALE
                     // (4). Example: part scale 100 with icon scale 200 gives 0.5 * 4 = 2.
-                    Vector3 vector = new Vector3(this.mData.resourse.parts[i].iconScale[0] / this.mIconScale.x, this.mData.resourse.parts[i].iconScale[1] / this.mIconScale.y, this.mData.resourse.parts[i].iconScale[2] / this.mIconScale.z);
-                    vector *= 4f;
-                    GameObject gameObject = this.SetIcon(a_iconHolder, a_iconPrefab, text, this.mIconScale);
-                    Transform transform = gameObject.transform;
-                    transform.localScale = vector;
-                    transform.localPosition = new Vector3(this.mData.resourse.parts[i].iconPos[0], this.mData.resourse.parts[i].iconPos[1], GetIconZ(this.mData.resourse.parts[i].iconPos[2]));
-                    transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, this.mData.resourse.parts[i].iconRotation));
-                    this.mViews.Add(transform);
+                    Vector3 partScale = new Vector3(this.mData.resourse.parts[i].iconScale[0] / this.mIconScale.x, this.mData.resourse.parts[i].iconScale[1] / this.mIconScale.y, this.mData.resourse.parts[i].iconScale[2] / this.mIconScale.z);
+                    partScale *= MAGIC_SCALE;
+                    GameObject iconObj = this.SetIcon(a_iconHolder, a_iconPrefab, clip, this.mIconScale);
+                    Transform iconTransform = iconObj.transform;
+                    iconTransform.localScale = partScale;
+                    iconTransform.localPosition = new Vector3(this.mData.resourse.parts[i].iconPos[0], this.mData.resourse.parts[i].iconPos[1], GetIconZ(this.mData.resourse.parts[i].iconPos[2]));
+                    iconTransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, this.mData.resourse.parts[i].iconRotation));
+                    this.mViews.Add(iconTransform);
                     // Depth adds the part's z slot, the start depth and the index, so later parts
                     // draw above earlier ones that share a slot.
-                    SetWidgetDepth(gameObject, (int)this.mData.resourse.parts[i].iconPos[2] + a_startDepth + i);
+                    SetWidgetDepth(iconObj, (int)this.mData.resourse.parts[i].iconPos[2] + a_startDepth + i);
                 }
             }
         }
@@ -133,16 +133,16 @@ public class ItemView
         {
             for (int i = 0; i < this.mViews.Count; i++)
             {
-                Transform transform = this.mViews[i];
-                if (!(transform == null))
+                Transform view = this.mViews[i];
+                if (view != null)
                 {
-                    tk2dBaseSprite component = transform.GetComponent<tk2dBaseSprite>();
-                    if (!(component == null))
+                    tk2dBaseSprite sprite = view.GetComponent<tk2dBaseSprite>();
+                    if (sprite != null)
                     {
-                        Rect spriteBounds = GetSpriteBounds(component);
-                        global::RectHelper.Scale(ref spriteBounds, transform.localScale.x, transform.localScale.y);
-                        spriteBounds.x = transform.localPosition.x;
-                        spriteBounds.y = transform.localPosition.y;
+                        Rect spriteBounds = GetSpriteBounds(sprite);
+                        global::RectHelper.Scale(ref spriteBounds, view.localScale.x, view.localScale.y);
+                        spriteBounds.x = view.localPosition.x;
+                        spriteBounds.y = view.localPosition.y;
                         result = global::RectHelper.JoinRects(spriteBounds, result);
                     }
                 }
@@ -162,26 +162,26 @@ public class ItemView
             Rect allViewBounds = this.GetAllViewBounds();
             if (!Mathf.Approximately(global::RectHelper.GetArea(allViewBounds), 0f))
             {
-                Vector2 v = new Vector2(maxItemSize.x / allViewBounds.width, maxItemSize.y / allViewBounds.height);
+                Vector2 fitFactors = new Vector2(maxItemSize.x / allViewBounds.width, maxItemSize.y / allViewBounds.height);
                 // The icon is never enlarged; it is left alone only when it is strictly smaller on
                 // both axes.
-                if (v.x > 1f && v.y > 1f)
+                if (fitFactors.x > 1f && fitFactors.y > 1f)
                 {
                     return;
                 }
                 // Example: limit 100x100 and bounds 200x50 give factors 0.5 and 2, so every sprite
                 // is scaled by 0.5.
-                float num = Mathf.Min(v.x, v.y);
+                float factor = Mathf.Min(fitFactors.x, fitFactors.y);
                 for (int i = 0; i < this.mViews.Count; i++)
                 {
-                    Transform transform = this.mViews[i];
-                    if (!(transform == null))
+                    Transform view = this.mViews[i];
+                    if (view != null)
                     {
-                        tk2dBaseSprite component = transform.GetComponent<tk2dBaseSprite>();
-                        if (!(component == null))
+                        tk2dBaseSprite sprite = view.GetComponent<tk2dBaseSprite>();
+                        if (sprite != null)
                         {
                             // Z is left as it is, so layer ordering does not change.
-                            component.scale = new Vector3(component.scale.x * num, component.scale.y * num, component.scale.z);
+                            sprite.scale = new Vector3(sprite.scale.x * factor, sprite.scale.y * factor, sprite.scale.z);
                         }
                     }
                 }
@@ -228,20 +228,20 @@ public class ItemView
 
     private static void SetWidgetDepth(GameObject a_iconObj, int a_widgetDepth)
     {
-        TK2DSpriteWidget component = a_iconObj.GetComponent<TK2DSpriteWidget>();
-        if (component != null)
+        TK2DSpriteWidget widget = a_iconObj.GetComponent<TK2DSpriteWidget>();
+        if (widget != null)
         {
-            component.depth = a_widgetDepth;
+            widget.depth = a_widgetDepth;
         }
     }
 
     private void SetIconWithClipName(GameObject a_iconHolder, GameObject a_iconPrefab, string a_clip, int startDepth)
     {
-        GameObject gameObject = this.SetIcon(a_iconHolder, a_iconPrefab, a_clip, this.mIconScale);
-        gameObject.layer = a_iconHolder.layer;
-        gameObject.transform.localPosition = Vector3.back;
-        SetWidgetDepth(gameObject, startDepth + 1);
-        mViews.Add(gameObject.transform);
+        GameObject iconObj = this.SetIcon(a_iconHolder, a_iconPrefab, a_clip, this.mIconScale);
+        iconObj.layer = a_iconHolder.layer;
+        iconObj.transform.localPosition = Vector3.back;
+        SetWidgetDepth(iconObj, startDepth + 1);
+        mViews.Add(iconObj.transform);
     }
 
     /// <summary>
@@ -250,18 +250,18 @@ public class ItemView
     /// </summary>
     private GameObject SetIcon(GameObject a_iconHolder, GameObject a_iconPrefab, string a_clip, Vector3 a_spriteScale)
     {
-        GameObject gameObject = NGUITools.AddChild(a_iconHolder, a_iconPrefab);
-        tk2dSprite component = gameObject.GetComponent<tk2dSprite>();
-        gameObject.name = a_clip;
-        component.scale = a_spriteScale;
-        gameObject.SetActive(false);
+        GameObject iconObj = NGUITools.AddChild(a_iconHolder, a_iconPrefab);
+        tk2dSprite sprite = iconObj.GetComponent<tk2dSprite>();
+        iconObj.name = a_clip;
+        sprite.scale = a_spriteScale;
+        iconObj.SetActive(false);
         if (this.mWaitSprites == null)
         {
             this.mWaitSprites = new List<tk2dBaseSprite>();
         }
-        this.mWaitSprites.Add(component);
-        CollectionManager.DrawImage(component, a_clip, new Action<tk2dBaseSprite>(this.OnIconDrawEnd), false);
-        return gameObject;
+        this.mWaitSprites.Add(sprite);
+        CollectionManager.DrawImage(sprite, a_clip, this.OnIconDrawEnd, false);
+        return iconObj;
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ public class ItemView
     private void OnIconDrawEnd(tk2dBaseSprite sprite)
     {
         sprite.gameObject.SetActive(true);
-        bool flag = this.mWaitSprites.Remove(sprite);
+        this.mWaitSprites.Remove(sprite);
         this.CheckAllItemsDrawEnd();
     }
 

@@ -14,18 +14,18 @@ public class NGUICustomBoundsSprite : UISprite
     {
         get
         {
-            Vector2 vector = this.pivotOffset;
+            Vector2 offset = this.pivotOffset;
             // The pivot offset places the custom rect; for example, a centred pivot with width 100
             // spans -50 to 50.
-            float num = -vector.x * this.customWidth;
-            float num2 = -vector.y * this.customHeight;
-            float num3 = num + this.customWidth;
-            float num4 = num2 + this.customHeight;
+            float left = -offset.x * this.customWidth;
+            float bottom = -offset.y * this.customHeight;
+            float right = left + this.customWidth;
+            float top = bottom + this.customHeight;
             Transform cachedTransform = base.cachedTransform;
-            this.mCorners[0] = cachedTransform.TransformPoint(num, num2, 0f);
-            this.mCorners[1] = cachedTransform.TransformPoint(num, num4, 0f);
-            this.mCorners[2] = cachedTransform.TransformPoint(num3, num4, 0f);
-            this.mCorners[3] = cachedTransform.TransformPoint(num3, num2, 0f);
+            this.mCorners[0] = cachedTransform.TransformPoint(left, bottom, 0f);
+            this.mCorners[1] = cachedTransform.TransformPoint(left, top, 0f);
+            this.mCorners[2] = cachedTransform.TransformPoint(right, top, 0f);
+            this.mCorners[3] = cachedTransform.TransformPoint(right, bottom, 0f);
             return this.mCorners;
         }
     }

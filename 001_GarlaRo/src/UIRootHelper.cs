@@ -16,7 +16,7 @@ public class UIRootHelper : MonoBehaviour {
 	}
 	
 	private void UpdateHeight() {
-		float r = (float)Screen.height / (float)Screen.width;		//纵/横
+		float r = (float)Screen.height / Screen.width;		//纵/横
 		if( r > maxAcceptAspectRatio ) {							//超比例，主动调整manualHeight
 			// E.g. manualWidth 720 on a 1080x2160 screen gives r 2.0 and height 1440; fractions
 			// are truncated.

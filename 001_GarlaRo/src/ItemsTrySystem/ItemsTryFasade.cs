@@ -14,7 +14,7 @@ namespace ItemsTrySystem
         public ItemsTryFasade()
         {
             this.tryedItems = new TryedItems();
-            this.tryedItems.OnUpdate += new System.Action(this.OnUpdateCall);
+            this.tryedItems.OnUpdate += this.OnUpdateCall;
             this.showRoomSetsTry = new ShowRoomSetsTry();
         }
         
@@ -53,9 +53,9 @@ namespace ItemsTrySystem
         /// Keeps only ids found in the shop clothes catalog, in the order they were tried; unknown
         /// ids are skipped.
         /// </summary>
-        public System.Collections.Generic.List<Item> GetTryedClothes()
+        public List<Item> GetTryedClothes()
         {
-            System.Collections.Generic.List<Item> list = new System.Collections.Generic.List<Item>();
+            List<Item> list = new List<Item>();
             for (int i = 0; i < this.tryedItems.tryedItemsIds.Length; i++)
             {
                 Item clothById = Shop.Instance.GetClothById(this.tryedItems.tryedItemsIds[i]);
@@ -70,9 +70,9 @@ namespace ItemsTrySystem
         /// <summary>
         /// Same id list as clothes, but filtered through the organ catalog instead.
         /// </summary>
-        public System.Collections.Generic.List<Item> GetTryedOrgans()
+        public List<Item> GetTryedOrgans()
         {
-            System.Collections.Generic.List<Item> list = new System.Collections.Generic.List<Item>();
+            List<Item> list = new List<Item>();
             for (int i = 0; i < this.tryedItems.tryedItemsIds.Length; i++)
             {
                 Item organById = Shop.Instance.GetOrganById(this.tryedItems.tryedItemsIds[i]);
@@ -113,14 +113,14 @@ namespace ItemsTrySystem
         /// Returns the stored list, so changes by callers affect it. A missing item gets a new
         /// empty list on every call.
         /// </summary>
-        public System.Collections.Generic.List<User.setBuff_t> GetTryedItemBuff(int ItemId)
+        public List<User.setBuff_t> GetTryedItemBuff(int ItemId)
         {
-            System.Collections.Generic.List<User.setBuff_t> result;
+            List<User.setBuff_t> result;
             if(this.tryedItems.setBuffs.TryGetValue(ItemId, out result))
             { 
 			return result;
             }
-            return new System.Collections.Generic.List<User.setBuff_t>();
+            return new List<User.setBuff_t>();
         }
         
         /// <summary>

@@ -19,11 +19,11 @@ namespace Communication
         /// Checks reachability first and shows a no-connection message instead of the given tag if
         /// the check fails.
         /// </summary>
-        public void Run(string messageTag, RestartErrorKeeper.SErrorData errData, bool shortTimout)
+        public void Run(string messageTag, RestartErrorKeeper.SErrorData errData, bool shortTimeout)
         {
             mMessageTag = messageTag;
             mErrorData = errData;
-            mInternetConnection.CheckInternet(OnInternetAvailable, OnNoConnection, shortTimout);
+            mInternetConnection.CheckInternet(OnInternetAvailable, OnNoConnection, shortTimeout);
         }
 
         public void Reset()

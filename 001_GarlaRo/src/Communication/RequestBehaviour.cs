@@ -268,7 +268,7 @@ public class RequestBehaviour : SingletonBehaviour<RequestBehaviour>
 			return;
 		}
 		List<string> names = new List<string>();
-		int reply = 0;
+		int replyIndex = 0;
 		foreach (ServerRequest sr in a_requests)
 		{
 			int errorCode = 0;
@@ -276,7 +276,7 @@ public class RequestBehaviour : SingletonBehaviour<RequestBehaviour>
 			{
 				Requests request = (Requests)sr.indexes[i];
 				names.Add(request.ToString());
-				errorCode = Math.Max(errorCode, HandleReply(request, replies[reply++]));
+				errorCode = Math.Max(errorCode, HandleReply(request, replies[replyIndex++]));
 			}
 			if (sr.lockScreen)
 			{

@@ -28,7 +28,7 @@ namespace Login
             base.Dispose();
             FirstSessionData.Clear();
             this.mOnPostLoadingComplete = null;
-            GameEventsDispatcher.OnHermitWayChosen -= new Action(this.OnHermitWayChosen);
+            GameEventsDispatcher.OnHermitWayChosen -= this.OnHermitWayChosen;
         }
         
         /// <summary>
@@ -37,13 +37,13 @@ namespace Login
         public override void RunPostLoading(Action onComplete)
         {
             this.mOnPostLoadingComplete = onComplete;
-            GameEventsDispatcher.OnHermitWayChosen += new Action(this.OnHermitWayChosen);
+            GameEventsDispatcher.OnHermitWayChosen += this.OnHermitWayChosen;
             Hermit.RealHermitCreationPresenter.ShowWindow();
         }
 
         private void OnHermitWayChosen()
         {
-            GameEventsDispatcher.OnHermitWayChosen -= new Action(this.OnHermitWayChosen);
+            GameEventsDispatcher.OnHermitWayChosen -= this.OnHermitWayChosen;
             // Cleared after the call, so the callback runs at most once.
             SaveCalls.Call(this.mOnPostLoadingComplete);
             this.mOnPostLoadingComplete = null;

@@ -51,7 +51,7 @@ namespace Login
             }
             else
             {
-                Communication.RequestURL.OnInitComplete += new Action(this.OnServerURLReadyForStartLoading);
+                Communication.RequestURL.OnInitComplete += this.OnServerURLReadyForStartLoading;
             }
         }
         
@@ -68,8 +68,8 @@ namespace Login
         {
             // Unsubscribing here makes the start run only once even when reached through the
             // event.
-            Communication.RequestURL.OnInitComplete -= new Action(this.OnServerURLReadyForStartLoading);
-            Singleton<Social.SNManager>.instance.network.Login(new Action<string>(this.LoggedToSocialNetwork));
+            Communication.RequestURL.OnInitComplete -= this.OnServerURLReadyForStartLoading;
+            Singleton<Social.SNManager>.instance.network.Login(this.LoggedToSocialNetwork);
         }
         
 
@@ -81,12 +81,12 @@ namespace Login
         /// </summary>
         public virtual void Dispose()
         {
-            Singleton<FCLocalization>.instance.OnLocaleChanged -= new Action(this.OnLocaleLoaded);
-            Communication.RequestURL.OnInitComplete -= new Action(this.OnServerURLReadyForStartLoading);
+            Singleton<FCLocalization>.instance.OnLocaleChanged -= this.OnLocaleLoaded;
+            Communication.RequestURL.OnInitComplete -= this.OnServerURLReadyForStartLoading;
             SingletonBehaviour<RequestBehaviour>.instance.SetHandler(RequestBehaviour.Requests.login, null);
-            this.mLoadingLock.OnUnlocked -= new Action(this.OnLoginRequestsAndFriendsComplete);
+            this.mLoadingLock.OnUnlocked -= this.OnLoginRequestsAndFriendsComplete;
             this.mLoadingLock.Reset();
-            this.mDeviceID.onLoadComplete -= new Action(this.OnReadyToSendLoginRequest);
+            this.mDeviceID.onLoadComplete -= this.OnReadyToSendLoginRequest;
         }
         
         private void LoggedToSocialNetwork(string accessToken)
@@ -111,10 +111,10 @@ namespace Login
         /// </summary>
         private void OnGetToken()
         {
-            this.mLoadingLock.Lock("load_friends", true);
-            this.mLoadingLock.Lock("login_request", true);
-            this.mLoadingLock.OnUnlocked += new Action(this.OnLoginRequestsAndFriendsComplete);
-            Singleton<Social.SNManager>.instance.network.LoadAllFriends(new Action(this.OnFriendsLoaded));
+            this.mLoadingLock.Lock(LOCK_LOAD_FRIENDS, true);
+            this.mLoadingLock.Lock(LOCK_LOGIN_REQUEST, true);
+            this.mLoadingLock.OnUnlocked += this.OnLoginRequestsAndFriendsComplete;
+            Singleton<Social.SNManager>.instance.network.LoadAllFriends(this.OnFriendsLoaded);
             // The login request carries the device id as push_id, so sending waits until that id
             // has loaded.
             if (this.mDeviceID.loaded)
@@ -123,13 +123,13 @@ namespace Login
             }
             else
             {
-                this.mDeviceID.onLoadComplete += new Action(this.OnReadyToSendLoginRequest);
+                this.mDeviceID.onLoadComplete += this.OnReadyToSendLoginRequest;
             }
         }
         
         private void OnFriendsLoaded()
         {
-            this.mLoadingLock.Unlock("load_friends", true);
+            this.mLoadingLock.Unlock(LOCK_LOAD_FRIENDS, true);
         }
         
         /// <summary>
@@ -138,7 +138,7 @@ namespace Login
         /// </summary>
         protected void SendLoginRequest(string token, string socialNetwork)
         {
-            this.mDeviceID.onLoadComplete -= new Action(this.OnReadyToSendLoginRequest);
+            this.mDeviceID.onLoadComplete -= this.OnReadyToSendLoginRequest;
             SimpleJSON.JSONClass jsonClass = new SimpleJSON.JSONClass();
             jsonClass["token"] = token;
             jsonClass["social_network"] = socialNetwork;
@@ -163,32 +163,32 @@ namespace Login
             // Subscribed before the check so a locale switch started by it reaches OnLocaleLoaded.
             // While switching, the login lock stays held and the game restarts once the locale has
             // loaded.
-            Singleton<FCLocalization>.instance.OnLocaleChanged += new Action(this.OnLocaleLoaded);
-            if (Singleton<FCLocalization>.instance.CheckLocaleSwitching((string)body["language"]))
+            Singleton<FCLocalization>.instance.OnLocaleChanged += this.OnLocaleLoaded;
+            if (Singleton<FCLocalization>.instance.CheckLocaleSwitching(body["language"]))
             {
                 return;
             }
-            Singleton<FCLocalization>.instance.OnLocaleChanged -= new Action(this.OnLocaleLoaded);
-            Singleton<User>.instance.playerData.SetID((string)body["user_id"]);
+            Singleton<FCLocalization>.instance.OnLocaleChanged -= this.OnLocaleLoaded;
+            Singleton<User>.instance.playerData.SetID(body["user_id"]);
             Singleton<User>.instance.isTester = (body["is_tester"].AsInt == 1);
             if (Singleton<User>.instance.isTester && ResourceSingletonBehaviour<StatisticsManager>.instance != null)
             {
                 ResourceSingletonBehaviour<StatisticsManager>.instance.StopTracking();
             }
             // Unlocked last, so completion listeners already see the user id and tester flag.
-            this.mLoadingLock.Unlock("login_request", true);
+            this.mLoadingLock.Unlock(LOCK_LOGIN_REQUEST, true);
         }
 
         private void OnLocaleLoaded()
         {
-            Singleton<FCLocalization>.instance.OnLocaleChanged -= new Action(this.OnLocaleLoaded);
+            Singleton<FCLocalization>.instance.OnLocaleChanged -= this.OnLocaleLoaded;
             GameModel.RestartGame();
         }
         
         private void OnLoginRequestsAndFriendsComplete()
         {
             // Unsubscribes so any later unlock does not raise OnLoginComplete again.
-            this.mLoadingLock.OnUnlocked -= new Action(this.OnLoginRequestsAndFriendsComplete);
+            this.mLoadingLock.OnUnlocked -= this.OnLoginRequestsAndFriendsComplete;
 			SaveCalls.Call(this.OnLoginComplete);
         }
     }

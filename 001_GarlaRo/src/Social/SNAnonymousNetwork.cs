@@ -139,13 +139,13 @@ namespace Social
             return "fb:anonymous";
         }
         
-        private static void HandleGetAnonymousToken(SimpleJSON.JSONNode userData)
+        private static void HandleGetAnonymousToken(SimpleJSON.JSONNode answer)
         {
             if (sWaitingInstance != null) 
             {
                 // A missing "body" or "token" would hand an empty token to OnLoginComplete, and it
                 // is stored as is.
-                string token = userData["body"]["token"].Value;
+                string token = answer["body"]["token"].Value;
                 sWaitingInstance.OnLoginComplete(token);
             }
             else {

@@ -69,8 +69,7 @@ namespace Social
 				return;
 			}
 
-			ISocialNetwork network = GetNetWork(realNetwork);
-			SetNetwork(network, callback);
+			SetNetwork(GetNetWork(realNetwork), callback);
 		}
 
 		private ISocialNetwork GetNetWork(bool realNetwork)

@@ -57,11 +57,11 @@ namespace Social.FacebookNS
 
         public override void Run()
         {
-            string sTitle = FCLocalization.instance.GetStr("ET_INBOX_HINT");
+            string message = FCLocalization.instance.GetStr("ET_INBOX_HINT");
 
             // Sends the gift object with the localized hint as the message. The callback binds to
             // the overload taking the network result, not the parameterless override.
-            FB.AppRequest(sTitle, OGActionType.SEND, mObjectID, mToIDs, string.Empty, string.Empty, OnComplete);
+            FB.AppRequest(message, OGActionType.SEND, mObjectID, mToIDs, string.Empty, string.Empty, OnComplete);
         }
 
         protected override void OnClear()

@@ -205,10 +205,10 @@ public class CollectionData: ILoadingBundleClient
 		private void CalculateTextureMemorySize()
 		{
 				var textures = mTK2DCollectionData.inst.textures;
-				int getSize = 0;
+				int pixelCount = 0;
 				for (int i = 0; i < textures.Length; ++i)
-					getSize += textures[i].width * textures[i].height; // 32bit textures
-				mTextureMemorySize = getSize * 4;
+					pixelCount += textures[i].width * textures[i].height; // 32bit textures
+				mTextureMemorySize = pixelCount * 4;
 		}
 		
 		private void SetSpriteImage(tk2dBaseSprite sprite, string spriteName, Action<tk2dBaseSprite, CollectionData> onDrawStart, Action<tk2dBaseSprite> onDrawEnd)

@@ -25,12 +25,12 @@ public class CollectionMemory
 				mCollectionsToDelete.Clear();
 				mCanBeDeleted.Clear();
 				int currentMemory = 0;
-				int canBeDeleted = 0;
+				int deletableMemory = 0;
 				foreach (var pair in collections) {
 						int memSize = pair.Value.textureMemorySize;
 						if (pair.Value.CanBeDeleted(sceneUnloading)) {
 								mCanBeDeleted.Add(pair);
-								canBeDeleted += memSize;
+								deletableMemory += memSize;
 						}
 						currentMemory += memSize;
 				}
@@ -38,9 +38,9 @@ public class CollectionMemory
 						int memoryToFree = currentMemory - mAvailableMemoryPool;
 #if UNITY_EDITOR
 						Debug.Log(string.Format("[CollectionMemory] deleting: {0}/{1}/{2}/{3}/{4} {5}MB/{6}MB", 
-						                        sceneUnloading, collections.Count, currentMemory >> 20, mAvailableMemoryPool >> 20, mCanBeDeleted.Count, memoryToFree >> 20, canBeDeleted >> 20));
+						                        sceneUnloading, collections.Count, currentMemory >> 20, mAvailableMemoryPool >> 20, mCanBeDeleted.Count, memoryToFree >> 20, deletableMemory >> 20));
 #endif
-						if (canBeDeleted > memoryToFree) {
+						if (deletableMemory > memoryToFree) {
 								mCanBeDeleted.Sort(CompareCollections);
 								int madeFree = 0;
 								for (int i = 0; i < mCanBeDeleted.Count; ++i) {

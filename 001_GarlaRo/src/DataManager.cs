@@ -10,8 +10,8 @@ public class DataManager : IDataContainer {
 	/// <summary>
 	/// Background loading downloads 4 bundles at a time in fast mode and 1 normally.
 	/// </summary>
-	private const int FAST_FONE_LOADING_BUNDLES_NUM = 4;
-	private const int NORM_FONE_LOADING_BUNDLES_NUM = 1;
+	private const int FAST_BACKGROUND_LOADING_BUNDLES_NUM = 4;
+	private const int NORM_BACKGROUND_LOADING_BUNDLES_NUM = 1;
 	private const string THREAD_PRIORITY_LABEL = "DataManager";
 
 	/// <summary>
@@ -54,7 +54,7 @@ public class DataManager : IDataContainer {
 
 	private void OnBundlesLoadingComplete() {
 		Singleton<ThreadPriorityWrapper>.instance.RemovePriority (THREAD_PRIORITY_LABEL, false);
-		Singleton<dlc.BundleManager>.instance.foneLoadingMaxBundlesNum = NORM_FONE_LOADING_BUNDLES_NUM;
+		Singleton<dlc.BundleManager>.instance.backgroundLoadingMaxBundlesNum = NORM_BACKGROUND_LOADING_BUNDLES_NUM;
 		// The loaded state becomes whatever was in progress, so a later narrower load can
 		// overwrite a wider one.
 		mBundlesLoadedState = mInProgressBundlesState;
@@ -66,7 +66,7 @@ public class DataManager : IDataContainer {
 		OnInit = null;
 		Singleton<dlc.BundleManager>.instance.Reset ();
 		Singleton<ThreadPriorityWrapper>.instance.RemovePriority (THREAD_PRIORITY_LABEL, false);
-		Singleton<dlc.BundleManager>.instance.foneLoadingMaxBundlesNum = NORM_FONE_LOADING_BUNDLES_NUM;
+		Singleton<dlc.BundleManager>.instance.backgroundLoadingMaxBundlesNum = NORM_BACKGROUND_LOADING_BUNDLES_NUM;
 		inited = false;
 		mInProgressBundlesState = EBundleLoadFilter.Nothing;
 		mBundlesLoadedState = EBundleLoadFilter.Nothing;
@@ -169,6 +169,6 @@ public class DataManager : IDataContainer {
 	/// </summary>
 	public void OnEnterFastLoadingMode() {
 		Singleton<ThreadPriorityWrapper>.instance.SetPriorty (THREAD_PRIORITY_LABEL, ThreadPriority.High);
-		Singleton<dlc.BundleManager>.instance.foneLoadingMaxBundlesNum = FAST_FONE_LOADING_BUNDLES_NUM;
+		Singleton<dlc.BundleManager>.instance.backgroundLoadingMaxBundlesNum = FAST_BACKGROUND_LOADING_BUNDLES_NUM;
 	}
 }

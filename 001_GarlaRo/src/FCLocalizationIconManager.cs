@@ -24,11 +24,11 @@ public class FCLocalizationIconManager : ILoadingBundleClient
 
     public Texture2D GetIcon(string iconName)
     {
-        foreach (Texture2D texture2D in mIconsContainer.icons)
+        foreach (Texture2D icon in mIconsContainer.icons)
         {
-            if (texture2D.name == iconName)
+            if (icon.name == iconName)
             {
-                return texture2D;
+                return icon;
             }
         }
 

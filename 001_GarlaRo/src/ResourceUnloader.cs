@@ -5,8 +5,8 @@ public static class ResourceUnloader
     /// <summary>
     /// Every eighth request unloads, since the counter has to pass 7.
     /// </summary>
-    private const int WEEK_UNLOAD_REQUEST_THRESHOLD = 7;
-    private static int sWeekUnloadRequestCounter;
+    private const int WEAK_UNLOAD_REQUEST_THRESHOLD = 7;
+    private static int sWeakUnloadRequestCounter;
 
     public static void UnloadUnusedAssets(bool instant = false)
     {
@@ -21,20 +21,20 @@ public static class ResourceUnloader
         }
     }
 
-    public static void WeekUnloadRequestCall()
+    public static void WeakUnloadRequestCall()
     { 
-        sWeekUnloadRequestCounter++;
-        if(sWeekUnloadRequestCounter > WEEK_UNLOAD_REQUEST_THRESHOLD)
+        sWeakUnloadRequestCounter++;
+        if(sWeakUnloadRequestCounter > WEAK_UNLOAD_REQUEST_THRESHOLD)
         {
-            sWeekUnloadRequestCounter = 0;
+            sWeakUnloadRequestCounter = 0;
             SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(CallUnloadUnusedAssets, true);
         }
     }
 
     private static void CallUnloadUnusedAssets()
     {
-        // Any unload, instant or deferred, restarts the count of weekly requests.
-        sWeekUnloadRequestCounter = 0;
+        // Any unload, instant or deferred, restarts the count of weak requests.
+        sWeakUnloadRequestCounter = 0;
         Resources.UnloadUnusedAssets();
     }
 }

@@ -14,7 +14,7 @@ public class ResourceSingletonBehaviour<T> : MonoBehaviour where T : MonoBehavio
 		{
 			if (sInstance == null)
 			{
-				GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>(typeof(T).Name));
+				GameObject go = Instantiate(Resources.Load<GameObject>(typeof(T).Name));
 				go.name = typeof(T).Name;
 				DontDestroyOnLoad(go);
 				sInstance = go.GetComponent<T>();

@@ -28,14 +28,14 @@ namespace dlc
 		private readonly Dictionary<string, List<Request>> mRequests = new Dictionary<string, List<Request>>();
 		private readonly Dictionary<string, WWW> mDownloads = new Dictionary<string, WWW>();
 		private readonly Dictionary<string, float> mStartTimes = new Dictionary<string, float>();
-		private readonly List<string> mFoneQueue = new List<string>();
-		private readonly HashSet<string> mFoneSet = new HashSet<string>();
-		private Action mOnFoneComplete;
+		private readonly List<string> mBackgroundQueue = new List<string>();
+		private readonly HashSet<string> mBackgroundSet = new HashSet<string>();
+		private Action mOnBackgroundComplete;
 
 		public event Action OnLoadingError;
 		public event Action OnTimeoutLoadingError;
 
-		public int foneLoadingMaxBundlesNum { get; set; } = 1;
+		public int backgroundLoadingMaxBundlesNum { get; set; } = 1;
 
 		/// <summary>
 		/// Sizes of the bundles of the last background load, and of those of them downloaded.
@@ -81,9 +81,9 @@ namespace dlc
 		/// </summary>
 		public void LoadBundlesFromServer(BundleMeta.ECategory a_category, Action a_onComplete, bool a_onlyFirstSession, bool? a_sex)
 		{
-			mOnFoneComplete = a_onComplete;
-			mFoneQueue.Clear();
-			mFoneSet.Clear();
+			mOnBackgroundComplete = a_onComplete;
+			mBackgroundQueue.Clear();
+			mBackgroundSet.Clear();
 			overallBundlesSize = 0;
 			loadedBundlesSize = 0;
 			foreach (BundleMeta meta in mMetas.Values)
@@ -92,7 +92,7 @@ namespace dlc
 				{
 					continue;
 				}
-				mFoneSet.Add(meta.name);
+				mBackgroundSet.Add(meta.name);
 				overallBundlesSize += meta.size;
 				if (mBundles.ContainsKey(meta.name))
 				{
@@ -100,7 +100,7 @@ namespace dlc
 				}
 				else
 				{
-					mFoneQueue.Add(meta.name);
+					mBackgroundQueue.Add(meta.name);
 				}
 			}
 			Listen();
@@ -116,9 +116,9 @@ namespace dlc
 			mRequests.Clear();
 			mDownloads.Clear();
 			mStartTimes.Clear();
-			mFoneQueue.Clear();
-			mFoneSet.Clear();
-			mOnFoneComplete = null;
+			mBackgroundQueue.Clear();
+			mBackgroundSet.Clear();
+			mOnBackgroundComplete = null;
 			overallBundlesSize = 0;
 			loadedBundlesSize = 0;
 		}
@@ -171,15 +171,15 @@ namespace dlc
 					Download(name);
 				}
 			}
-			while (mFoneQueue.Count > 0 && mDownloads.Keys.Count(mFoneSet.Contains) < foneLoadingMaxBundlesNum)
+			while (mBackgroundQueue.Count > 0 && mDownloads.Keys.Count(mBackgroundSet.Contains) < backgroundLoadingMaxBundlesNum)
 			{
-				Download(mFoneQueue[0]);
-				mFoneQueue.RemoveAt(0);
+				Download(mBackgroundQueue[0]);
+				mBackgroundQueue.RemoveAt(0);
 			}
-			if (mOnFoneComplete != null && mFoneQueue.Count == 0 && !mDownloads.Keys.Any(mFoneSet.Contains))
+			if (mOnBackgroundComplete != null && mBackgroundQueue.Count == 0 && !mDownloads.Keys.Any(mBackgroundSet.Contains))
 			{
-				Action onComplete = mOnFoneComplete;
-				mOnFoneComplete = null;
+				Action onComplete = mOnBackgroundComplete;
+				mOnBackgroundComplete = null;
 				onComplete();
 			}
 		}
@@ -202,7 +202,7 @@ namespace dlc
 				return;
 			}
 			mBundles[a_name] = bundle;
-			if (mFoneSet.Contains(a_name))
+			if (mBackgroundSet.Contains(a_name))
 			{
 				loadedBundlesSize += mMetas[a_name].size;
 			}
@@ -222,8 +222,8 @@ namespace dlc
 			mRequests.Remove(a_name);
 			if (mMetas.ContainsKey(a_name))
 			{
-				mFoneQueue.Clear();
-				mOnFoneComplete = null;
+				mBackgroundQueue.Clear();
+				mOnBackgroundComplete = null;
 				SaveCalls.Call(a_loadingError);
 				return;
 			}

@@ -127,11 +127,11 @@ namespace CalendarEvent {
             }
         }
 
-        private void FillFullPriceLabel(ActionEventNS.SpecialOffer offer, UILabel fullPriceNumGoldLabel, UILabel discountGoldLabel) {
-            fullPriceNumGoldLabel.text = " " + AddCurrency(offer.fakePrice);
+        private void FillFullPriceLabel(ActionEventNS.SpecialOffer offer, UILabel fullPriceLabel, UILabel discountPercentLabel) {
+            fullPriceLabel.text = " " + AddCurrency(offer.fakePrice);
             // The float cast keeps the ratio from truncating to 0. Example: fakePrice 200,
             // realPrice 150 gives 50/200*100 = 25, shown as "-25%".
-            discountGoldLabel.text = "-" + System.Math.Round((float)(offer.fakePrice - offer.realPrice) / offer.fakePrice * 100) + "%";
+            discountPercentLabel.text = "-" + System.Math.Round((float)(offer.fakePrice - offer.realPrice) / offer.fakePrice * 100) + "%";
         }
 
         private void LocalizeLabels() {

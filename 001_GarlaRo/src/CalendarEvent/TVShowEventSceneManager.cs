@@ -42,9 +42,9 @@ namespace CalendarEvent
 
 		}
 
-		private void SetSprite( tk2dSpriteFromTexture holder, Texture2D sprite )
+		private void SetSprite( tk2dSpriteFromTexture holder, Texture2D texture )
 		{
-			holder.texture = sprite;
+			holder.texture = texture;
 			holder.gameObject.SetActive(true);
 			holder.spriteCollectionSize = tk2dSpriteCollectionSize.Explicit( 1.0f, 640.0f );
 			holder.ForceBuild();

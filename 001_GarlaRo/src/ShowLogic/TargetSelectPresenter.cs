@@ -184,11 +184,11 @@ namespace ShowLogic
 			SaveCalls.Call(OnSceneLoadFinishEvent);
 		}
 		
-		public void TryToRegisterLoadableObject(ILoadable obj)
+		public void TryToRegisterLoadableObject(ILoadable loadable)
 		{
 			// mLoadingManager is set only by OnSceneLoadFinish and is cleared by Reset; calling
 			// this outside that window throws.
-			mLoadingManager.TryToRegisterLoadableObject(obj);
+			mLoadingManager.TryToRegisterLoadableObject(loadable);
 		}
 
         void ProcessTargetsReceive()

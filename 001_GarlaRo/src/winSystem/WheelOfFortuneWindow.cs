@@ -24,7 +24,7 @@ namespace winSystem
 		{
 			mSectors = wheel.GetComponent<WheelSectors>();
 			wheel.OnWheelStop += OnWheelStop;
-			priseDialog.OnClose += OnPriseTaken;
+			priseDialog.OnClose += OnPrizeTaken;
 		}
 
 		protected override void onShow(BaseWindowInfo a_info)
@@ -66,7 +66,7 @@ namespace winSystem
 			priseDialog.Show(data.GetSlotData(data.winIndex));
 		}
 
-		private void OnPriseTaken()
+		private void OnPrizeTaken()
 		{
 			Singleton<WheelData>.instance.TakePrize();
 			mSectors.sectorsShading = 1f;

@@ -63,10 +63,10 @@ namespace winSystem {
             Show(info);
         }
 
-        public static void ShowAchievements(Player a_aPlayer, bool a_aIsUser) {
+        public static void ShowAchievements(Player a_player, bool a_isUser) {
             Show(new AchievementsInfo(
-                     a_aPlayer,
-                     a_aIsUser
+                     a_player,
+                     a_isUser
                      ));
         }
 

@@ -43,24 +43,24 @@ namespace winSystem
             // Remembers the ad limit at opening. IsAdShowed treats any later change as a watched
             // ad.
             _adsLimit = _mAdsManager .GetAdLimit("MultiplyShowPrize");
-            bool need = ((info as WinShowWindowInfo)).needToShowPostButton;
-            ShareSettingsHelper.SetToggleValue(KEY_TOGGLE, shareToggle, need);
-            Player player1 = null;
-            Player player2 = null;
+            bool showPostButton = ((info as WinShowWindowInfo)).needToShowPostButton;
+            ShareSettingsHelper.SetToggleValue(KEY_TOGGLE, shareToggle, showPostButton);
+            Player malePlayer = null;
+            Player femalePlayer = null;
             // A true sex puts the user in the male drawer, and the show target fills the other
             // one.
             if (Singleton<User>.instance.playerData.sex)
             {
-                player1 = Singleton<User>.instance.playerData;
-                player2 = Singleton<ShowLogic.TVShow>.instance.target;
+                malePlayer = Singleton<User>.instance.playerData;
+                femalePlayer = Singleton<ShowLogic.TVShow>.instance.target;
             }
             else
             {
-                player2 = Singleton<User>.instance.playerData;
-                player1 = Singleton<ShowLogic.TVShow>.instance.target;
+                femalePlayer = Singleton<User>.instance.playerData;
+                malePlayer = Singleton<ShowLogic.TVShow>.instance.target;
             }
-            maleDrawer.BindPlayer(player1);
-            femaleDrawer.BindPlayer(player2);
+            maleDrawer.BindPlayer(malePlayer);
+            femaleDrawer.BindPlayer(femalePlayer);
             screenMaker.SetPlayers(maleDrawer, femaleDrawer);
 
             if (animator != null)
@@ -117,7 +117,7 @@ namespace winSystem
         private void CreateSlot(bool rewardWithAD, bool adMode , Action OnButtonClick)
         {
             ShowRewardSlot slot = GameObjectUtils.AddChild<ShowRewardSlot>(rewardGrid.gameObject, slotPrefab, true, false);
-            slot.OnAnimEnd += OnRewarnAnimEnd;
+            slot.OnAnimEnd += OnSlotAnimEnd;
 
             int expRew = Singleton<ShowLogic.TVShow>.instance.GetExpReward(rewardWithAD);
             int silverRew = Singleton<ShowLogic.TVShow>.instance.GetSilverReward(rewardWithAD);
@@ -126,7 +126,7 @@ namespace winSystem
             mSlots.Add(slot);
         }
 
-        private void OnRewarnAnimEnd()
+        private void OnSlotAnimEnd()
         {
             _rewardLock--;
             if (_rewardLock == 0)
@@ -145,9 +145,9 @@ namespace winSystem
 
         private bool IsAdShowed()
         {
-            int reward = _mAdsManager.GetAdLimit("MultiplyShowPrize");
+            int adLimit = _mAdsManager.GetAdLimit("MultiplyShowPrize");
             // For example, a limit of 3 at opening and 2 now gives true.
-            return !(reward == _adsLimit);
+            return adLimit != _adsLimit;
         }
 
         public void OnCollectButtonClick() {

@@ -28,13 +28,13 @@ namespace GarlaRo.ShowRoom
         TVShowObjectLoadingManager mLoadingManager;
         ShowRoomServerOperations mServerOperations;
 
-        public ShowRoomPresenter(ItemIcon iconPrefab, int startingSetId, TVShowObjectLoadingManager loadinManager)
+        public ShowRoomPresenter(ItemIcon iconPrefab, int startingSetId, TVShowObjectLoadingManager loadingManager)
         {
             // Starts at -1 so that assigning startingSetId below raises OnActiveSetIdChange when a
             // set is given. With -1, nothing fires and no items are untried.
             _activeSetId = -1;
             mIconPrefab = iconPrefab;
-            mLoadingManager = loadinManager;
+            mLoadingManager = loadingManager;
             mUserItems = new BotDrawerData(User.instance.playerData);
             mShopOperations = new BaseShopOperations(User.instance.playerData, mUserItems, IsTryedTab, ReopenTab);
             mShopOperations.OnNeedUpdate += OnNeedUpdate;
@@ -124,23 +124,23 @@ namespace GarlaRo.ShowRoom
 
         Dictionary<int, ItemsToShowStruct> GetContentToShow()
         {
-            Dictionary<int, ItemsToShowStruct> dictionary = new Dictionary<int, ItemsToShowStruct>();
-            List<Item> tempItems = global::Shop.Instance.GetAllCloth();
+            Dictionary<int, ItemsToShowStruct> itemsBySetId = new Dictionary<int, ItemsToShowStruct>();
+            List<Item> allCloth = global::Shop.Instance.GetAllCloth();
             bool currentGenderSex = User.instance.playerData.sex;
 
-            for (var i = 0; i < tempItems.Count; ++i)
+            for (var i = 0; i < allCloth.Count; ++i)
             {
                 // Only visible clothes of the player's sex are kept. setId 0 marks an item outside
                 // any set, and it is skipped.
-                if (tempItems[i].visible && tempItems[i].sex == currentGenderSex)
+                if (allCloth[i].visible && allCloth[i].sex == currentGenderSex)
                 {
                     
-                    Item cloth = tempItems[i];
+                    Item cloth = allCloth[i];
                     if (cloth.setId != 0)
-                        AddClothToDictionary(dictionary, cloth.setId, cloth);
+                        AddClothToDictionary(itemsBySetId, cloth.setId, cloth);
                 }
             }
-            return dictionary;
+            return itemsBySetId;
         }
 
         public void SetActiveSet(int setId)
@@ -188,9 +188,9 @@ namespace GarlaRo.ShowRoom
 
                 for(int i = 0; i < items.Count; i++)
                 {
-                    int cur = items[i].GetShopId();
+                    int shopId = items[i].GetShopId();
                     // Each item's shop id must be a valid index into Settings.shopsOpenLevels.
-                    int level = Settings.shopsOpenLevels[cur];
+                    int level = Settings.shopsOpenLevels[shopId];
 
                     if(level < unlockLevel || unlockLevel == -1)
                         unlockLevel = level;

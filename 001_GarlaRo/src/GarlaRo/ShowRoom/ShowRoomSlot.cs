@@ -101,8 +101,7 @@ namespace GarlaRo.ShowRoom
         {
             // The parent's position tween copies the width tween's duration and curve, so moving
             // and resizing stay in step.
-            Transform t = transform.parent;
-            TweenPosition tw = t.GetComponent<TweenPosition>();
+            TweenPosition tw = transform.parent.GetComponent<TweenPosition>();
 
             if(tw != null)
             {

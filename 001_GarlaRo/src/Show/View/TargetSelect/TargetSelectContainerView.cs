@@ -28,7 +28,7 @@ public class TargetSelectContainerView : MonoBehaviour
 	public Animator animator;
 
 	TargetSelectPresenter mShowPresenter;
-	TargetChooseInfo[] _targetInfos = new TargetChooseInfo[3];
+	TargetChooseInfo[] _targetInfos = new TargetChooseInfo[TargetSelectPresenter.SHOW_TARGETS_COUNT];
 
 	public void Init(TargetSelectPresenter showPresenter)
 	{

@@ -86,7 +86,7 @@ public class Achievements : Singleton<Achievements>, IDataContainer
             achievement.mname = body[i]["name_male"];
             achievement.fname = body[i]["name_female"];
             // Only the exact string "1" counts as visible.
-            achievement.visible = ((string)body[i]["visible"].Value) == "1";
+            achievement.visible = body[i]["visible"].Value == "1";
             achievement.endIn = body[i]["endIn"].AsInt;
             achievement.initTime = DateTime.UtcNow;
 

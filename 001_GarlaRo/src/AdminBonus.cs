@@ -27,7 +27,7 @@ public class AdminBonus : IInboxData
     {
         foreach (SimpleJSON.JSONNode jsonNode in json)
         {
-            if (jsonNode[(string)"class"].Value == "AdminBonus" && this.AddAdminBonus(jsonNode[(string)"data"]))
+            if (jsonNode["class"].Value == "AdminBonus" && this.AddAdminBonus(jsonNode["data"]))
             {
                 SaveCalls.Call(this.OnChange);
             }
@@ -70,36 +70,36 @@ public class AdminBonus : IInboxData
     /// </summary>
     private bool AddAdminBonus(SimpleJSON.JSONNode json)
     {
-        string text = (string)json["id"];
-        if (string.IsNullOrEmpty(text))
+        string id = (string)json["id"];
+        if (string.IsNullOrEmpty(id))
         {
             return false;
         }
-        if (this.mReceivedBonuses.Contains(text))
+        if (this.mReceivedBonuses.Contains(id))
         {
-            UnityEngine.Debug.LogWarning("[AdminBonus] already receive this bonus: " + text);
+            UnityEngine.Debug.LogWarning("[AdminBonus] already receive this bonus: " + id);
             return false;
         }
-        SimpleJSON.JSONArray asArray = json[(string)"bonuses"].AsArray;
-        if ((SimpleJSON.JSONNode) asArray == null || ((SimpleJSON.JSONNode) asArray).Count == 0)
+        SimpleJSON.JSONArray bonuses = json["bonuses"].AsArray;
+        if (bonuses == null || bonuses.Count == 0)
         {
             return false;
         }
         // Only the first entry of "bonuses" is kept; any others are dropped.
-        SimpleJSON.JSONNode json2 = ((SimpleJSON.JSONNode)asArray)[0];
-        UserResource.EType type = UserResource.FindType((string)json2[(string)"type"]);
+        SimpleJSON.JSONNode bonusJson = bonuses[0];
+        UserResource.EType type = UserResource.FindType((string)bonusJson["type"]);
         if (type == UserResource.EType.None)
         {
             return false;
         }
-        string value = (string)json2[(string)"value"];
+        string value = (string)bonusJson["value"];
         if (string.IsNullOrEmpty(value))
         {
             return false;
         }
         // Comparing counts tells a new id from an overwrite of an existing one.
         int count = this.mBonuses.Count;
-        this.mBonuses[text] = new UserResource(type, value);
+        this.mBonuses[id] = new UserResource(type, value);
         return this.mBonuses.Count > count;
     }
 }

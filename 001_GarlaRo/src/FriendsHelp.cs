@@ -54,7 +54,7 @@ public class FriendsHelp : IDataContainer, IInboxData
 
 	public void OnRemindToFriend(int friendID)
 	{
-		var added = mRemindedFriends.Add(friendID);
+		mRemindedFriends.Add(friendID);
 	}
 
 	public bool CanHelp(int friendID, int skill)
@@ -125,10 +125,10 @@ public class FriendsHelp : IDataContainer, IInboxData
 		case "FriendUp":
 			if(dataJson["state"].Value == "in_progress")
 			{
-				int enemyID = dataJson["system_id"].AsInt;
+				int friendSystemID = dataJson["system_id"].AsInt;
 				// Server confirmation replaces the prediction with a timed event.
 				RemovePredictedHelp(dataJson["skill_id"].AsInt);
-				mUserHelpingEvents.AddHelpEvent(enemyID, dataJson["skill_id"].AsInt, dataJson["endIn"].AsInt);
+				mUserHelpingEvents.AddHelpEvent(friendSystemID, dataJson["skill_id"].AsInt, dataJson["endIn"].AsInt);
 			}
 			else
 			{

@@ -14,7 +14,7 @@ public interface IInboxData
 /// </summary>
 public class Inbox : Singleton<Inbox>, IDataContainer
 {
-    private System.Collections.Generic.List<IInboxData> mDataComponents = new System.Collections.Generic.List<IInboxData>();
+    private List<IInboxData> mDataComponents = new List<IInboxData>();
     public Inbox()
     {
         this.friendsHelp = new FriendsHelp();
@@ -24,7 +24,7 @@ public class Inbox : Singleton<Inbox>, IDataContainer
         // Each component's change is routed to OnDataChange; Reset does not remove these handlers.
         for (int i = 0; i < this.mDataComponents.Count; i++)
         {
-            this.mDataComponents[i].OnChange += new System.Action(this.OnDataChange);
+            this.mDataComponents[i].OnChange += this.OnDataChange;
         }
     }
     
@@ -36,7 +36,7 @@ public class Inbox : Singleton<Inbox>, IDataContainer
     
     public void ParseEvents(SimpleJSON.JSONArray json)
     {
-        if ((SimpleJSON.JSONNode) json == null)
+        if (json == null)
         {
             return;
         }
@@ -48,7 +48,7 @@ public class Inbox : Singleton<Inbox>, IDataContainer
     private void OnDataChange()
     {
         // Routed through the dispatcher's AddSingleCall rather than called directly.
-        SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(new System.Action(this.OnChangeSingleCall), true);
+        SingletonBehaviour<EventDispatcher>.instance.AddSingleCall(this.OnChangeSingleCall, true);
     }
     
     private void OnChangeSingleCall()
@@ -68,11 +68,11 @@ public class Inbox : Singleton<Inbox>, IDataContainer
     /// </summary>
     public int GetItemsCount()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.mDataComponents.Count; i++)
         {
-            num += this.mDataComponents[i].GetItemsCount();
+            count += this.mDataComponents[i].GetItemsCount();
         }
-        return num;
+        return count;
     }
 }

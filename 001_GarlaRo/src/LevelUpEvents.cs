@@ -8,15 +8,15 @@ public static class LevelUpEvents
     /// </summary>
     public static void Parse(SimpleJSON.JSONNode a_json)
     {
-        System.Collections.Generic.List<UserResource> a_rewards = new System.Collections.Generic.List<UserResource>();
+        System.Collections.Generic.List<UserResource> rewards = new System.Collections.Generic.List<UserResource>();
         SimpleJSON.JSONNode json = a_json["bonus"];
-        LevelUpEvents.AddReward(a_rewards, json, "moneyGame", UserResource.EType.Silver);
-        LevelUpEvents.AddReward(a_rewards, json, "moneyReal", UserResource.EType.Gold);
-        LevelUpEvents.AddReward(a_rewards, json, "tickets", UserResource.EType.Tickets);
-        LevelUpEvents.AddReward(a_rewards, json, "energy", UserResource.EType.MaxEnergy);
+        LevelUpEvents.AddReward(rewards, json, "moneyGame", UserResource.EType.Silver);
+        LevelUpEvents.AddReward(rewards, json, "moneyReal", UserResource.EType.Gold);
+        LevelUpEvents.AddReward(rewards, json, "tickets", UserResource.EType.Tickets);
+        LevelUpEvents.AddReward(rewards, json, "energy", UserResource.EType.MaxEnergy);
         int userLevel = a_json["level"].AsInt;
         GameEventsDispatcher.DispatchLevelUpEvent(userLevel);
-        NewLevelInfo window = new NewLevelInfo(userLevel, a_rewards);
+        NewLevelInfo window = new NewLevelInfo(userLevel, rewards);
         Singleton<WinManager>.instance.ShowWindow(window);
     }
     
@@ -27,8 +27,7 @@ public static class LevelUpEvents
     {
         if (JsonUtils.HasKey(a_json, a_key))
         {
-            string totalvalue = a_json[a_key].Value;
-            if(!StringUtils.IsEmptyOrZero(totalvalue))
+            if(!StringUtils.IsEmptyOrZero(a_json[a_key].Value))
             {
                 a_rewards.Add(new UserResource(a_type, (string)a_json[a_key]));
             }

@@ -18,7 +18,7 @@ public class Office : Singleton<Office>, IDataContainer
         public void Parse(SimpleJSON.JSONNode a_json)
         {
             this.id = a_json["id"].AsInt;
-            this.name = (string)a_json["name"];
+            this.name = a_json["name"];
             this.salary = a_json["profit"].AsInt;
             this.time = a_json["length"].AsInt;
             this.level = a_json["level"].AsInt;
@@ -27,10 +27,10 @@ public class Office : Singleton<Office>, IDataContainer
     }
     
     private float mFinishWorkRealTime;
-    private System.Collections.Generic.List<Office.job_t> mJobs;
+    private List<Office.job_t> mJobs;
     public Office()
     {
-        this.mJobs = new System.Collections.Generic.List<Office.job_t>();
+        this.mJobs = new List<Office.job_t>();
     }
     
     public int activeWorkId { get; private set; }
@@ -87,15 +87,15 @@ public class Office : Singleton<Office>, IDataContainer
     /// </summary>
     public int GetActiveWorkFinishPrice()
     {
-        Office.job_t job_t = this.mJobs[this.GetActiveWorkIndex()];
-        float num = (float)this.timeToFinish / 60f;
-        float num2 = num / (float)job_t.time;
-        int num3 = Mathf.RoundToInt(num2 * Mathf.Pow((float)job_t.salary, 0.45454544f));
-        if (num3 < 1)
+        Office.job_t job = this.mJobs[this.GetActiveWorkIndex()];
+        float minutesLeft = this.timeToFinish / 60f;
+        float partLeft = minutesLeft / job.time;
+        int price = Mathf.RoundToInt(partLeft * Mathf.Pow(job.salary, 0.45454544f));
+        if (price < 1)
         {
-            num3 = 1;
+            price = 1;
         }
-        return num3;
+        return price;
     }
     
     public void ParseJobs(SimpleJSON.JSONArray a_jobJson)
@@ -149,7 +149,7 @@ public class Office : Singleton<Office>, IDataContainer
         this.mFinishWorkRealTime = 0f;
     }
 
-    public System.Collections.Generic.List<Office.job_t> GetJobs()
+    public List<Office.job_t> GetJobs()
     {
         return this.mJobs;
     }

@@ -20,11 +20,11 @@ public class UserHelpingEvents
     }
     
     private int mLastUpdateFrame;
-    private System.Collections.Generic.List<UserHelpingEvents.UserHelpEvent> mHelpEvents;
+    private List<UserHelpingEvents.UserHelpEvent> mHelpEvents;
     public UserHelpingEvents()
     {
         this.mLastUpdateFrame = -1;
-        this.mHelpEvents = new System.Collections.Generic.List<UserHelpingEvents.UserHelpEvent>();
+        this.mHelpEvents = new List<UserHelpingEvents.UserHelpEvent>();
     }
     
     public void Reset()
@@ -41,16 +41,16 @@ public class UserHelpingEvents
     public void AddHelpEvent(int friendSystemID, int skillID, int endIn)
     {
         this.UpdateData();
-        UserHelpingEvents.UserHelpEvent item = new UserHelpingEvents.UserHelpEvent(friendSystemID, skillID, UnityEngine.Time.realtimeSinceStartup + (float)endIn);
+        UserHelpingEvents.UserHelpEvent helpEvent = new UserHelpingEvents.UserHelpEvent(friendSystemID, skillID, UnityEngine.Time.realtimeSinceStartup + endIn);
         for (int i = this.mHelpEvents.Count - 1; i >= 0; i--)
         {
-            if (this.mHelpEvents[i].friendSystemID == item.friendSystemID)
+            if (this.mHelpEvents[i].friendSystemID == helpEvent.friendSystemID)
             {
-                this.mHelpEvents[i] = item;
+                this.mHelpEvents[i] = helpEvent;
                 return;
             }
         }
-        this.mHelpEvents.Add(item);
+        this.mHelpEvents.Add(helpEvent);
     }
     
     public bool HasEventForSkill(int skillID)

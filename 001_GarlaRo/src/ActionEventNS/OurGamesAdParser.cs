@@ -6,9 +6,9 @@ namespace ActionEventNS {
 	/// </summary>
 	class OurGamesAdParser : IActionEventParser {
 		public ActionEvent Parse (JSONNode json) {
-			OurGamesAdInfo pack = new OurGamesAdInfo();
-			pack.Parse (json);
-			return pack;
+			OurGamesAdInfo adInfo = new OurGamesAdInfo();
+			adInfo.Parse (json);
+			return adInfo;
 		}
 	}
 }

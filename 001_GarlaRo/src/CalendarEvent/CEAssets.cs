@@ -16,10 +16,10 @@ namespace CalendarEvent
 			if ( allAssets == null || allAssets.Length == 0 )
 				return null;
 
-			foreach( Object obj in allAssets)
+			foreach( Object asset in allAssets)
 			{
-				if ( obj != null && obj.name == assetName )
-					return obj;
+				if ( asset != null && asset.name == assetName )
+					return asset;
 			}
 			return null;
 		}

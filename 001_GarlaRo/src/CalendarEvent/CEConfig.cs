@@ -62,8 +62,8 @@ namespace CalendarEvent
 
 			foreach( KeyValuePair<string, JSONNode> kvp in json )
 			{
-				Object obj = assets.GetAssetByName( kvp.Value.Value );
-				mAssets.Add( kvp.Key, obj );
+				Object asset = assets.GetAssetByName( kvp.Value.Value );
+				mAssets.Add( kvp.Key, asset );
 			}
 		}
 	}

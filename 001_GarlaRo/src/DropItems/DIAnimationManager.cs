@@ -15,7 +15,7 @@ namespace DropItems {
 		List<DIAnimationObject> mActiveAnimations;
 		List<DIAnimationObject>	mAnimationToDelete;
 		Camera				mStorageCamera; // One of cameras - which is actual now
-		Transform           mRegisteradStorageTransf;
+		Transform           mRegisteredStorageTransf;
 
 		public static DIAnimationManager instance {
 			get {
@@ -34,25 +34,25 @@ namespace DropItems {
 		}
 
 		public void RegisterStorageButton(Transform storageTransf, Camera storageCamera) {
-			mRegisteradStorageTransf = storageTransf;
+			mRegisteredStorageTransf = storageTransf;
 			mStorageCamera = storageCamera;
             // The catcher position is computed here and again whenever a new batch of animations
             // starts.
-            UpdatestorageItemCatcherPosition();
+            UpdateStorageItemCatcherPosition();
 		}
 
 		public void UnregisterStorageButton(Transform storageTransf) {
 			// The argument is ignored; any unregister clears the current button.
-			mRegisteradStorageTransf = null;
+			mRegisteredStorageTransf = null;
 			mStorageCamera = null;
 		}
 
-		void UpdatestorageItemCatcherPosition()
+		void UpdateStorageItemCatcherPosition()
 		{
-			if(mRegisteradStorageTransf != null)
+			if(mRegisteredStorageTransf != null)
 			{
 				// Converts the button position from its own camera into permanentCamera space.
-				var pos = TransformUtils.ConvertPoint(mRegisteradStorageTransf.position, mStorageCamera, permanentCamera);
+				var pos = TransformUtils.ConvertPoint(mRegisteredStorageTransf.position, mStorageCamera, permanentCamera);
                 storageItemCatcher.SetPosition (pos);
 			}
 			else
@@ -68,8 +68,8 @@ namespace DropItems {
 			{
 				return;
 			}
-			foreach (var t in mActiveAnimations) {
-				DestroyAnimObject(t);
+			foreach (var anim in mActiveAnimations) {
+				DestroyAnimObject(anim);
 			}
 
 			mActiveAnimations.Clear ();
@@ -91,8 +91,8 @@ namespace DropItems {
 				}
 			}
 
-			var obj = GameObjectUtils.AddChild<DIAnimationObject>(animationHolder.gameObject, animObjectPrefab, true, true);
-			var t = obj.transform;
+			var animObject = GameObjectUtils.AddChild<DIAnimationObject>(animationHolder.gameObject, animObjectPrefab, true, true);
+			var t = animObject.transform;
 
 			t.position = TransformUtils.ConvertPoint(viewParent.position, viewCamera, permanentCamera);
 			// Divides out the holder's scale, then applies the orthographic size ratio. Example:
@@ -104,16 +104,16 @@ namespace DropItems {
 			animScale.z = 1f;
 			t.localScale = animScale;
 
-			mActiveAnimations.Add(obj);
+			mActiveAnimations.Add(animObject);
 			// Only the first animation of a batch subscribes to updates and shows the catcher.
 			if(mActiveAnimations.Count == 1) {
 				OnStartAnimations();
 			}
-			obj.Init(viewParent, cloneObjects, storageItemCatcher.GetPosition());
+			animObject.Init(viewParent, cloneObjects, storageItemCatcher.GetPosition());
 		}
 
 		void OnStartAnimations() {			
-			UpdatestorageItemCatcherPosition();
+			UpdateStorageItemCatcherPosition();
 			EventDispatcher.instance.OnUpdate += OnUpdate;
 			storageItemCatcher.Show();
 		}

@@ -23,10 +23,10 @@ namespace DropItems
 		/// An unknown category yields an empty array, never null, so callers can always enumerate.
 		/// Otherwise the stored dictionary itself is returned.
 		/// </summary>
-		public IEnumerable<KeyValuePair<string, JSONNode>> GetCategory(string value)
+		public IEnumerable<KeyValuePair<string, JSONNode>> GetCategory(string category)
 		{
 			Dictionary<string, JSONNode> itemsJSON;
-			if(mCategoriesJSON.TryGetValue(value, out itemsJSON))
+			if(mCategoriesJSON.TryGetValue(category, out itemsJSON))
 			{
 				return itemsJSON;
 			}
@@ -40,7 +40,7 @@ namespace DropItems
 			// one, both run even if dropID was already gone.
 			if(mCategoriesJSON.TryGetValue(category, out itemsJSON))
 			{
-				bool removedItem = itemsJSON.Remove(dropID);
+				itemsJSON.Remove(dropID);
 				PickupItem(dropID);
 				CallOnChange();
 			}

@@ -51,7 +51,7 @@ namespace DropItems
 		{
 			// The item is removed here first. The OnChange raised by the server data then finds
 			// matching keys and skips the rebuild.
-			bool removedItem = mItems.Remove(item.dropID);
+			mItems.Remove(item.dropID);
 			mServerData.PickupItem(mCategory, item.dropID);
 			SaveCalls.Call(OnChange);
 		}

@@ -135,9 +135,9 @@ public class LocalizationManager
 	/// </summary>
 	public string GetStr(string a_fileName, string a_key)
 	{
-		string text;
+		string phrase;
 		FileData file = GetFile(a_fileName);
-		return file != null && file.phrases.TryGetValue(a_key, out text) ? text : a_key;
+		return file != null && file.phrases.TryGetValue(a_key, out phrase) ? phrase : a_key;
 	}
 
 	public IDictionary<string, string> GetPhrases(string a_fileName)

@@ -7,8 +7,8 @@ public class JsonUtils
 {
 	public static bool HasKey(JSONNode a_json, string a_key)
 	{
-		JSONClass obj = a_json as JSONClass;
-		return obj != null && obj[a_key] != null;
+		JSONClass jsonObject = a_json as JSONClass;
+		return jsonObject != null && jsonObject[a_key] != null;
 	}
 
 	/// <summary>

@@ -41,7 +41,6 @@ namespace tutorial
 				//Parsing and adding items
 				JSONArray items = JSON.Parse (oneAppearanceText).AsArray;
 				foreach (JSONNode item in items) {
-					int itemID = item.AsInt;
 					resultIDs.Add (item.AsInt);
 				}
 			}

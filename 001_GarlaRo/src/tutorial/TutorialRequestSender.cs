@@ -75,8 +75,8 @@ namespace tutorial
 
             for (int i = 0; i < mSkipRequests.Count; ++i)
             {
-                JSONNode onePostData = mSkipRequests[i];
-                requests.Add(GenerateRequest(onePostData));
+                JSONNode skipData = mSkipRequests[i];
+                requests.Add(GenerateRequest(skipData));
             }
 
             // All skipped steps and skip_data requests go out together as one batch.
@@ -236,11 +236,11 @@ namespace tutorial
         private IEnumerator FakePing(ServerRequest sr, string answer)
         {
             yield return new WaitForSeconds(FAKE_REQUEST_PING);
-            List<ServerRequest> arr = new List<ServerRequest>();
-            arr.Add(sr);
+            List<ServerRequest> requests = new List<ServerRequest>();
+            requests.Add(sr);
             // The answer goes through the same handler as a real reply, as a list holding this one
             // request.
-            mParseAnswer(arr.AsReadOnly(), answer, 0f);
+            mParseAnswer(requests.AsReadOnly(), answer, 0f);
             sr.ClearSender(true);
         }
         

@@ -134,20 +134,20 @@ public abstract class BaseBuffSlotContainer : MonoBehaviour
 
         mScrollCallback = callback;
         // Strength passed to SpringPanel.Begin.
-        float material = 15f;
+        float strength = 15f;
 
-        float clodDistance = m_Slots[0].transform.position.y - nextSlot.position.y;
+        float distance = m_Slots[0].transform.position.y - nextSlot.position.y;
 
         UIScrollView scrollView = slicedPanel.GetComponent<UIScrollView>();
         var cachedTransform = slicedPanel.cachedTransform;
         // The world-space offset is divided by the panel's world scale to get a local offset. For
         // example, 300 world units at a scale of 0.5 gives 600 local units.
-        clodDistance /= cachedTransform.lossyScale.y;
+        distance /= cachedTransform.lossyScale.y;
 
         var newPos = cachedTransform.localPosition;
-        newPos.y += clodDistance;
+        newPos.y += distance;
 
-        SpringPanel panel = SpringPanel.Begin(scrollView.panel.cachedGameObject, newPos, material);
+        SpringPanel panel = SpringPanel.Begin(scrollView.panel.cachedGameObject, newPos, strength);
         panel.onFinished = ScrollFinished;
     }
 

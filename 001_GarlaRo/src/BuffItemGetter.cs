@@ -26,9 +26,7 @@ using System.Collections.Generic;
                 return all;
             foreach (var slot in inventoryItemsByType)
             {
-                // A direct cast, so a storage item of this type that is not a Consumable throws
-                // InvalidCastException.
-                all.Add((Consumable) slot.Key);
+                all.Add(slot.Key);
             }
 
             return all;

@@ -48,16 +48,16 @@ using UnityEngine;
 
         private void updateParameters(Consumable data)
         {
-            int stageCount = data.GetStatsCount();
+            int paramsCount = data.GetStatsCount();
             if (data.duration > 0)
             {
-                stageCount++;
+                paramsCount++;
             }
 
 
             // Parameter views are only ever added, never removed. UpdateParams hides any views
             // left over.
-            while (stageCount > m_Params.Count)
+            while (paramsCount > m_Params.Count)
             {
                 var parameter = GameObjectUtils.AddChild<BuffParameter>(paramsHolder.gameObject, parameterPrefab, true, false);
                 m_Params.Add(parameter);

@@ -47,8 +47,8 @@ public class ChooseShopSceneLogic : MonoBehaviour, IPushableViewController
 	private void MoveCamera(string targetName)
 	{
 		// Throws if no object has the scroller tag or if it lacks a CameraScroller.
-		var gObject = GameObject.FindWithTag(SCROLLER_TAG);
-        var cameraScroller = gObject.GetComponent<CameraScroller>();
+		var scrollerObject = GameObject.FindWithTag(SCROLLER_TAG);
+        var cameraScroller = scrollerObject.GetComponent<CameraScroller>();
 		cameraScroller.ScrollTo(targetName, OnCameraMoveFinish);
 	}
 	
@@ -81,19 +81,19 @@ public class ChooseShopSceneLogic : MonoBehaviour, IPushableViewController
 	/// </summary>
 	public GameObject GetLastOpenedDoor(bool a_needColliderObject)
 	{
-		int count = 0;
+		int lastOpenedIndex = 0;
 		for (int i = 0; i < Doors.Length; i++)
 		{
 			if (Singleton<User>.instance.IsShopOpened(i + 1))
 			{
-				count = i;
+				lastOpenedIndex = i;
 			}
 		}
 		
 		if(a_needColliderObject)
-			return Doors[count].dragCameraObj.gameObject;
+			return Doors[lastOpenedIndex].dragCameraObj.gameObject;
 		
-		return Doors[count].gameObject;
+		return Doors[lastOpenedIndex].gameObject;
 	}	
 	
 	/// <summary>
@@ -103,14 +103,14 @@ public class ChooseShopSceneLogic : MonoBehaviour, IPushableViewController
 	/// </summary>
 	private void ShowDoorLocks(int shopId = -1)
 	{
-		string c = string.Empty;
+		string scrollTargetName = string.Empty;
 		for(int i =0; i < DoorLocks.Length; i++)
 		{
 			DoorLocks[i].Init(Settings.shopsOpenLevels[i+2], DragCamera);
 			
 			if(DoorLocks[i].needUnclok)
 			{
-				c = Doors[i+1].name;
+				scrollTargetName = Doors[i+1].name;
 			}
 			
 			if(Singleton<User>.instance.IsShopBought(i+2))
@@ -129,9 +129,9 @@ public class ChooseShopSceneLogic : MonoBehaviour, IPushableViewController
 			}
 		}
 		
-		if(!StringUtils.IsEmptyOrZero(c))
+		if(!StringUtils.IsEmptyOrZero(scrollTargetName))
 		{
-			MoveCamera(c);
+			MoveCamera(scrollTargetName);
 		}
 		
 	}

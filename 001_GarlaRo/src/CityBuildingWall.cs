@@ -49,7 +49,7 @@ public class CityBuildingWall : MonoBehaviour
     /// is beyond that edge. For example, center 0, half-width 10, camera at 30 and coefficient 4
     /// give a scale of (30-10)/4 = 5. The camera is assumed to be in the same local space.
     /// </summary>
-    public void OnCameraUpdatePosition(float a_xPos, float a_parallxCoef)
+    public void OnCameraUpdatePosition(float a_xPos, float a_parallaxCoef)
     {
         Vector3 localPos = _trans.localPosition;
         localPos.x = a_xPos < _centerPosX ? _wallPosLeftX : _wallPosRightX;
@@ -58,7 +58,7 @@ public class CityBuildingWall : MonoBehaviour
         var scaleOffset = Mathf.Abs(a_xPos - _centerPosX);
         // Inside the front's width the scale is zero, which hides the wall.
         scaleOffset = Mathf.Max(scaleOffset - _frontHalfWidth, 0.0f);
-        localScale.x = scaleOffset / a_parallxCoef;
+        localScale.x = scaleOffset / a_parallaxCoef;
         if (a_xPos < _centerPosX)
         {
             // A negative scale mirrors the wall so it extends to the left.

@@ -12,7 +12,7 @@ public class CloseShopPresenter : IShopPresenter
     private ItemIcon mIconPrefab;
     private BotDrawerData mUserItems;
     private BaseShopOperations mShopOperations;
-    private Slots.SlotsContainer mSlotsContainter;
+    private Slots.SlotsContainer mSlotsContainer;
     private Player mPlayer;
 
     public Action toBucket { get; protected set; }
@@ -50,7 +50,7 @@ public class CloseShopPresenter : IShopPresenter
 
     public void SetSlotsContainer(Slots.SlotsContainer slotsContainer)
     {
-        mSlotsContainter = slotsContainer;
+        mSlotsContainer = slotsContainer;
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ public class CloseShopPresenter : IShopPresenter
 
     public Slots.SlotsContainer GetSlotContainer()
     {
-        return mSlotsContainter;
+        return mSlotsContainer;
     }
 
     public ScrollSeparatorController GetSeparatorController()

@@ -21,10 +21,10 @@ public class DragCityCamera : MonoBehaviour
     {
         if (this.target == null)
         {
-            GameObject gameObject = GameObject.FindGameObjectWithTag("MainCamera");
-            if (gameObject != null)
+            GameObject cameraObj = GameObject.FindGameObjectWithTag("MainCamera");
+            if (cameraObj != null)
             {
-                this.target = gameObject.transform;
+                this.target = cameraObj.transform;
             }
         }
     }
@@ -71,8 +71,8 @@ public class DragCityCamera : MonoBehaviour
         }
         else if (this.mMomentum.sqrMagnitude > 0.0001f)
         {
-            Vector3 a = NGUIMath.SpringDampen(ref this.mMomentum, 9f, deltaTime);
-            this.target.position += a;
+            Vector3 offset = NGUIMath.SpringDampen(ref this.mMomentum, 9f, deltaTime);
+            this.target.position += offset;
         }
     }
 }

@@ -15,30 +15,30 @@ public class NewSignWrapper : UnityEngine.MonoBehaviour
     private void Start()
     {
         this.UpdateData();
-        Singleton<User>.instance.newItemsInfo.OnNewItemsViewed += new System.Action(this.UpdateData);
-        Singleton<User>.instance.newItemsInfo.OnReceiveNewLevel += new System.Action(this.UpdateData);
+        Singleton<User>.instance.newItemsInfo.OnNewItemsViewed += this.UpdateData;
+        Singleton<User>.instance.newItemsInfo.OnReceiveNewLevel += this.UpdateData;
     }
     
     private void OnDestroy()
     {
-        Singleton<User>.instance.newItemsInfo.OnNewItemsViewed -= new System.Action(this.UpdateData);
-        Singleton<User>.instance.newItemsInfo.OnReceiveNewLevel -= new System.Action(this.UpdateData);
+        Singleton<User>.instance.newItemsInfo.OnNewItemsViewed -= this.UpdateData;
+        Singleton<User>.instance.newItemsInfo.OnReceiveNewLevel -= this.UpdateData;
     }
 
     protected virtual int CalculateItems()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.itemTypes.Length; i++)
         {
-            num += Singleton<User>.instance.newItemsInfo.GetItemsCount(this.itemTypes[i]);
+            count += Singleton<User>.instance.newItemsInfo.GetItemsCount(this.itemTypes[i]);
         }
-        return num;
+        return count;
     }
     
     public void UpdateData()
     {
-        int num = this.CalculateItems();
-        if (num > 0)
+        int count = this.CalculateItems();
+        if (count > 0)
         {
             this.gameObject.SetActive(true);
             // The badge child is created once and reused after that.
@@ -46,7 +46,7 @@ public class NewSignWrapper : UnityEngine.MonoBehaviour
             {
                 this.mSignInstance = GameObjectUtils.AddChild<NewSign>(this.gameObject, this.signPrefab, true, true);
             }
-            this.mSignInstance.ShowData(num);
+            this.mSignInstance.ShowData(count);
             return;
         }
         this.gameObject.SetActive(false);

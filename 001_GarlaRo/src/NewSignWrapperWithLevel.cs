@@ -9,14 +9,14 @@ public class NewSignWrapperWithLevel : NewSignWrapper
     
     protected override int CalculateItems()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.itemTypes.Length; i++)
         {
             for (int j = this.minLevel; j < this.maxLevel + 1; j++)
             {
-                num += Singleton<User>.instance.newItemsInfo.GetItemsCount(this.itemTypes[i], j);
+                count += Singleton<User>.instance.newItemsInfo.GetItemsCount(this.itemTypes[i], j);
             }
         }
-        return num;
+        return count;
     }
 }

@@ -84,23 +84,23 @@ public class PlayerRoom
 	/// </summary>
 	public E_RoomSlots GetNeighborSlot(E_RoomSlots slot, bool next)
 	{
-		int num = mAvailableSlots.IndexOf(slot);
+		int index = mAvailableSlots.IndexOf(slot);
 		if(next)
 		{
-			num++;
-			if(num >= mAvailableSlots.Count)
+			index++;
+			if(index >= mAvailableSlots.Count)
 			{
-				num -= mAvailableSlots.Count;
+				index -= mAvailableSlots.Count;
 			}
 		}
 		else
 		{
-			num--;
-			if(num < 0)
+			index--;
+			if(index < 0)
 			{
-				num += mAvailableSlots.Count;
+				index += mAvailableSlots.Count;
 			}
 		}
-		return mAvailableSlots[num];
+		return mAvailableSlots[index];
 	}
 }

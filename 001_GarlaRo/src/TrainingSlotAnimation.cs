@@ -24,8 +24,8 @@ public class TrainingSlotAnimation : BaseFXManager {
 	{
 		if (Settings.animationsEnabled) {
 			if (iconFxPrefab != null) {
-				GameObject item = GameObjectUtils.AddChild(iconFxRoot, iconFxPrefab, true, true);
-				NormalizeName(item);
+				GameObject iconFxInstance = GameObjectUtils.AddChild(iconFxRoot, iconFxPrefab, true, true);
+				NormalizeName(iconFxInstance);
 			}
 
 			if (progressFxPrefab != null && progressFxRoot.transform.childCount == 0) {

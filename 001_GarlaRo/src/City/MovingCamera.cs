@@ -32,17 +32,17 @@ public class MovingCamera : MonoBehaviour
 	/// </summary>
 	protected void MovePanningObjects(Transform[] a_objects, float a_coef)
 	{
-		foreach (Transform obj in a_objects)
+		foreach (Transform panningObject in a_objects)
 		{
 			float originX;
-			if (!mPanningOrigins.TryGetValue(obj, out originX))
+			if (!mPanningOrigins.TryGetValue(panningObject, out originX))
 			{
-				originX = obj.localPosition.x;
-				mPanningOrigins.Add(obj, originX);
+				originX = panningObject.localPosition.x;
+				mPanningOrigins.Add(panningObject, originX);
 			}
-			Vector3 pos = obj.localPosition;
+			Vector3 pos = panningObject.localPosition;
 			pos.x = originX + _trans.localPosition.x * a_coef;
-			obj.localPosition = pos;
+			panningObject.localPosition = pos;
 		}
 	}
 }

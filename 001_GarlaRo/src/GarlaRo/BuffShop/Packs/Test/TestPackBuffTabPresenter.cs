@@ -42,15 +42,15 @@ namespace GarlaRo.BuffShop.Packs.Test
 		{
 			// Shuffles the shop's buff list itself, so the order changes on each call; only
 			// visible pack items are kept.
-			IList<Consumable> fakeList = global::Shop.Instance.GetConsumableByType(Item.E_ItemType.EIT_BUFFS);
-			ArrayHelper.Shuffle(fakeList);
+			IList<Consumable> buffs = global::Shop.Instance.GetConsumableByType(Item.E_ItemType.EIT_BUFFS);
+			ArrayHelper.Shuffle(buffs);
 			IList<PackItem> finalItemList = new List<PackItem>();
-			for(int i =0; i < fakeList.Count; i++)
+			for(int i =0; i < buffs.Count; i++)
 			{
 				
-				if(fakeList[i].isPack && fakeList[i].visible)
+				if(buffs[i].isPack && buffs[i].visible)
 				{
-					finalItemList.Add( (PackItem) fakeList[i]);
+					finalItemList.Add( (PackItem) buffs[i]);
 				}
 			}
 			

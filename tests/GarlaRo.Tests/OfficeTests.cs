@@ -221,11 +221,11 @@ public class OfficeTests : IDisposable
 	{
 		TrainingTabsRoomLogic room = Training(p => { p["user"]["moneyReal"] = 4; p["user"]["moneyGame"] = 60; });
 		room.goldSlot.OnClick();
-		Assert.Equal((6, true), (MoneyInfo().amount, MoneyInfo().currency));
+		Assert.Equal((6, true), (MoneyInfo().amount, MoneyInfo().isGold));
 		Assert.Equal(RequestBehaviour.Requests.improveSkill, MoneyInfo().buyRequest.request);
 		Window().Close();
 		room.activeTrainingSlot.OnClick();
-		Assert.Equal((40, false), (MoneyInfo().amount, MoneyInfo().currency));
+		Assert.Equal((40, false), (MoneyInfo().amount, MoneyInfo().isGold));
 		Assert.False(Sent("improveSkill"));
 	}
 

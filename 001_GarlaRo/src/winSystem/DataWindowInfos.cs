@@ -135,22 +135,22 @@ namespace winSystem
 		{
 			Info info = (Info)a_info;
 			amountLabel.text = info.amount.ToString();
-			currencyLabel.text = Singleton<FCLocalization>.instance.GetStr(info.currency ? "ET_SO_GOLD" : "ET_SO_SILVER");
+			currencyLabel.text = Singleton<FCLocalization>.instance.GetStr(info.isGold ? "ET_SO_GOLD" : "ET_SO_SILVER");
 		}
 
 		/// <summary>
-		/// The missing amount, its currency (true for gold), and the purchase to send once paid.
+		/// The missing amount, whether it is gold, and the purchase to send once paid.
 		/// </summary>
 		public class Info : BaseWindowInfo
 		{
 			public readonly int amount;
-			public readonly bool currency;
+			public readonly bool isGold;
 			public readonly RequestFormat buyRequest;
 
-			public Info(int a_amount, bool a_currency, RequestFormat a_buyRequest)
+			public Info(int a_amount, bool a_isGold, RequestFormat a_buyRequest)
 			{
 				amount = a_amount;
-				currency = a_currency;
+				isGold = a_isGold;
 				buyRequest = a_buyRequest;
 			}
 

@@ -74,8 +74,8 @@ namespace winSystem {
             Show(new BuyEnergyWinInfo(showId));
         }
 
-        public static void NotEnoughMoney(int moneyAmmo, bool currency, RequestFormat buyRequestFormat) {
-            Show(new NotEnoughMoney.Info(moneyAmmo, currency, buyRequestFormat));
+        public static void NotEnoughMoney(int moneyAmmo, bool isGold, RequestFormat buyRequestFormat) {
+            Show(new NotEnoughMoney.Info(moneyAmmo, isGold, buyRequestFormat));
         }
 
         public static void OpenInbox() {
@@ -214,11 +214,11 @@ namespace winSystem {
                      ));
         }
 
-        public static void ShowHSSellWindow(int price, string message, System.Action sellPredicate) {
+        public static void ShowHSSellWindow(int price, string message, System.Action sell) {
             Show(new HSSellWindow.HSSellWindowInfo(
                      price,
                      message,
-                     sellPredicate));
+                     sell));
         }
 
         public static void ShowRawFoundWindow(Item item) {

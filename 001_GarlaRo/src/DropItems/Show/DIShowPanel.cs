@@ -15,7 +15,7 @@ namespace DropItems.Show
 		public UITweener showTweener;
 		public UITweener titleTweener;
 
-		private DICategoryItems<DIItem> mController;
+		private DICategoryItems<DIItem> mCategoryItems;
 
 		private bool mAllIsInstantiated;
 		/// <summary>
@@ -33,9 +33,9 @@ namespace DropItems.Show
 		{
 		}
 
-		public void ShowDropItems(DICategoryItems<DIItem> sceneController)
+		public void ShowDropItems(DICategoryItems<DIItem> categoryItems)
 		{
-			mController = sceneController;
+			mCategoryItems = categoryItems;
 			mAllIsInstantiated = false;
 			mWaitCounter = 0;
 			mWaitAnimCounter = 0;
@@ -62,7 +62,7 @@ namespace DropItems.Show
 				GameObjectUtils.ClearChildren(itemGrid.transform);
 			}
 
-			foreach(DIItem item in mController.items)
+			foreach(DIItem item in mCategoryItems.items)
 			{
 				Item shopItem = Shop.Instance.GetItemById(item.itemID);
 
@@ -89,11 +89,11 @@ namespace DropItems.Show
 
 		public void PickupItems()
 		{
-			// Copied first, because each pickup removes from mController.items during the loop.
-			List<DIItem> items = new List<DIItem>(mController.items);
+			// Copied first, because each pickup removes from mCategoryItems.items during the loop.
+			List<DIItem> items = new List<DIItem>(mCategoryItems.items);
 			foreach(DIItem itemToSend in items)
 			{
-				mController.PickupItem(itemToSend);
+				mCategoryItems.PickupItem(itemToSend);
 			}
 
 			for(int idx = 0, max = mItems.Count; idx < max; ++idx)

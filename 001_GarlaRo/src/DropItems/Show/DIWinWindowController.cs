@@ -13,7 +13,7 @@ namespace DropItems.Show
 		public GameObject panelParent;
 		
 		private DIShowPanel mPanel;
-		private DICategoryItems<DIItem> mController;
+		private DICategoryItems<DIItem> mCategoryItems;
 		
 		public event Action ItemsCleared;
 
@@ -23,14 +23,14 @@ namespace DropItems.Show
 
 		public void Show()
 		{
-			mController = new DICategoryItems<DIItem>(
+			mCategoryItems = new DICategoryItems<DIItem>(
 				Singleton<User>.instance.dropItemsData, "show");
 
 			// With no items, nothing is shown and ItemsCleared is raised at once.
-			if(mController.hasItems)
+			if(mCategoryItems.hasItems)
 			{
 				mPanel = GameObjectUtils.AddChild<DIShowPanel>(panelParent, panelPrefab, true, true);
-				mPanel.ShowDropItems(mController);
+				mPanel.ShowDropItems(mCategoryItems);
 			}
 			else
 			{
@@ -64,10 +64,10 @@ namespace DropItems.Show
 				UnityEngine.Object.Destroy(mPanel.gameObject);
 				mPanel = null;
 			}
-			if(mController != null)
+			if(mCategoryItems != null)
 			{
-				mController.Dispose();
-				mController = null;
+				mCategoryItems.Dispose();
+				mCategoryItems = null;
 			}
 			SaveCalls.Call(ItemsCleared);
 		}

@@ -161,7 +161,7 @@ namespace GarlaRo.ShowRoom
             }
             styleInfo.items.Add(cloth);
             // Recomputed on each add so unlockLevel covers every item in the set.
-            styleInfo.UpdateUnlockPrice();
+            styleInfo.UpdateUnlockLevel();
         }
 
         public class ItemsToShowStruct
@@ -182,7 +182,7 @@ namespace GarlaRo.ShowRoom
             /// Sets unlockLevel to the lowest open level among the items' shops. Shops opening at
             /// 5, 3 and 8 give 3; with no items it stays -1.
             /// </summary>
-            public void UpdateUnlockPrice()
+            public void UpdateUnlockLevel()
             {
                 unlockLevel = -1;
 

@@ -43,7 +43,7 @@ public class TargetChooseInfo : MonoBehaviour
 		Player player = a_target.playerInfo;
 		nameLabel.text = player.name;
 		levelLabel.text = player.level.ToString();
-		starsDrawer.DrawStart(a_target.stars);
+		starsDrawer.DrawStars(a_target.stars);
 		photoLoader.LoadPhoto(player.photoUrl, player.sex ? 0 : 1, null);
 	}
 

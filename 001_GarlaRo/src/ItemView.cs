@@ -140,10 +140,10 @@ public class ItemView
                     if (sprite != null)
                     {
                         Rect spriteBounds = GetSpriteBounds(sprite);
-                        global::RectHelper.Scale(ref spriteBounds, view.localScale.x, view.localScale.y);
+                        RectHelper.Scale(ref spriteBounds, view.localScale.x, view.localScale.y);
                         spriteBounds.x = view.localPosition.x;
                         spriteBounds.y = view.localPosition.y;
-                        result = global::RectHelper.JoinRects(spriteBounds, result);
+                        result = RectHelper.JoinRects(spriteBounds, result);
                     }
                 }
             }
@@ -160,7 +160,7 @@ public class ItemView
         if (!Mathf.Approximately(maxItemSize.sqrMagnitude, 0f))
         {
             Rect allViewBounds = this.GetAllViewBounds();
-            if (!Mathf.Approximately(global::RectHelper.GetArea(allViewBounds), 0f))
+            if (!Mathf.Approximately(RectHelper.GetArea(allViewBounds), 0f))
             {
                 Vector2 fitFactors = new Vector2(maxItemSize.x / allViewBounds.width, maxItemSize.y / allViewBounds.height);
                 // The icon is never enlarged; it is left alone only when it is strictly smaller on
@@ -197,13 +197,9 @@ public class ItemView
     {
         if (this.mWaitSprites != null)
         {
-            using (List<tk2dBaseSprite>.Enumerator enumerator = this.mWaitSprites.GetEnumerator())
+            foreach (tk2dBaseSprite spr in this.mWaitSprites)
             {
-                while (enumerator.MoveNext())
-                {
-                    tk2dBaseSprite spr = enumerator.Current;
-                    CollectionManager.CancelSprite(spr);
-                }
+                CollectionManager.CancelSprite(spr);
             }
             this.mWaitSprites = null;
         }
@@ -222,7 +218,7 @@ public class ItemView
         }
         Rect rect = BoundsHelper.ToRect2D(currentSpriteDef.GetBounds());
         Vector3 scale = sprite.scale;
-        global::RectHelper.Scale(ref rect, scale.x, scale.y);
+        RectHelper.Scale(ref rect, scale.x, scale.y);
         return rect;
     }
 
